@@ -1,0 +1,11 @@
+using Ixberex;
+
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// Adds nothing of its own; all behaviour comes from BaseLoginPanel.
+    /// </summary>
+    public class LoginPanel : BaseLoginPanel
+	{
+	}
+}   

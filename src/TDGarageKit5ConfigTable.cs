@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using Ixberex;
+using UnityEngine;
+
+
+namespace SydaTia.Game
+{
+	public static class TDGarageKit5ConfigTable
+	{
+
+		private static TDTableMetaData m_MetaData = new TDTableMetaData(Parse, "GarageKit5Config");
+		private static void CompleteRowAdd(TDGarageKit5Config tdData) {
+		}
+
+
+		private static Dictionary<int, TDGarageKit5Config> m_DataCache = new Dictionary<int, TDGarageKit5Config>();
+		private static List<TDGarageKit5Config> m_DataList = new List<TDGarageKit5Config>();
+
+		public static double GetUpgradeCost(int level)
+		{
+			return double.Parse(GetData(level).cost);
+		}
+		public static double GetUpgradeLevelsCost(int fromLevel, int toLevel)
+		{
+			fromLevel = Mathf.Min(fromLevel, 2500);
+			toLevel = Mathf.Min(toLevel, 2500); 
+			double cost = 0;
+			for (int i = fromLevel; i < toLevel; i++)
+			{
+				cost += GetUpgradeCost(i);
+			}
+			return cost;
+		}
+		public static double GetCoinValue(int level)
+		{
+			return double.Parse(GetData(level).value);
+		}
+		
+		public static int GetCDTime(int level)
+		{
+			return GetData(level).cDTime;
+		}
+
+		public static TDTableMetaData metaData
+		{
+			get { return m_MetaData; }
+		}
+
+		public static void Parse(byte[] fileData)
+		{
+			m_DataCache.Clear();
+			m_DataList.Clear();
+			DataStreamReader dataR = new DataStreamReader(fileData);
+
+			int rowCount = dataR.GetRowCount();
+			int[] filedIndex = dataR.GetFieldIndex(TDGarageKit5Config.GetFieldHeadIndex());
+			for (int i = 0; i < rowCount; i++)
+			{
+				TDGarageKit5Config keyT = new TDGarageKit5Config();
+				keyT.ReadRow(dataR, filedIndex);
+				OnAddRow(keyT);
+				keyT.Reset();
+				CompleteRowAdd(keyT);
+			}
+			Log.i(string.Format("Parse Success TDGarageKit5Config"));
+		}
+
+		private static void OnAddRow(TDGarageKit5Config memberInstance)
+		{
+			int key = memberInstance.level;
+			if (m_DataCache.ContainsKey(key))
+			{
+				Log.e(string.Format("Invaild,  TDGarageKit5ConfigTable Id already exists {0}", key));
+				return;
+			}
+			m_DataCache.Add(key, memberInstance);
+			m_DataList.Add(memberInstance);
+		}
+
+		public static void Reload(byte[] fileData)
+		{
+			Parse(fileData);
+		}
+
+		public static int count
+		{
+			get { return m_DataCache.Count; }
+		}
+
+		public static List<TDGarageKit5Config> dataList
+		{
+			get { return m_DataList; }
+		}
+
+		public static TDGarageKit5Config GetData(int key)
+		{
+			if (m_DataCache.ContainsKey(key))
+			{
+				return m_DataCache[key];
+			}
+			Log.w(string.Format("Can't find key {0} in TDGarageKit5Config", key));
+			return default;
+		}
+	}
+}
