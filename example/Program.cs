@@ -1,6 +1,27 @@
+// The host: boots the engine stand-in, starts the game, then runs the commands read from standard input.
+using System;
+using UnityEngine;
+
 public static class Program
 {
     public static void Main(string[] args)
     {
+        EngineHost.Boot();
+        // the start class is created here once it exists
+        EngineHost.RunSeconds(1f);
+
+        string line;
+        while (!EngineHost.HasQuit && (line = Console.ReadLine()) != null)
+        {
+            string result = EngineHost.Execute(line);
+            if (result.Length > 0)
+            {
+                Console.WriteLine(result);
+            }
+        }
+        if (!EngineHost.HasQuit)
+        {
+            EngineHost.Quit();
+        }
     }
 }

@@ -91,7 +91,7 @@ namespace SydaTia.Game
             else
             {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("Sound_Close");
-                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.Tips, TDLanguageTable.Get("common_nogold"));
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
             }
         }
         void OnBadgeBtn2Click()
@@ -111,7 +111,7 @@ namespace SydaTia.Game
             else
             {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("Sound_Close");
-                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.Tips, TDLanguageTable.Get("common_nogold"));
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
             }
         }
         void OnBadgeBtn3Click()
@@ -131,7 +131,7 @@ namespace SydaTia.Game
             else
             {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("Sound_Close");
-                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.Tips, TDLanguageTable.Get("common_nogold"));
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
             }
         }
         void OnBadgeBtn4Click()
@@ -151,7 +151,7 @@ namespace SydaTia.Game
             else
             {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("Sound_Close");
-                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.Tips, TDLanguageTable.Get("common_nogold"));
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
             }
         }
         void OnBadgeBtn5Click()
@@ -171,7 +171,7 @@ namespace SydaTia.Game
             else
             {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("Sound_Close");
-                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.Tips, TDLanguageTable.Get("common_nogold"));
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
             }
         }
         void OnBadgeBtn6Click()
@@ -191,7 +191,7 @@ namespace SydaTia.Game
             else
             {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("Sound_Close");
-                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.Tips, TDLanguageTable.Get("common_nogold"));
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
             }
         }
         void OnBadgeBtn7Click()
@@ -211,7 +211,7 @@ namespace SydaTia.Game
             else
             {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("Sound_Close");
-                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.Tips, TDLanguageTable.Get("common_nogold"));
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
             }
         }
         void OnBadgeBtn8Click()
@@ -231,7 +231,7 @@ namespace SydaTia.Game
             else
             {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("Sound_Close");
-                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.Tips, TDLanguageTable.Get("common_nogold"));
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
             }
         }
 

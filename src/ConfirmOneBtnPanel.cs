@@ -107,7 +107,7 @@ namespace SydaTia.Game
         /// Parameter order differs from field order: the content image name comes second, before
         /// the title.
         /// </summary>
-        public ConfirmPanelData(string bgImageName, string contentImageName, string titleText, string descriptionText, string btnText, Action closeCallback = null, Action confirmCallback = null)
+        public ConfirmPanelData(string bgImageName, string contentImageName, string titleText, string descriptionText, string btnText = "", Action closeCallback = null, Action confirmCallback = null)
         {
             this.bgImageName = bgImageName;
             this.contentImageName = contentImageName;

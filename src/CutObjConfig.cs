@@ -16,7 +16,7 @@ namespace SydaTia.Game
         [SerializeField]
         private float m_UseUV2Distance = 0f;
         [SerializeField]
-        private FoodType m_FoodType = FoodType.Food;
+        private FoodType m_FoodType = FoodType.Normal;
         [SerializeField]
         private Color m_EffectColor = Color.white;
 

@@ -159,7 +159,7 @@ namespace SydaTia.Game
             return m_IsInited;
         }
 
-        public void AddAdCount(int i)
+        public void AddAdCount(int i = 1)
         {
             if (!m_IsInited)
                 return;

@@ -142,7 +142,7 @@ namespace SydaTia.Game
         /// With no root, the effect goes to the shared particle panel at that panel's top sorting
         /// order, and sortOrder is ignored.
         /// </summary>
-        public void ShowUIEffectInPanel(string name, Vector3 worldPos, float lifeTime, Transform root, int sortOrder, System.Action callback)
+        public void ShowUIEffectInPanel(string name, Vector3 worldPos, float lifeTime, Transform root, int sortOrder = 0, System.Action callback = null)
         {
             if (root)
             {

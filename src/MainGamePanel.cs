@@ -231,13 +231,13 @@ public class MainGamePanel : AbstractPanel,IInputObserver
     {
         m_SettingBtn.onClick.AddListener(() =>
         {
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.SettingPanel);
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.SettingPanle);
             TMonoSingleton<AudioMgr>.S.PlaySound("Sound_ButtonClick");
         });
 
         m_ShopBtn.onClick.AddListener(() =>
         {
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.NewShopPanel);
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ShopPanel);
             TMonoSingleton<AudioMgr>.S.PlaySound("Sound_ButtonClick");
             TMonoSingleton<DataAnalysisMgr>.S.SatoriEvt_PageItemClick(UIID.MainGamePanel.ToString(), "open_shop_panel");
         });
@@ -252,7 +252,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
         {
 
             TSingleton<HandTipMgr>.S.DontShowPrestigeBtnTip();
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.UpComingPanel);
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.UpgradePrestigePanel);
             TMonoSingleton<AudioMgr>.S.PlaySound("Sound_ButtonClick");
         });
 
@@ -525,7 +525,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
                 int rewardDiamond = (int)args[1];
                 GetBigBoxReward(rewardMoney, rewardDiamond);
                 break;
-            case (int)EventID.OnKnifeActiveTip:
+            case (int)EventID.OnGarageKitBtnClicked:
                 var skill = (SkillType)(int) args[0];
                 ShowPopSkillPanel(skill);
                 break;
@@ -701,7 +701,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
         flyableBox.localScale = Vector3.one;
 
         var item = GetFlyBoxItem();
-        FlyableBox.FlyBoxType type = UnityEngine.Random.Range(0, 100) > 50 ? FlyableBox.FlyBoxType.LeftToRight : FlyableBox.FlyBoxType.RightToLeft;
+        FlyableBox.FlyBoxType type = UnityEngine.Random.Range(0, 100) > 50 ? FlyableBox.FlyBoxType.Coin : FlyableBox.FlyBoxType.Diamond;
 
         flyableBox.GetComponent<FlyableBox>().Fly(item, type);
     }
@@ -850,7 +850,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
 
             TSingleton<BoostSpeedMgr>.S.InitBoost();
             int effectTime = AbTestActor.GeBoostSpeedTestValue();
-            TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoostActiveTip, null, new ConfirmPanelData("", "effect_active_knifespeed", TDLanguageTable.Get("effect_active_knifespeed_title"), string.Format(TDLanguageTable.Get("effect_active_knifespeed_detail"), effectTime), "", () => { TSingleton<AchievementMgr>.S.OnUseSpeedBoost(); }, null));
+            TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.EffectActivePanel, null, new ConfirmPanelData("", "effect_active_knifespeed", TDLanguageTable.Get("effect_active_knifespeed_title"), string.Format(TDLanguageTable.Get("effect_active_knifespeed_detail"), effectTime), "", () => { TSingleton<AchievementMgr>.S.OnUseSpeedBoost(); }, null));
         }
     }
    
@@ -881,7 +881,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
             TSingleton<DailyBuffMgr>.S.AddAdCount();
             TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddTotalWatchADCount();
 
-            TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoostActiveTip, null, new ConfirmPanelData("", "effect_active_foodvalue", TDLanguageTable.Get("effect_active_foodvalue_title"), string.Format(TDLanguageTable.Get("effect_active_foodvalue_detail"), 120), "", () => { TSingleton<AchievementMgr>.S.OnUseGoldBoost(); }, null));
+            TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.EffectActivePanel, null, new ConfirmPanelData("", "effect_active_foodvalue", TDLanguageTable.Get("effect_active_foodvalue_title"), string.Format(TDLanguageTable.Get("effect_active_foodvalue_detail"), 120), "", () => { TSingleton<AchievementMgr>.S.OnUseGoldBoost(); }, null));
             TSingleton<BoostValueMgr>.S.InitBoost();
         }
     }
@@ -913,7 +913,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
             TSingleton<DailyBuffMgr>.S.AddAdCount();
             TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddTotalWatchADCount();
 
-            TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoostActiveTip, null, new ConfirmPanelData("", "effect_active_critic", TDLanguageTable.Get("effect_active_critic_title"), string.Format(TDLanguageTable.Get("effect_active_critic_detail"), 90), "", () => { TSingleton<AchievementMgr>.S.OnUseCriticBoost(); }, null));
+            TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.EffectActivePanel, null, new ConfirmPanelData("", "effect_active_critic", TDLanguageTable.Get("effect_active_critic_title"), string.Format(TDLanguageTable.Get("effect_active_critic_detail"), 90), "", () => { TSingleton<AchievementMgr>.S.OnUseCriticBoost(); }, null));
             TSingleton<BoostCriticMgr>.S.InitBoost();
         }
     }
@@ -1203,7 +1203,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
 
     void ShowNotEnoughCoinTip()
     {
-        TMonoSingleton<UIMgr>.S.OpenPanel(UIID.CoinBarTipPanel, TDLanguageTable.Get("common_nogold"));
+        TMonoSingleton<UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
     }
 
     void PlayCoinRewardEffect(double coinNum, Vector3 pos, float scale = 1.0f, bool iscritic = false,float changeTime=0f)

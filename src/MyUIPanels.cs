@@ -230,7 +230,7 @@ namespace SydaTia.Game
             HideSelfWithAnim();
             // Read after OnUpgradePrestigeLevel, so the dialog shows the new level.
             int curPrestigeLevel = GameDataMgr.S.GetPlayerInfoData().prestigeLevel;
-            UIMgr.S.OpenTopPanel(UIID.ConfirmPanel, null,
+            UIMgr.S.OpenTopPanel(UIID.ConfirmOneBtnPanel, null,
                         new ConfirmPanelData("", "effect_active_prestige",
                             TDLanguageTable.Get("effect_active_prestige_title"),
                             string.Format(TDLanguageTable.Get("effect_active_prestige_detail"), curPrestigeLevel),

@@ -174,7 +174,7 @@ namespace SydaTia.Game
             SetDataDirty();
         }
 
-        public void AddTotalWatchADCount(int deltaNum)
+        public void AddTotalWatchADCount(int deltaNum = 1)
         {
             totalWatchADCount += deltaNum;
             TSingleton<EventSystem>.S.Send(EventID.OnWatchNewAD);
@@ -194,7 +194,7 @@ namespace SydaTia.Game
         }
 
         // 离线存储时间前进一级
-        public void AddOfflineLevel(int deltaLevel)
+        public void AddOfflineLevel(int deltaLevel = 1)
         {
             offlineTimeLevel += deltaLevel;
             // Clamped to 1–2000. Every skill below has its own cap, and a negative delta never
@@ -211,7 +211,7 @@ namespace SydaTia.Game
         }
 
         // 玩家可点击获得金币的次数增加
-        public void AddClickRewardTime(int delta)
+        public void AddClickRewardTime(int delta = 1)
         {
             clickRewardTime += delta;
             if (clickRewardTime < 0)
@@ -223,7 +223,7 @@ namespace SydaTia.Game
         }
 
         // 香料技能前进一级
-        public void AddFoodValueLevel(int deltaLevel)
+        public void AddFoodValueLevel(int deltaLevel = 1)
         {
             foodValuelLevel += deltaLevel;
             foodValuelLevel = Mathf.Clamp(foodValuelLevel, 1, 2500);
@@ -232,7 +232,7 @@ namespace SydaTia.Game
         }
 
         // 暴击爆伤技能前进一级
-        public void AddCriticValueLevel(int deltaLevel)
+        public void AddCriticValueLevel(int deltaLevel = 1)
         {
             criticValueLevel += deltaLevel;
             criticValueLevel = Mathf.Clamp(criticValueLevel, 1, 1500);
@@ -241,7 +241,7 @@ namespace SydaTia.Game
         }
 
         // 暴击技能前进一级
-        public void AddKnifeCriticLevel(int deltaLevel)
+        public void AddKnifeCriticLevel(int deltaLevel = 1)
         {
             knifeCriticLevel += deltaLevel;
             knifeCriticLevel = Mathf.Clamp(knifeCriticLevel, 1, 1500);
@@ -259,7 +259,7 @@ namespace SydaTia.Game
         }
 
         // 刀速度技能前进一级
-        public void AddKnifeSpeedLevel(int deltaLevel)
+        public void AddKnifeSpeedLevel(int deltaLevel = 1)
         {
             knifeSpeedLevel += deltaLevel;
             // Capped far lower than the other skills, at 50.
@@ -269,7 +269,7 @@ namespace SydaTia.Game
         }
 
         // 切口宽度技能前进一级
-        public void AddCutWidthLevel(int deltaLevel)
+        public void AddCutWidthLevel(int deltaLevel = 1)
         {
             knifeCutWidthLevel += deltaLevel;
             knifeCutWidthLevel = Mathf.Clamp(knifeCutWidthLevel, 1, 200);

@@ -95,7 +95,7 @@ namespace SydaTia.Game {
                     }
                     else
                     {
-                        TMonoSingleton<Ixberex.UIMgr>.S.OpenPanel(UIID.CommonTip, TDLanguageTable.Get("common_nogold"));
+                        TMonoSingleton<Ixberex.UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nogold"));
                     }
                 }
                 else if (m_CostType == ShopItemCostType.Diamond) // 钻石购买
@@ -108,7 +108,7 @@ namespace SydaTia.Game {
                     }
                     else
                     {
-                        TMonoSingleton<Ixberex.UIMgr>.S.OpenPanel(UIID.CommonTip, TDLanguageTable.Get("common_nodiamond"));
+                        TMonoSingleton<Ixberex.UIMgr>.S.OpenPanel(UIID.ToastPanel, TDLanguageTable.Get("common_nodiamond"));
                     }
                 }
                 else if (m_CostType == ShopItemCostType.AD)
@@ -275,7 +275,7 @@ namespace SydaTia.Game {
                                 {
                                     string content = string.Format(TDLanguageTable.Get("AdUnlockKnife_Content"),
                                         needAdCount, objName);
-                                    TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.ConfirmPanel, null,
+                                    TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.ConfirmOneBtnPanel, null,
                                         new ConfirmPanelData("", icon, TDLanguageTable.Get("AdUnlockKnife_Title"),
                                             content, "", () => { }));
                                 }, delay);

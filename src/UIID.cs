@@ -64,11 +64,15 @@ namespace SydaTia.Game
         MainGamePanel3 = 53,
         MainGamePanel4 = 54,
         MainGamePanel5 = 55,
+        NineBoxPanel = 56,
         /// <summary>
-        /// C# accepts two members with the same number, so a new panel needs an unused value; 57 is
+        /// C# accepts two members with the same number, so a new panel needs an unused value; 61 is
         /// the next free one.
         /// </summary>
-        NineBoxPanel = 56
+        GarageHomePanel = 57,
+        AssemblyMgrPanel = 58,
+        AssemblyCollectPanel = 59,
+        AssemblyUpComingPanel = 60
     }
 
     

@@ -1,0 +1,72 @@
+// Stand-in for UnityEngine.UI (Unity UI): UnityEngine.Events (UnityEvent, UnityAction).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    // Listeners run in the order they were added, over a snapshot taken when Invoke starts.
+    // Runtime listeners are not serialized, so a copy of the object starts without them.
+    [Serializable]
+    public class UnityEvent
+    {
+        [NonSerialized]
+        private List<UnityAction> m_Calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            m_Calls.RemoveAll(c => c.Equals(call));
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Calls.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in m_Calls.ToArray())
+            {
+                call();
+            }
+        }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0>
+    {
+        [NonSerialized]
+        private List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            m_Calls.RemoveAll(c => c.Equals(call));
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Calls.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in m_Calls.ToArray())
+            {
+                call(arg0);
+            }
+        }
+    }
+}
