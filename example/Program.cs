@@ -7,7 +7,7 @@ public static class Program
     public static void Main(string[] args)
     {
         EngineHost.Boot();
-        // the start class is created here once it exists
+        new GameObject("GameMgr").AddComponent<SydaTia.Game.GameMgr>();
         EngineHost.RunSeconds(1f);
 
         string line;

@@ -92,13 +92,13 @@ namespace UnityEngine
         }
 
         // Pointer down, up and click on every component of the top-most active, interactable Button or Toggle
-        // (or other click handler) with that name.
+        // (or other click handler) with that name, or with that path below its panel (see Label).
         public static bool Click(string name)
         {
             GameObject target = null;
             foreach (GameObject go in UiFirstOrder())
             {
-                if (go.name == name && IsClickable(go))
+                if ((go.name == name || Label(go) == name || Label(go).EndsWith("/" + name)) && IsClickable(go))
                 {
                     target = go;
                     break;
@@ -131,6 +131,17 @@ namespace UnityEngine
                 }
             }
             return true;
+        }
+
+        // The names from below the object's panel (a child of a root canvas) down to the object, joined by '/'.
+        private static string Label(GameObject go)
+        {
+            string label = go.name;
+            for (Transform t = go.transform.m_Parent; t != null && t.m_Parent != null && t.m_Parent.GetComponent<Canvas>() == null; t = t.m_Parent)
+            {
+                label = t.name + "/" + label;
+            }
+            return label;
         }
 
         private static bool IsClickable(GameObject go)
@@ -258,15 +269,15 @@ namespace UnityEngine
                 }
                 if (c is Toggle toggle)
                 {
-                    sb.Append("  toggle ").Append(go.name).Append(": ").Append(toggle.isOn ? "on" : "off").Append('\n');
+                    sb.Append("  toggle ").Append(Label(go)).Append(": ").Append(toggle.isOn ? "on" : "off").Append('\n');
                 }
                 else if (c is Button button)
                 {
-                    sb.Append("  button ").Append(go.name).Append(button.interactable ? "" : " (disabled)").Append('\n');
+                    sb.Append("  button ").Append(Label(go)).Append(button.interactable ? "" : " (disabled)").Append('\n');
                 }
                 else if (TextOf(c) is string text && text.Length > 0)
                 {
-                    sb.Append("  text ").Append(go.name).Append(": ").Append(text.Replace("\r", "").Replace("\n", "\\n")).Append('\n');
+                    sb.Append("  text ").Append(Label(go)).Append(": ").Append(text.Replace("\r", "").Replace("\n", "\\n")).Append('\n');
                 }
             }
             foreach (Transform child in t.m_Children)
