@@ -430,7 +430,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
             case (int)EventID.OnAddDiamondNum:
                 SetDiamondNumText();
                 break;
-            case (int)EventID.OnCutObj:
+            case (int)EventID.OnShowCoinNum:
                 
                 double rewardCoinNum = (double)args[0];
                 bool moreCoin = (bool)args[1];
@@ -444,7 +444,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
                 float deltaPosZ = TSingleton<WorldController>.S.GetKnifeDeltaPosZ();
                 PlayCoinRewardEffect(rewardCoinNum, GetComponent<RectTransform>().anchoredPosition3D + new Vector3(0, -100 + deltaPosZ * 100, 0), scale, moreCoin);
                 break;
-            case (int)EventID.OnCutNextObj:
+            case (int)EventID.OnShowGarageKitCoinNum:
                 double nextrewardCoinNum=(double)args[0];
                 var pos=(Vector3)args[1]-new Vector3(20,-50,0);
                 PlayCoinRewardEffect(nextrewardCoinNum, pos, 0.7f, false,1f);
@@ -491,7 +491,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
             case (int)EventID.OnFlyBoxDestroyed:
                 SetFlyBoxTimer();
                 break;
-            case (int)EventID.OnShowCoinNum:
+            case (int)EventID.OnCutObj:
                 RefreshClick();
                 break;
             case (int)EventID.OnTrialStart:

@@ -158,7 +158,7 @@ namespace SydaTia.Game
 		{
 			switch (id)
 			{
-				case (int) EventID.OnGoldStateIn:
+				case (int) EventID.OnCutNextObj:
 					// Only a gold object already loaded as the waiting food is marked as being
 					// cut. The rotation then brings it onto the slot.
 					if (TSingleton<GoldBoxMgr>.S.GoldObjLoaded)
@@ -174,7 +174,7 @@ namespace SydaTia.Game
 					}
 					break;
 
-				case (int)EventID.OnCutNextObj:
+				case (int)EventID.OnChangeFood:
 					{
 						if ((ShopItemType)param[0] == ShopItemType.Food)
 						{
@@ -191,7 +191,7 @@ namespace SydaTia.Game
 						break;
 					}
 
-				case (int)EventID.OnChangeFood:
+				case (int)EventID.OnTrialStart:
 				{
 					var shopItemType = (ShopItemType) param[0];
 					var itemId = (int) param[1];
@@ -210,7 +210,7 @@ namespace SydaTia.Game
 				}
 					break;
 
-				case (int) EventID.OnTrialStart:
+				case (int) EventID.OnTrialEnd:
 				{
 					if ((ShopItemType)param[0] == ShopItemType.Knife)
 					{
@@ -226,7 +226,7 @@ namespace SydaTia.Game
 				}
 					break;
 
-				case (int) EventID.OnCutObj:
+				case (int) EventID.OnGoldStateIn:
 				{
 					if (!m_IsClearingCutObj)
 					{
