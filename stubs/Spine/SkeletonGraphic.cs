@@ -3,7 +3,8 @@ using UnityEngine;
 
 namespace Spine.Unity
 {
-    public class SkeletonGraphic : MonoBehaviour
+    // The stand-in's common part of the two skeleton components.
+    public abstract class SkeletonComponent : MonoBehaviour
     {
         [System.NonSerialized] private AnimationState m_AnimationState;
 
@@ -28,28 +29,11 @@ namespace Spine.Unity
         }
     }
 
-    public class SkeletonAnimation : MonoBehaviour
+    public class SkeletonGraphic : SkeletonComponent
     {
-        [System.NonSerialized] private AnimationState m_AnimationState;
+    }
 
-        public AnimationState AnimationState
-        {
-            get
-            {
-                if (m_AnimationState == null)
-                {
-                    m_AnimationState = new AnimationState();
-                }
-                return m_AnimationState;
-            }
-        }
-
-        private void Update()
-        {
-            if (m_AnimationState != null)
-            {
-                m_AnimationState.Update(Time.deltaTime);
-            }
-        }
+    public class SkeletonAnimation : SkeletonComponent
+    {
     }
 }

@@ -205,21 +205,7 @@ namespace UnityEngine
                 {
                     items.Add(ReadValue(item, element));
                 }
-                if (type.IsArray)
-                {
-                    Array array = Array.CreateInstance(element, items.Count);
-                    for (int i = 0; i < items.Count; i++)
-                    {
-                        array.SetValue(items[i], i);
-                    }
-                    return array;
-                }
-                var list = (IList)Activator.CreateInstance(type);
-                foreach (object item in items)
-                {
-                    list.Add(item);
-                }
-                return list;
+                return ViewLoader.MakeCollection(type, element, items);
             }
             object obj = Cloner.CreateInstance(type);
             ReadObject(v, obj);

@@ -322,7 +322,7 @@ namespace UnityEngine
             return element != null && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element));
         }
 
-        private static object MakeCollection(Type type, Type element, List<object> items)
+        internal static object MakeCollection(Type type, Type element, List<object> items)
         {
             if (type.IsArray)
             {

@@ -83,24 +83,8 @@ namespace Ixberex
     }
 
     // Base of data saved through DataClassHandler (a class, despite the name).
-    public abstract class IDataClass
+    public abstract class IDataClass : DataDirtyHandler
     {
-        [NonSerialized]
-        private DataDirtyRecorder m_Recorder;
-
-        public void SetDirtyRecorder(DataDirtyRecorder recorder)
-        {
-            m_Recorder = recorder;
-        }
-
-        public void SetDataDirty()
-        {
-            if (m_Recorder != null)
-            {
-                m_Recorder.MarkDirty();
-            }
-        }
-
         public virtual void InitWithEmptyData()
         {
         }
