@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SkillUpgradeTests
+    {
+        private static ButtonClickStay HoldButton(string path)
+        {
+            return UnityEngine.Object.FindObjectOfType<MainGamePanel>().transform.Find(path).GetComponent<ButtonClickStay>();
+        }
+
+        [Fact]
+        public void EachUpgradeButtonBuysALevelForItsShownCostAndTheNextCutPaysTheNewValue()
+        {
+            using (var game = new GameHost())
+            {
+                game.Run("wait 20");
+                Assert.True(game.Player.GetCoinNum() > 0);
+                game.Player.AddCoinNum(2000);
+                var buttons = new (string name, Func<int> level, Func<int, double> cost)[]
+                {
+                    ("m_FoodValueBtn", () => game.Player.foodValuelLevel, TDFoodValueTable.GetUpgradeCost),
+                    ("m_KnifeSpeedBtn", () => game.Player.knifeSpeedLevel, TDKnifeSpeedTable.GetUpgradeCost),
+                    ("m_KnifeCriticBtn", () => game.Player.knifeCriticLevel, TDKnifeCriticTable.GetUpgradeCost),
+                    ("m_OfflineTimeBtn", () => game.Player.offlineTimeLevel, TDOfflineTimeTable.GetUpgradeCost),
+                    ("m_KnifeCriticValueBtn", () => game.Player.knifeCutWidthLevel, TDFoodSizeTable.GetUpgradeCost),
+                };
+                foreach (var button in buttons)
+                {
+                    int level = button.level();
+                    double cost = button.cost(level);
+                    double coins = game.Player.GetCoinNum();
+                    Assert.Contains(button.name + "/m_UpgradeCostText: " + StringHelper.MinifyFormat(cost), game.Screen());
+
+                    Assert.True(EngineHost.Click(button.name + "/m_Button"));
+
+                    Assert.Equal(level + 1, button.level());
+                    Assert.Equal(coins - cost, game.Player.GetCoinNum());
+                    Assert.Contains(button.name + "/m_LevelText: Level:" + (level + 1), game.Screen());
+                    Assert.Contains(button.name + "/m_UpgradeCostText: " + StringHelper.MinifyFormat(button.cost(level + 1)), game.Screen());
+                }
+
+                var cuts = new List<double>();
+                TSingleton<Ixberex.EventSystem>.S.Register(EventID.OnShowCoinNum, (key, args) =>
+                {
+                    if (!(bool)args[1])
+                    {
+                        cuts.Add((double)args[0]);
+                    }
+                });
+                game.Run("wait 5");
+                Assert.NotEmpty(cuts);
+                Assert.All(cuts, value => Assert.Equal(TDFoodValueTable.GetCutValue(2), value));
+            }
+        }
+
+        [Fact]
+        public void AClickShortOfCoinsShowsTheTipAndAtTheCapNothingHappens()
+        {
+            using (var game = new GameHost())
+            {
+                double coins = game.Player.GetCoinNum();
+                Assert.True(coins < TDKnifeCriticTable.GetUpgradeCost(1));
+
+                Assert.True(EngineHost.Click("m_KnifeCriticBtn/m_Button"));
+
+                Assert.Equal(1, game.Player.knifeCriticLevel);
+                Assert.Equal(coins, game.Player.GetCoinNum());
+                Assert.Contains("[ToastPanel]\n  text m_Text: " + TDLanguageTable.Get("common_nogold"), game.Screen());
+                game.Run("wait 2");
+                Assert.DoesNotContain("[ToastPanel]", game.Screen());
+
+                game.Player.AddKnifeSpeedLevel(49);
+                game.Player.AddCoinNum(1e12);
+                coins = game.Player.GetCoinNum();
+                game.Run("click m_KnifeSpeedBtn/m_Button");
+
+                Assert.Equal(50, game.Player.knifeSpeedLevel);
+                Assert.Equal(coins, game.Player.GetCoinNum());
+                Assert.DoesNotContain("[ToastPanel]", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void HoldingAButtonRepeatsTheBuyFasterAndStopsOnRelease()
+        {
+            using (var game = new GameHost())
+            {
+                game.Run("key G");
+                var hold = HoldButton("m_FoodValueBtn/m_Button");
+
+                // Buys at once, then after 0.7 s and 0.45 s more.
+                hold.OnPointerDown(new PointerEventData(null));
+                EngineHost.RunSeconds(1.25f);
+                hold.OnPointerUp(new PointerEventData(null));
+                Assert.Equal(4, game.Player.foodValuelLevel);
+
+                game.Run("wait 2");
+                Assert.Equal(4, game.Player.foodValuelLevel);
+
+                // A new hold starts slow again.
+                hold.OnPointerDown(new PointerEventData(null));
+                EngineHost.RunSeconds(0.6f);
+                hold.OnPointerUp(new PointerEventData(null));
+                Assert.Equal(5, game.Player.foodValuelLevel);
+            }
+        }
+
+        [Fact]
+        public void TheFreeLevelsOfferWaitsFiftySecondsAndComesOnlyWhenTheNextLevelsAreTooDear()
+        {
+            using (var game = new GameHost())
+            {
+                game.Run("wait 10");
+                game.Run("click m_FoodValueBtn/m_Button");
+                Assert.Equal(2, game.Player.foodValuelLevel);
+                Assert.DoesNotContain("[PopSkillPanel]", game.Screen());
+
+                game.Run("wait 41");
+                game.Player.AddCoinNum(1e6);
+                game.Run("click m_FoodValueBtn/m_Button");
+                Assert.DoesNotContain("[PopSkillPanel]", game.Screen());
+
+                game.Player.SetCoinNum(100);
+                game.Run("click m_FoodValueBtn/m_Button");
+                Assert.Contains("m_DescriptionText: " + string.Format(TDLanguageTable.Get("freepropertyupgrade_content"), TDLanguageTable.Get("freeproperty1_name"), 20), game.Screen());
+                Assert.DoesNotContain("m_NoThanksBtn", game.Screen());
+
+                game.Run("wait 2.5");
+                game.Run("click m_NoThanksBtn");
+                game.Run("wait 0.5");
+                Assert.DoesNotContain("[PopSkillPanel]", game.Screen());
+                Assert.Equal(4, game.Player.foodValuelLevel);
+
+                game.Player.AddCoinNum(100);
+                game.Run("click m_FoodValueBtn/m_Button");
+                Assert.Equal(5, game.Player.foodValuelLevel);
+                Assert.DoesNotContain("[PopSkillPanel]", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void TheAdButtonOfTheOfferGrantsTheLevelsAndShowsThem()
+        {
+            using (var game = new GameHost())
+            {
+                game.Run("wait 51");
+                game.Run("click m_FoodValueBtn/m_Button");
+                Assert.Contains("[PopSkillPanel]", game.Screen());
+
+                game.Run("click m_AdBtn");
+                game.Run("wait 1");
+
+                Assert.Equal(22, game.Player.foodValuelLevel);
+                string screen = game.Screen();
+                Assert.DoesNotContain("[PopSkillPanel]", screen);
+                Assert.Contains("[EffectActivePanel]", screen);
+                Assert.Contains("m_DescriptionText: " + string.Format(TDLanguageTable.Get("skill_bigup_feedback"), TDLanguageTable.Get("freeproperty1_name"), 2, 22), screen);
+                Assert.Contains("m_FoodValueBtn/m_LevelText: Level:22", screen);
+
+                game.Run("click m_CloseBtn");
+                game.Run("wait 1");
+                Assert.DoesNotContain("[EffectActivePanel]", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void TheReviewIsRequestedOnceAtCriticLevelEightyOnTheNamedChannel()
+        {
+            Assert.Equal(0, CountReviewsAtCriticEighty("official"));
+            Assert.Equal(1, CountReviewsAtCriticEighty("xiaomi"));
+        }
+
+        private static int CountReviewsAtCriticEighty(string channel)
+        {
+            int reviews = 0;
+            Application.LogCallback count = (condition, stackTrace, type) => reviews += condition == "review requested" ? 1 : 0;
+            Environment.SetEnvironmentVariable("WESDK_CHANNEL", channel);
+            Application.logMessageReceived += count;
+            try
+            {
+                using (var game = new GameHost())
+                {
+                    game.Run("key G");
+                    game.Player.AddKnifeCriticLevel(77);
+                    game.Run("click m_KnifeCriticBtn/m_Button");
+                    Assert.Equal(0, reviews);
+
+                    game.Run("click m_KnifeCriticBtn/m_Button");
+                    game.Run("click m_KnifeCriticBtn/m_Button");
+                    game.Restart();
+                    game.Run("key G");
+                    game.Run("click m_KnifeCriticBtn/m_Button");
+                    Assert.Equal(82, game.Player.knifeCriticLevel);
+                    return reviews;
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= count;
+                Environment.SetEnvironmentVariable("WESDK_CHANNEL", null);
+            }
+        }
+    }
+}
