@@ -1,0 +1,184 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ShopTests
+    {
+        private static void OpenShop(GameHost game)
+        {
+            game.Run("click m_ShopBtn");
+            game.Run("wait 0.5");
+        }
+
+        private static void CloseShop(GameHost game)
+        {
+            game.Run("click m_CloseBtn");
+            game.Run("wait 0.5");
+        }
+
+        private static string KnifeModel()
+        {
+            return TSingleton<WorldController>.S.KnifeController.GetView().KinfeModel.name;
+        }
+
+        /// <summary>
+        /// The prefab names of the foods and knife models seen over some seconds of play.
+        /// </summary>
+        private static HashSet<string> SeenOverPasses(GameHost game, string prefix)
+        {
+            var seen = new HashSet<string>();
+            for (int i = 0; i < 40; i++)
+            {
+                game.Run("wait 1");
+                foreach (GameObject go in Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))
+                {
+                    if (go.name.StartsWith(prefix))
+                    {
+                        seen.Add(go.name.Substring(0, go.name.IndexOf('(')));
+                    }
+                }
+            }
+            return seen;
+        }
+
+        [Fact]
+        public void AFoodBoughtWithCoinsIsInUseAndComesNextWhenTheShopCloses()
+        {
+            using (var game = new GameHost())
+            {
+                OpenShop(game);
+                game.Player.SetCoinNum(1500);
+                game.Run("click m_FoodTab/m_ShopItemViewList1/m_BuyObj/m_BuyBtn");
+
+                Assert.Equal(500, game.Player.GetCoinNum());
+                Assert.Equal(new[] { 1001, 1002 }, game.Shop.boughtFoodIdList);
+                Assert.Equal(1002, game.Shop.curSelectedFoodId);
+                string screen = game.Screen();
+                Assert.Contains("m_FoodTab/m_ShopItemViewList1/m_InUsingObj/m_InUsingText: In use", screen);
+                Assert.Contains("button m_FoodTab/m_ShopItemViewList0/m_BoughtObj/m_UseBtn", screen);
+                Assert.Contains("m_TextCoinNum: 500", screen);
+
+                // The knife stands still while the shop is open.
+                game.Run("wait 5");
+                Assert.Equal(500, game.Player.GetCoinNum());
+
+                CloseShop(game);
+                Assert.Contains("CutObj2_Cucumber(Clone)", game.Screen());
+                game.Run("wait 5");
+                Assert.True(game.Player.GetCoinNum() > 500);
+
+                game.Restart();
+                Assert.Equal(new[] { 1001, 1002 }, game.Shop.boughtFoodIdList);
+                Assert.Equal(1002, game.Shop.curSelectedFoodId);
+            }
+        }
+
+        [Fact]
+        public void DiamondsBuyAKnifeAndABoardThatChangeTheWorldAndShortFundsShowTheTip()
+        {
+            using (var game = new GameHost())
+            {
+                OpenShop(game);
+                game.Player.SetCoinNum(0);
+                game.Run("click m_FoodTab/m_ShopItemViewList1/m_BuyObj/m_BuyBtn");
+                Assert.Contains("[ToastPanel]\n  text m_Text: Not enough coins", game.Screen());
+                Assert.False(game.Shop.IsFoodBought(1002));
+
+                game.Run("key A");
+                game.Run("click m_ToggleKnife");
+                game.Run("click m_KnifeTab/m_ShopItemViewList3/m_BuyObj/m_BuyBtn");
+                Assert.Equal(2004, game.Shop.curSelectedKnifeId);
+                Assert.Equal("Knife4_Machete(Clone)", KnifeModel());
+
+                game.Run("click m_ToggleBoard");
+                game.Run("click m_BoardTab/m_ShopItemViewList3/m_BuyObj/m_BuyBtn");
+                game.Run("click m_ToggleFood");
+                game.Run("click m_FoodTab/m_ShopItemViewList3/m_BuyObj/m_BuyBtn");
+                Assert.Equal(20, game.Player.GetDiamondNum());
+                Assert.False(game.Shop.IsFoodBought(1004));
+                Assert.Contains("text m_Text: Not enough diamonds", game.Screen());
+                Assert.Contains("Board4_Birch(Clone)", game.Screen());
+
+                // An owned item is used again from its use button or its icon.
+                game.Run("click m_ToggleBoard");
+                game.Run("click m_BoardTab/m_ShopItemViewList0/m_BoughtObj/m_UseBtn");
+                game.Run("click m_ToggleKnife");
+                game.Run("click m_KnifeTab/m_ShopItemViewList0/m_ItemIcon");
+                game.Run("wait 0.1");
+                Assert.Contains("Board1_Oak(Clone)", game.Screen());
+                Assert.DoesNotContain("Board4_Birch", game.Screen());
+                Assert.Equal("Knife1_Cleaver(Clone)", KnifeModel());
+                Assert.Contains("m_KnifeTab/m_ShopItemViewList3/m_BoughtObj/m_BoughtText: Owned", game.Screen());
+
+                game.Run("click m_ToggleBoard");
+                game.Run("click m_BoardTab/m_ShopItemViewList3/m_BoughtObj/m_UseBtn");
+                game.Restart();
+                Assert.Contains("Board4_Birch(Clone)", game.Screen());
+                Assert.Equal("Knife1_Cleaver(Clone)", KnifeModel());
+            }
+        }
+
+        [Fact]
+        public void RandomPicksTheNextFoodAndKnifeAmongTheUnlockedOnes()
+        {
+            using (var game = new GameHost())
+            {
+                OpenShop(game);
+                game.Run("key G");
+                game.Run("key A");
+                game.Run("click m_FoodTab/m_ShopItemViewList1/m_BuyObj/m_BuyBtn");
+                game.Run("click m_FoodTab/Random/m_UseObj/m_useBtn");
+                game.Run("click m_ToggleKnife");
+                game.Run("click m_KnifeTab/m_ShopItemViewList3/m_BuyObj/m_BuyBtn");
+                game.Run("wait 0.1");
+                game.Run("click m_KnifeTab/Random/m_UseObj/m_useBtn");
+                Assert.Contains("m_KnifeTab/Random/m_InUseObj/m_inUseText: In use", game.Screen());
+                Assert.DoesNotContain("m_InUsingText", game.Screen());
+                CloseShop(game);
+
+                Assert.Equal(new[] { "CutObj1_CarrotYellow", "CutObj2_Cucumber" }, SeenOverPasses(game, "CutObj").OrderBy(n => n));
+                Assert.Equal(new[] { "Knife1_Cleaver", "Knife4_Machete" }, SeenOverPasses(game, "Knife").Where(n => n != "Knife").OrderBy(n => n));
+
+                game.Restart();
+                Assert.True(game.Shop.selectRandomFood && game.Shop.selectRandomKnife);
+                OpenShop(game);
+                Assert.Contains("m_FoodTab/Random/m_InUseObj/m_inUseText: In use", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void AdsBuyAnAdItemAndLifetimeAdsUnlockATotalAdItem()
+        {
+            using (var game = new GameHost())
+            {
+                OpenShop(game);
+                game.Run("click m_FoodTab/m_ShopItemViewList4/m_BuyObj/m_BuyBtn");
+                game.Run("wait 0.1");
+                Assert.Contains("m_FoodTab/m_ShopItemViewList4/m_BuyObj/m_PriceText: 1/3", game.Screen());
+                Assert.Equal(1, game.Shop.GetCurADCount(1005));
+                for (int i = 0; i < 2; i++)
+                {
+                    game.Run("click m_FoodTab/m_ShopItemViewList4/m_BuyObj/m_BuyBtn");
+                    game.Run("wait 0.1");
+                }
+                Assert.True(game.Shop.IsFoodBought(1005));
+                Assert.Equal(1005, game.Shop.curSelectedFoodId);
+
+                // Pear unlocks at 10 lifetime ads; its prestige level still keeps it from use.
+                game.Player.AddTotalWatchADCount(6);
+                Assert.False(game.Shop.IsFoodBought(1012));
+                game.Player.AddTotalWatchADCount(1);
+                Assert.True(game.Shop.IsFoodBought(1012));
+                game.Run("wait 2.5");
+                Assert.Contains("[ConfirmOneBtnPanel]", game.Screen());
+                game.Run("click m_FoodTab/m_ShopItemViewList11/m_ItemIcon");
+                Assert.Equal(1005, game.Shop.curSelectedFoodId);
+            }
+        }
+    }
+}
