@@ -64,7 +64,72 @@ namespace SydaTia.Game
 
 		public void Init()
 		{
+			m_StaticsData = GameDataMgr.S.GetStaticsData();
+			m_PlayerInfoData = GameDataMgr.S.GetPlayerInfoData();
+			m_ShopData = GameDataMgr.S.GetShopData();
+			m_AllAchievementList = TDAchievementConfigTable.GetAllAchievementList();
 
+			var typeLists = new Dictionary<AchievementType, List<AchievementData>>
+			{
+				{ AchievementType.CutAllFood, m_CutAllFoodAchievementList },
+				{ AchievementType.CutFood, m_CutFoodAchievementList },
+				{ AchievementType.UnlockAllFood, m_UnlockAllFoodAchievementList },
+				{ AchievementType.UnlockFood, m_UnlockFoodAchievementList },
+				{ AchievementType.UnlockAllKnife, m_UnlockAllKnifeAchievementList },
+				{ AchievementType.UnlockKnife, m_UnlockKnifeAchievementList },
+				{ AchievementType.GetCoin, m_GetCoinAchievementList },
+				{ AchievementType.UnlockAllTable, m_UnlockAllTableAchievementList },
+				{ AchievementType.UseSpeedBoost, m_UseSpeedBoostAchievementList },
+				{ AchievementType.UseGoldBoost, m_UseGoldBoostAchievementList },
+				{ AchievementType.UseCriticBoost, m_UseCriticBoostAchievementList },
+				{ AchievementType.ResetTime, m_ResetTimeAchievementList },
+				{ AchievementType.PropertyLevel, m_PropertyAchievementList },
+				{ AchievementType.CriticTime, m_CriticTimeAchievementList },
+				{ AchievementType.ClickTime, m_ClickTimeAchievementList },
+			};
+			foreach (var data in m_AllAchievementList)
+			{
+				if (typeLists.ContainsKey(data.type))
+				{
+					typeLists[data.type].Add(data);
+				}
+			}
+
+			// Nothing saves isDone: it is rebuilt here from the saved counts, before
+			// AchievementToastMgr listens, so these checks show no toast.
+			CheckCutAllFoodAchievement();
+			foreach (var data in m_CutFoodAchievementList)
+			{
+				CheckCutFoodAchievement(int.Parse(data.targetId));
+			}
+			CheckUnlockAllFoodAchievement();
+			foreach (var data in m_UnlockFoodAchievementList)
+			{
+				if (m_ShopData.IsFoodBought(int.Parse(data.targetId)))
+				{
+					CheckUnlockFoodAchievement(int.Parse(data.targetId));
+				}
+			}
+			CheckUnlockAllKnifeAchievement();
+			foreach (var data in m_UnlockKnifeAchievementList)
+			{
+				if (m_ShopData.IsKnifeBought(int.Parse(data.targetId)))
+				{
+					CheckUnlockKnifeAchievement(int.Parse(data.targetId));
+				}
+			}
+			CheckGetCoinAchievement();
+			CheckAchievement(m_UnlockAllTableAchievementList, m_ShopData.GetUnlockedTableCount());
+			CheckUseSpeedBoostAchievement();
+			CheckUseGoldBoostAchievement();
+			CheckUseCriticBoostAchievement();
+			CheckUpgrdePrestigeAchievement();
+			foreach (var data in m_PropertyAchievementList)
+			{
+				OnUpgradeSkill((SkillType)System.Enum.Parse(typeof(SkillType), data.targetId));
+			}
+			CheckCriticAchievement();
+			CheckClickAchievement();
 		}
 
 		public int GetAchievementCount()
@@ -124,6 +189,15 @@ namespace SydaTia.Game
 
 		public void OnFoodCutted()
 		{
+			// The food on the board: the trial food while a trial runs, else the selected one.
+			int foodId = m_ShopData.curSelectedFoodId;
+			if (TSingleton<OnTrialMgr>.S.IsFoodOnTrial())
+			{
+				foodId = TSingleton<OnTrialMgr>.S.GetOnTrialId();
+			}
+			m_StaticsData.OnFoodCutted(foodId);
+			CheckCutAllFoodAchievement();
+			CheckCutFoodAchievement(foodId);
 		}
 
 		private void CheckCutAllFoodAchievement()
@@ -198,6 +272,8 @@ namespace SydaTia.Game
 
 		public void OnFoodUnlocked(int unlockedFoodId)
 		{
+			CheckUnlockAllFoodAchievement();
+			CheckUnlockFoodAchievement(unlockedFoodId);
 		}
 
 		private void CheckUnlockAllFoodAchievement()
@@ -238,6 +314,8 @@ namespace SydaTia.Game
 
 		public void OnKnifeUnlocked(int unlockedFoodId)
 		{
+			CheckUnlockAllKnifeAchievement();
+			CheckUnlockKnifeAchievement(unlockedFoodId);
 		}
 
 		private void CheckUnlockAllKnifeAchievement()
@@ -280,6 +358,7 @@ namespace SydaTia.Game
 
 		public void OnGetCoin()
 		{
+			CheckGetCoinAchievement();
 		}
 
 		private void CheckGetCoinAchievement()
@@ -292,6 +371,8 @@ namespace SydaTia.Game
 
 		public void OnUseSpeedBoost()
 		{
+			m_StaticsData.OnUseSpeedBoost();
+			CheckUseSpeedBoostAchievement();
 		}
 
 		private void CheckUseSpeedBoostAchievement()
@@ -301,6 +382,8 @@ namespace SydaTia.Game
 
 		public void OnUseGoldBoost()
 		{
+			m_StaticsData.OnUseGoldBoost();
+			CheckUseGoldBoostAchievement();
 		}
 
 		private void CheckUseGoldBoostAchievement()
@@ -310,6 +393,8 @@ namespace SydaTia.Game
 
 		public void OnUseCriticBoost()
 		{
+			m_StaticsData.OnUseCriticBoost();
+			CheckUseCriticBoostAchievement();
 		}
 
 		private void CheckUseCriticBoostAchievement()
@@ -319,6 +404,7 @@ namespace SydaTia.Game
 
 		public void OnUpgradePrestige()
 		{
+			CheckUpgrdePrestigeAchievement();
 		}
 
 		private void CheckUpgrdePrestigeAchievement()
@@ -328,6 +414,8 @@ namespace SydaTia.Game
 
 		public void OnClick()
 		{
+			m_StaticsData.OnClick();
+			CheckClickAchievement();
 		}
 
 		private void CheckClickAchievement()
@@ -337,6 +425,8 @@ namespace SydaTia.Game
 
 		public void OnCritic()
 		{
+			m_StaticsData.OnCritic();
+			CheckCriticAchievement();
 		}
 
 		private void CheckCriticAchievement()
@@ -346,6 +436,7 @@ namespace SydaTia.Game
 
 		public void OnUpgradeSkill(SkillType skillType)
 		{
+			CheckSkillAchievement(skillType, data => { });
 		}
 
 		private void CheckSkillAchievement(SkillType skillType, System.Action<AchievementData> callback)
