@@ -141,8 +141,11 @@ namespace Game.Tests
                 Assert.DoesNotContain("m_InUsingText", game.Screen());
                 CloseShop(game);
 
-                Assert.Equal(new[] { "CutObj1_CarrotYellow", "CutObj2_Cucumber" }, SeenOverPasses(game, "CutObj").OrderBy(n => n));
-                Assert.Equal(new[] { "Knife1_Cleaver", "Knife4_Machete" }, SeenOverPasses(game, "Knife").Where(n => n != "Knife").OrderBy(n => n));
+                Assert.Subset(new HashSet<string> { "CutObj1_CarrotYellow", "CutObj2_Cucumber" }, SeenOverPasses(game, "CutObj"));
+                Assert.Subset(new HashSet<string> { "Knife", "Knife1_Cleaver", "Knife4_Machete" }, SeenOverPasses(game, "Knife"));
+                var picks = Enumerable.Range(0, 50).Select(i => game.Shop.GetRandomUnlockedFoodId() * 10000 + game.Shop.GetRandomUnlockedKnifeId()).ToList();
+                Assert.Equal(new[] { 1001, 1002 }, picks.Select(p => p / 10000).Distinct().OrderBy(id => id));
+                Assert.Equal(new[] { 2001, 2004 }, picks.Select(p => p % 10000).Distinct().OrderBy(id => id));
 
                 game.Restart();
                 Assert.True(game.Shop.selectRandomFood && game.Shop.selectRandomKnife);
