@@ -34,8 +34,8 @@ namespace SydaTia.Game
         public double totalGetCoinNum; // 玩家获得的总的砖石数
 
         /// <summary>
-        /// Working copy of the current bank's coins; AddCoinNum writes it back to coinNumStrList so
-        /// it is saved.
+        /// Working copy of the current bank's coins; AddCoinNum and SetCoinNum write it back to
+        /// coinNumStrList so it is saved.
         /// </summary>
         private double m_CoinNum; // 砖石数量
         private PlayerInfoTimeObserver m_TimeObserver;
@@ -109,6 +109,7 @@ namespace SydaTia.Game
             // Overwrites the balance without touching totalGetCoinNum or achievements, so a set
             // never counts as income.
             m_CoinNum = num;
+            coinNumStrList[countryId - 1] = m_CoinNum.ToString();
             TSingleton<EventSystem>.S.Send(EventID.OnAddCoinNum);
             SetDataDirty();
         }
