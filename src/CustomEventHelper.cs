@@ -57,6 +57,8 @@ namespace SydaTia.Game
 			m_buyPlayerEventDataList.Add(new BuyPlayerEventData(5, 30));
 			m_buyPlayerEventDataList.Add(new BuyPlayerEventData(5, 40));
 
+			// Every rewarded ad ends with AddTotalWatchADCount, which sends OnWatchNewAD.
+			TSingleton<EventSystem>.S.Register(EventID.OnWatchNewAD, (key, args) => OnShowADEnd());
 		}
 
 		public void OnShowADEnd()

@@ -48,7 +48,12 @@ namespace Ixberex
             Action<bool, bool, bool, string> callback = m_Callback;
             if (callback != null)
             {
-                FrameworkRunner.Delay(null, () => callback(true, true, false, adName), 0f);
+                FrameworkRunner.Delay(null, () =>
+                {
+                    // The SDK counts rewarded videos in PlayerPrefs; the game reads the count.
+                    UnityEngine.PlayerPrefs.SetInt("Reward0", UnityEngine.PlayerPrefs.GetInt("Reward0", 0) + 1);
+                    callback(true, true, false, adName);
+                }, 0f);
             }
         }
     }
