@@ -131,7 +131,7 @@ namespace SydaTia.Game
 
             if (AbTestActor.IsInGarageSystemTest())
             {
-                m_View.NextValueText.text = m_Data.GetNextLevelValueUpStr();
+                m_View.NextValueText.text = m_Data.GetLevel() < m_Data.GetMaxLevel() ? m_Data.GetNextLevelValueUpStr() : "";
             }
 
             var progress = m_Data.GetBigUpgradeProgress();

@@ -281,7 +281,7 @@ namespace SydaTia.Game
         {
             // Kits are 0 (locked) after a prestige reset; the clamp lifts any add to at least 1.
             garageKit1Level += deltaLevel;
-            garageKit1Level = Mathf.Clamp(garageKit1Level, 1, 2500);
+            garageKit1Level = Mathf.Clamp(garageKit1Level, 1, TDGarageKit1ConfigTable.count - 1);
             TSingleton<EventSystem>.S.Send(EventID.OnSkillLevelUp, SkillType.GarageKit1);
             // The unlock event fires only when the result is exactly 1, e.g. 0 + 1. 0 + 3 lands at
             // 3 and sends none, and a negative delta at level 1 lands on 1 and sends it again. It
@@ -298,7 +298,7 @@ namespace SydaTia.Game
         public void AddGarageKit2Level(int deltaLevel)
         {
             garageKit2Level += deltaLevel;
-            garageKit2Level = Mathf.Clamp(garageKit2Level, 1, 2500);
+            garageKit2Level = Mathf.Clamp(garageKit2Level, 1, TDGarageKit2ConfigTable.count - 1);
             TSingleton<EventSystem>.S.Send(EventID.OnSkillLevelUp, SkillType.GarageKit2);
             if (garageKit2Level==1)
             {
@@ -309,7 +309,7 @@ namespace SydaTia.Game
         public void AddGarageKit3Level(int deltaLevel)
         {
             garageKit3Level += deltaLevel;
-            garageKit3Level = Mathf.Clamp(garageKit3Level, 1, 2500);
+            garageKit3Level = Mathf.Clamp(garageKit3Level, 1, TDGarageKit3ConfigTable.count - 1);
             TSingleton<EventSystem>.S.Send(EventID.OnSkillLevelUp, SkillType.GarageKit3);
             if (garageKit3Level==1)
             {
@@ -320,7 +320,7 @@ namespace SydaTia.Game
         public void AddGarageKit4Level(int deltaLevel)
         {
             garageKit4Level += deltaLevel;
-            garageKit4Level = Mathf.Clamp(garageKit4Level, 1, 2500);
+            garageKit4Level = Mathf.Clamp(garageKit4Level, 1, TDGarageKit4ConfigTable.count - 1);
             TSingleton<EventSystem>.S.Send(EventID.OnSkillLevelUp, SkillType.GarageKit4);
             if (garageKit4Level==1)
             {
@@ -331,7 +331,7 @@ namespace SydaTia.Game
         public void AddGarageKit5Level(int deltaLevel)
         {
             garageKit5Level += deltaLevel;
-            garageKit5Level = Mathf.Clamp(garageKit5Level, 1, 2500);
+            garageKit5Level = Mathf.Clamp(garageKit5Level, 1, TDGarageKit5ConfigTable.count - 1);
             TSingleton<EventSystem>.S.Send(EventID.OnSkillLevelUp, SkillType.GarageKit5);
             if (garageKit5Level==1)
             {
@@ -342,7 +342,7 @@ namespace SydaTia.Game
         public void AddGarageKit6Level(int deltaLevel)
         {
             garageKit6Level += deltaLevel;
-            garageKit6Level = Mathf.Clamp(garageKit6Level, 1, 2500);
+            garageKit6Level = Mathf.Clamp(garageKit6Level, 1, TDGarageKit6ConfigTable.count - 1);
             TSingleton<EventSystem>.S.Send(EventID.OnSkillLevelUp, SkillType.GarageKit6);
             if (garageKit6Level==1)
             {
@@ -353,7 +353,7 @@ namespace SydaTia.Game
         public void AddGarageKit7Level(int deltaLevel)
         {
             garageKit7Level += deltaLevel;
-            garageKit7Level = Mathf.Clamp(garageKit7Level, 1, 2500);
+            garageKit7Level = Mathf.Clamp(garageKit7Level, 1, TDGarageKit7ConfigTable.count - 1);
             TSingleton<EventSystem>.S.Send(EventID.OnSkillLevelUp, SkillType.GarageKit7);
             if (garageKit7Level==1)
             {
@@ -364,7 +364,7 @@ namespace SydaTia.Game
         public void AddGarageKit8Level(int deltaLevel)
         {
             garageKit8Level += deltaLevel;
-            garageKit8Level = Mathf.Clamp(garageKit8Level, 1, 2500);
+            garageKit8Level = Mathf.Clamp(garageKit8Level, 1, TDGarageKit8ConfigTable.count - 1);
             TSingleton<EventSystem>.S.Send(EventID.OnSkillLevelUp, SkillType.GarageKit8);
             if (garageKit8Level==1)
             {

@@ -132,8 +132,8 @@ namespace SydaTia.Game
 
 		public static double GetUpgradeLevelsCost(int fromLevel, int toLevel)
 		{
-			fromLevel = Mathf.Min(fromLevel, 2500);
-			toLevel = Mathf.Min(toLevel, 2500);
+			fromLevel = Mathf.Min(fromLevel, count - 1);
+			toLevel = Mathf.Min(toLevel, count - 1);
 			double cost = 0;
 			for (int i = fromLevel; i < toLevel; i++)
 			{

@@ -62,6 +62,7 @@ namespace SydaTia.Game
             // The id is spelled UIID.SettingPanle, while the prefab file is SettingPanel.
             UIDataTable.AddPanelData(UIID.SettingPanle, null, "GamePanels/SettingPanel", true, 0);
             UIDataTable.AddPanelData(UIID.MainGamePanel, null, "GamePanels/MainGamePanel");
+            UIDataTable.AddPanelData(UIID.GarageHomePanel, null, "GamePanels/GarageHomePanel");
             UIDataTable.AddPanelData(UIID.MainGamePanel2, null, "GamePanels/MainGamePanel2");
             UIDataTable.AddPanelData(UIID.MainGamePanel3, null, "GamePanels/MainGamePanel3");
             UIDataTable.AddPanelData(UIID.MainGamePanel4, null, "GamePanels/MainGamePanel4", true, 0);
