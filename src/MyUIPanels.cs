@@ -345,14 +345,6 @@ public class GuideWordsPanel : AbstractPanel
     private Text m_DisText;
     [SerializeField]
     private Transform m_Body;
-    [SerializeField]
-    private Button m_CloseBtn;
-
-    protected override void OnUIInit()
-    {
-        base.OnUIInit();
-        m_CloseBtn.onClick.AddListener(CloseSelfPanel);
-    }
 
     protected override void OnPanelOpen(params object[] args)
     {

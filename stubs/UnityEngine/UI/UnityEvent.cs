@@ -8,11 +8,21 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // Listeners run in the order they were added, over a snapshot taken when Invoke starts.
-    // Runtime listeners are not serialized, so a copy of the object starts without them.
+    // A call wired in the Inspector (a view): the method is sent to the target's components.
+    [Serializable]
+    public class PersistentCall
+    {
+        public GameObject m_Target;
+        public string m_MethodName;
+    }
+
+    // Listeners run in the order they were added, over a snapshot taken when Invoke starts, after the
+    // persistent calls. Runtime listeners are not serialized, so a copy of the object starts without them.
     [Serializable]
     public class UnityEvent
     {
+        public List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
         [NonSerialized]
         private List<UnityAction> m_Calls = new List<UnityAction>();
 
@@ -33,6 +43,10 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            foreach (PersistentCall call in m_PersistentCalls)
+            {
+                call.m_Target.SendMessage(call.m_MethodName);
+            }
             foreach (UnityAction call in m_Calls.ToArray())
             {
                 call();
