@@ -106,7 +106,7 @@ namespace SydaTia.Game
                         "",
                         () =>
                         {
-                            TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddCoinNum((int)m_RewardCount);
+                            TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddCoinNum(m_RewardCount);
                         },null
                         ));
                 }

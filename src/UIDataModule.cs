@@ -70,6 +70,7 @@ namespace SydaTia.Game
             // This is the only entry that passes false with 1; the others pass true, 0 or omit
             // both arguments.
             UIDataTable.AddPanelData(UIID.EffectActivePanel, null, "GamePanels/EffectActivePanel", false, 1);
+            UIDataTable.AddPanelData(UIID.FlyBoxRewardPanel, null, "GamePanels/FlyBoxRewardPanel", true, 0);
             UIDataTable.AddPanelData(UIID.ToastPanel, null, "GamePanels/ToastPanel");
             UIDataTable.AddPanelData(UIID.UpgradePrestigePanel, null, "GamePanels/UpgradePrestigePanel", true, 0);
             UIDataTable.AddPanelData(UIID.BoxWheelPanel, null, "GamePanels/BoxWheelPanel");
