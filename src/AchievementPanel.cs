@@ -73,9 +73,6 @@ namespace SydaTia.Game
                 // achievement index, which HandleEvent and OnPanelOpen rely on.
                 itemObj = Instantiate(m_ItemObj, m_ItemRoot);
                 int index = i;
-                // The item template waits hidden in the view; each copy is shown, named by its index.
-                itemObj.name = "Item" + index;
-                itemObj.SetActive(true);
                 data = TSingleton<AchievementMgr>.S.GetAchievementData(index);
                 itemObj.GetComponent<AchievementItem>().Init(
                     index,

@@ -133,15 +133,38 @@ namespace UnityEngine
             return true;
         }
 
-        // The names from below the object's panel (a child of a root canvas) down to the object, joined by '/'.
+        // The names from below the object's panel (a child of a root canvas) down to the object, joined by '/';
+        // a name its siblings share gets its place among them, as "Item(Clone)[2]".
         private static string Label(GameObject go)
         {
-            string label = go.name;
+            string label = Step(go.transform);
             for (Transform t = go.transform.m_Parent; t != null && t.m_Parent != null && t.m_Parent.GetComponent<Canvas>() == null; t = t.m_Parent)
             {
-                label = t.name + "/" + label;
+                label = Step(t) + "/" + label;
             }
             return label;
+        }
+
+        private static string Step(Transform t)
+        {
+            if (t.m_Parent == null)
+            {
+                return t.name;
+            }
+            int same = 0;
+            int index = 0;
+            foreach (Transform sibling in t.m_Parent.m_Children)
+            {
+                if (sibling == t)
+                {
+                    index = same;
+                }
+                if (sibling.name == t.name)
+                {
+                    same++;
+                }
+            }
+            return same > 1 ? t.name + "[" + index + "]" : t.name;
         }
 
         private static bool IsClickable(GameObject go)

@@ -238,6 +238,12 @@ namespace UnityEngine
                 }
                 return type == typeof(Color) ? (object)new Color(f[0], f[1], f[2], f[3]) : new Rect(f[0], f[1], f[2], f[3]);
             }
+            if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && v.GetString().StartsWith("@"))
+            {
+                // "@path": another view, a prefab asset under Resources.
+                var prefab = Resources.Load(v.GetString().Substring(1)) as GameObject ?? throw new FormatException("no view " + v.GetString());
+                return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+            }
             if (type == typeof(GameObject))
             {
                 return AtPath(v.GetString(), ctx).gameObject;

@@ -52,9 +52,9 @@ namespace Game.Tests
                 game.Run("click m_CloseBtn");
                 game.Run("wait 1");
                 game.Run("click m_AchievementBtn");
-                game.Run("click Item11/m_SelectedToggle");
+                game.Run("click AchievementItem(Clone)[11]/m_SelectedToggle");
                 Assert.Contains("m_ProgressText: 1/3", game.Screen());
-                game.Run("click Item22/m_SelectedToggle");
+                game.Run("click AchievementItem(Clone)[22]/m_SelectedToggle");
                 Assert.Contains("m_ProgressText: " + Statics.clickTime + "/100", game.Screen());
             }
         }
@@ -75,7 +75,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("[AchievementToastPanel]", game.Screen());
                 game.Run("click m_AchievementBtn");
                 Assert.Contains("m_AllProgressText: 2/23", game.Screen());
-                game.Run("click Item9/m_SelectedToggle");
+                game.Run("click AchievementItem(Clone)[9]/m_SelectedToggle");
                 Assert.Contains("m_GlobalText: " + string.Format(TDLanguageTable.Get("achievement_finishdata"), Achievement(9).globalFinish), game.Screen());
             }
         }
