@@ -69,6 +69,7 @@ namespace SydaTia.Game
             AddParticalPool("RabishBlock", 3, 1);
             AddParticalPool("CutFruitEffect", 3, 1);
             AddParticalPool("blindbox_effect", 3, 1);
+            AddParticalPool("top_effect", 1, 1);
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace SydaTia.Game
 
         private void ShowBuff()
         {
-            
+            Refresh();
         }
 
         private bool m_CanUpgrade;

@@ -514,6 +514,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
                 GetClickReward(rate, reward);
                 break;
 
+            case (int)EventID.OnWatchedAd:
             case (int)EventID.OnDailyBuffMgrInited:
                 RefrshBuffUI();
                 break;

@@ -115,7 +115,12 @@ namespace SydaTia.Game
 			string cost = GetData(level).cost;
 			if (AbTestActor.IsInGarageSystemTest())
 				cost = TDFoodValueATable.GetData(level).cost;
-			return double.Parse(cost);
+			double num = double.Parse(cost);
+			if (TSingleton<DailyBuffMgr>.S.CostDiscountBuffActive())
+			{
+				num *= 1f - TSingleton<DailyBuffMgr>.S.GetBuffValue;
+			}
+			return num;
 		}
 
 		public static double GetUpgradeLevelsCost(int fromLevel, int toLevel)
@@ -135,7 +140,12 @@ namespace SydaTia.Game
 			string value = GetData(level).value;
 			if (AbTestActor.IsInGarageSystemTest())
 				value = TDFoodValueATable.GetData(level).value;
-			return double.Parse(value);
+			double cutValue = double.Parse(value);
+			if (TSingleton<DailyBuffMgr>.S.FoodValueBuffActive())
+			{
+				cutValue *= TSingleton<DailyBuffMgr>.S.GetBuffValue;
+			}
+			return cutValue;
 		}
 
 		public static Ixberex.TDTableMetaData metaData

@@ -57,6 +57,17 @@ namespace Game.Tests
             Start();
         }
 
+        /// <summary>
+        /// Sends the game to the background, moves the saved last play time the given seconds
+        /// back, and brings the game back.
+        /// </summary>
+        public void Away(long seconds)
+        {
+            TSingleton<EventSystem>.S.Send(EngineEventID.OnApplicationPauseChange, true);
+            Player.lastPlayTime = ((long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds - seconds).ToString();
+            TSingleton<EventSystem>.S.Send(EngineEventID.OnApplicationPauseChange, false);
+        }
+
         public void Dispose()
         {
             EngineHost.Quit();
