@@ -9,8 +9,10 @@ namespace Ixberex
 {
     public class UIMgr : TMonoSingleton<UIMgr>
     {
-        // Sorting orders given to panels opened on top are this far apart.
+        // Sorting orders given to panels are this far apart; OpenTopPanel's panels start above TopLayer,
+        // so a panel opened with OpenPanel stays below them.
         private const int OrderStep = 10;
+        private const int TopLayer = 1000;
 
         private class PanelHandle
         {
@@ -28,17 +30,17 @@ namespace Ixberex
 
         public void OpenPanel<T>(T uiID, params object[] args)
         {
-            Open(uiID, null, args, null, -1);
+            Open(uiID, null, args, null, -1, false);
         }
 
         public void OpenPanel<T>(T uiID, Action<AbstractPanel> listener, params object[] args)
         {
-            Open(uiID, listener, args, null, -1);
+            Open(uiID, listener, args, null, -1, false);
         }
 
         public void OpenTopPanel<T>(T uiID, Action<AbstractPanel> listener = null, params object[] args)
         {
-            Open(uiID, listener, args, null, -1);
+            Open(uiID, listener, args, null, -1, true);
         }
 
         // The open panel of that id, or null (also null for a view without an AbstractPanel).
@@ -68,10 +70,10 @@ namespace Ixberex
 
         internal void OpenDependPanel<T>(AbstractPanel owner, T uiID, int sortingOrder, Action<AbstractPanel> listener, object[] args)
         {
-            Open(uiID, listener, args, m_Panels.Find(h => h.panel == owner), sortingOrder);
+            Open(uiID, listener, args, m_Panels.Find(h => h.panel == owner), sortingOrder, false);
         }
 
-        private void Open<T>(T uiID, Action<AbstractPanel> listener, object[] args, PanelHandle owner, int sortingOrder)
+        private void Open<T>(T uiID, Action<AbstractPanel> listener, object[] args, PanelHandle owner, int sortingOrder, bool onTop)
         {
             (Type, int) key = UIDataTable.Key(uiID);
             PanelHandle handle = Find(key);
@@ -105,10 +107,10 @@ namespace Ixberex
             }
             else
             {
-                int top = 0;
+                int top = onTop ? TopLayer : 0;
                 foreach (PanelHandle other in m_Panels)
                 {
-                    if (other != handle && !other.owners.Contains(handle))
+                    if (other != handle && !other.owners.Contains(handle) && (onTop || other.sortingOrder < TopLayer))
                     {
                         top = Math.Max(top, other.sortingOrder);
                     }
