@@ -93,7 +93,7 @@ namespace Game.Tests
             using (var game = new GameHost())
             {
                 game.Run("key G");
-                var hold = HoldButton("m_FoodValueBtn/m_Button");
+                var hold = HoldButton("m_ScrollView/Content/m_FoodValueBtn/m_Button");
 
                 // Buys at once, then after 0.7 s and 0.45 s more.
                 hold.OnPointerDown(new PointerEventData(null));
