@@ -68,5 +68,52 @@ namespace Game.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AWheelSpinPaysTheRowItStopsAt()
+        {
+            using (var game = new GameHost())
+            {
+                var drawn = new List<int>();
+                Application.LogCallback log = (text, trace, type) =>
+                {
+                    if (text.StartsWith("======random num======"))
+                    {
+                        drawn.Add(int.Parse(text.Substring(22)));
+                    }
+                };
+                Application.logMessageReceived += log;
+                try
+                {
+                    TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoxWheelPanel);
+                    var cuts = RecordCuts();
+                    var values = new Dictionary<string, Func<double>>
+                    {
+                        { "Gold", () => game.Player.GetCoinNum() - cuts.Sum() },
+                        { "Diamond", () => game.Player.GetDiamondNum() },
+                        { "FoodValueLv", () => game.Player.foodValuelLevel },
+                        { "AutoCutSpeedLv", () => game.Player.knifeSpeedLevel }
+                    };
+                    var before = values.ToDictionary(v => v.Key, v => v.Value());
+
+                    game.Run("click m_WheelBgBtn");
+                    game.Run("wait 2.5");
+                    Assert.Contains("button m_WheelBgBtn (disabled)", game.Screen());
+                    Assert.DoesNotContain("m_NoThxBtn", game.Screen());
+                    game.Run("wait 4");
+
+                    TDLuckyWheel row = TDLuckyWheelTable.GetData(TDLuckyWheelTable.CalcReward(drawn.Single()));
+                    foreach (var value in values)
+                    {
+                        Assert.Equal(before[value.Key] + (value.Key == row.itemContent ? row.GetRewardValue : 0), value.Value(), 6);
+                    }
+                    Assert.DoesNotContain("[BoxWheelPanel]", game.Screen());
+                }
+                finally
+                {
+                    Application.logMessageReceived -= log;
+                }
+            }
+        }
     }
 }
