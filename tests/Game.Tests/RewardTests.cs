@@ -115,5 +115,60 @@ namespace Game.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ATriedItemIsUsedAndItsAdsKeepIt()
+        {
+            foreach ((string config, UIID panel, string finish) in new[]
+                {
+                    ("{\"trial_time\": \"3\"}", UIID.BoxTryNewPanel, "[TryNewFinishPanel]"),
+                    ("{\"trial_time\": \"3\", \"trial_change\": \"1\"}", UIID.BoxTryNewPanelNew, "[TryNewFinishPanelNew]")
+                })
+            {
+                using (var game = new GameHost(config))
+                {
+                    TMonoSingleton<UIMgr>.S.OpenTopPanel(panel);
+                    game.Run("click m_AdBtn");
+                    game.Run("wait 1");
+
+                    OnTrialMgr trial = TSingleton<OnTrialMgr>.S;
+                    int id = trial.GetOnTrialId();
+                    string item = TDShopConfigTable.GetPrefabName(id) + "(Clone)";
+                    Assert.True(trial.IsFoodOnTrial() || trial.IsKnifeOnTrial());
+                    Assert.False(game.Shop.IsFoodBought(id) || game.Shop.IsKnifeBought(id));
+                    Assert.True(WaitFor(game, () => GameObject.Find(item) != null, 30));
+                    Assert.Contains("m_OnTrialTimeObj/Time: 00:0", game.Screen());
+
+                    Assert.True(WaitFor(game, () => game.Screen().Contains(finish), 5));
+                    Assert.DoesNotContain("m_OnTrialTimeObj", game.Screen());
+                    string need = game.Screen().Split('\n').Single(line => line.Contains("m_AdText")).Split('/').Last();
+                    for (int i = 0; i < int.Parse(need); i++)
+                    {
+                        game.Run("click m_AdBtn");
+                    }
+
+                    Assert.True(game.Shop.IsFoodBoughtByOntrial(id) && game.Shop.curSelectedFoodId == id
+                        || game.Shop.IsKnifeBoughtByOnTrial(id) && game.Shop.curSelectedKnifeId == id);
+                    Assert.Contains("[EffectActivePanel]", game.Screen());
+                    Assert.True(WaitFor(game, () => GameObject.Find(item) != null, 30));
+                }
+            }
+        }
+
+        [Fact]
+        public void WhileATrialRunsTheTryNewRewardGivesWayToTheMoneyBox()
+        {
+            using (var game = new GameHost())
+            {
+                TSingleton<OnTrialMgr>.S.StartOnTrial(ShopItemType.Food, 1005);
+                for (int i = 0; i < 10; i++)
+                {
+                    MainGamePanel.ShowRandomRewardPanel();
+                }
+
+                Assert.DoesNotContain("[BoxTryNewPanel]", game.Screen());
+                Assert.Contains("[BoxRewardMoneyPanel]", game.Screen());
+            }
+        }
     }
 }
