@@ -42,6 +42,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CuttingFillsTheBarOpensARewardAtAThirdAndTheNineBoxAtTheEnd()
+        {
+            using (var game = new GameHost())
+            {
+                var cuts = Record(EventID.OnCutObj);
+
+                Assert.True(WaitFor(game, () => RewardPanels.Any(game.Screen().Contains), 200));
+                Assert.Equal(40, cuts.Count);
+
+                for (int i = 40; i < 120; i++)
+                {
+                    TSingleton<EventSystem>.S.Send(EventID.OnCutObj);
+                }
+                Assert.Contains("[NineBoxPanel]", game.Screen());
+                Assert.Equal(1, game.Player.clickRewardTime);
+            }
+        }
+
+        [Fact]
         public void TheMoneyBoxAdPaysThreeTimesAndNoThanksOnce()
         {
             foreach ((string config, UIID panel, string button, int rate) in new[]
@@ -168,6 +187,34 @@ namespace Game.Tests
 
                 Assert.DoesNotContain("[BoxTryNewPanel]", game.Screen());
                 Assert.Contains("[BoxRewardMoneyPanel]", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void TheNineBoxOpensNineCardsWithAKeyEach()
+        {
+            using (var game = new GameHost())
+            {
+                TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.NineBoxPanel);
+                var cuts = RecordCuts();
+                Func<string> state = () => string.Join(" ", game.Player.GetCoinNum() - cuts.Sum(), game.Player.GetDiamondNum(),
+                    game.Player.foodValuelLevel, game.Player.knifeCriticLevel, game.Shop.boughtFoodIdList.Count,
+                    game.Shop.boughtKnifeIdList.Count, game.Shop.boughtBoardIdList.Count);
+
+                for (int i = 0; i < 9; i++)
+                {
+                    if (i == 3 || i == 6)
+                    {
+                        Assert.StartsWith("no such button", game.Run("click m_Items" + i + "/m_Btn"));
+                        game.Run("click m_AdBtn");
+                    }
+                    string before = state();
+                    Assert.Equal("", game.Run("click m_Items" + i + "/m_Btn"));
+                    Assert.NotEqual(before, state());
+                }
+
+                game.Run("click m_CloseBtn");
+                Assert.DoesNotContain("[NineBoxPanel]", game.Screen());
             }
         }
     }
