@@ -86,6 +86,7 @@ namespace SydaTia.Game
             UIDataTable.AddPanelData(UIID.BoxTryNewPanelNew, null, "GamePanels/BoxTryNewPanelNew", true, 0);
             UIDataTable.AddPanelData(UIID.TryNewFinishPanelNew, null, "GamePanels/TryNewFinishPanelNew", true, 0);
             UIDataTable.AddPanelData(UIID.NineBoxPanel, null, "GamePanels/NineBoxPanel", true, 0);
+            UIDataTable.AddPanelData(UIID.BigBoxPanel, null, "GamePanels/BigBoxPanel", true, 0);
         }
     }
 }

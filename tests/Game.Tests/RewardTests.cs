@@ -217,5 +217,28 @@ namespace Game.Tests
                 Assert.DoesNotContain("[NineBoxPanel]", game.Screen());
             }
         }
+
+        [Fact]
+        public void TheBigBoxAdOpensItAndGetPaysCoinsAndDiamonds()
+        {
+            using (var game = new GameHost())
+            {
+                TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BigBoxPanel);
+                var paid = Record(EventID.OnGetBigBoxMoneyAndDiamond);
+                var cuts = RecordCuts();
+                double coins = game.Player.GetCoinNum();
+
+                Assert.StartsWith("no such button", game.Run("click m_GetBtn"));
+                game.Run("click m_BoxBtn");
+                game.Run("wait 0.1");
+                game.Run("click m_GetBtn");
+                game.Run("wait 2.5");
+
+                Assert.Equal(coins + (double)paid.Single()[0] + cuts.Sum(), game.Player.GetCoinNum(), 6);
+                Assert.InRange((int)paid[0][1], 10, 14);
+                Assert.Equal((int)paid[0][1], game.Player.GetDiamondNum());
+                Assert.DoesNotContain("[BigBoxPanel]", game.Screen());
+            }
+        }
     }
 }
