@@ -240,5 +240,30 @@ namespace Game.Tests
                 Assert.DoesNotContain("[BigBoxPanel]", game.Screen());
             }
         }
+
+        [Fact]
+        public void AGoldRoundBringsAGoldFoodThenARewardOrTheNineBox()
+        {
+            using (var game = new GameHost())
+            {
+                var cuts = Record(EventID.OnCutObj);
+                TSingleton<GoldBoxMgr>.S.OnGold = true;
+                Assert.True(WaitFor(game, () => GameObject.Find("CutObj0_CarrotGold(Clone)") != null, 5));
+                Assert.True(WaitFor(game, () => TSingleton<GoldBoxMgr>.S.IsCuttingGold, 60));
+                for (int i = 0; i < 50 && GameObject.Find("CutGoldEffect(Clone)") == null; i++)
+                {
+                    game.Run("tap");
+                    game.Run("wait 0.1");
+                }
+                Assert.NotNull(GameObject.Find("CutGoldEffect(Clone)"));
+                Assert.True(WaitFor(game, () => !TSingleton<GoldBoxMgr>.S.OnGold, 60));
+                Assert.True(cuts.Count < 40 && RewardPanels.Any(game.Screen().Contains));
+
+                TSingleton<GoldBoxMgr>.S.OnBox = true;
+                Assert.True(WaitFor(game, () => GameObject.Find("CutObj0_GoldBrick1(Clone)") != null, 5));
+                Assert.True(WaitFor(game, () => game.Screen().Contains("[NineBoxPanel]"), 90));
+                Assert.False(TSingleton<GoldBoxMgr>.S.OnBox);
+            }
+        }
     }
 }
