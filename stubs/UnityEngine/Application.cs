@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Application, Debug, Screen and the platform/language/log enums.
+// Stand-in for UnityEngine (Unity engine): Application, Debug, Screen and the language/log enums.
 using System;
 using System.IO;
 
@@ -9,8 +9,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-
-        public static int targetFrameRate { get; set; } = -1;
 
         public static string dataPath
         {
@@ -27,44 +25,9 @@ namespace UnityEngine
             }
         }
 
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(dataPath, "StreamingAssets"); }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.Android; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return true; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static string version
-        {
-            get { return "1.0"; }
-        }
-
-        public static SystemLanguage systemLanguage
-        {
-            get { return SystemLanguage.English; }
-        }
-
         public static void OpenURL(string url)
         {
             Debug.Log("OpenURL " + url);
-        }
-
-        public static void Quit()
-        {
-            EngineHost.Quit();
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
@@ -98,21 +61,6 @@ namespace UnityEngine
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (where.Length > 0 ? " (" + where + ")" : ""), stackTrace);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            LogWarning(string.Format(format, args));
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f)
         {
         }
@@ -137,17 +85,11 @@ namespace UnityEngine
         {
             get { return 1920; }
         }
-
-        public static float dpi
-        {
-            get { return 420f; }
-        }
     }
 
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception
@@ -159,63 +101,12 @@ namespace UnityEngine
         DontRequireReceiver
     }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
-    }
-
     public enum SystemLanguage
     {
-        Afrikaans,
-        Arabic,
-        Basque,
-        Belarusian,
-        Bulgarian,
-        Catalan,
-        Chinese,
-        Czech,
-        Danish,
-        Dutch,
         English,
-        Estonian,
-        Faroese,
-        Finnish,
-        French,
         German,
-        Greek,
-        Hebrew,
-        Hungarian,
-        Icelandic,
-        Indonesian,
         Italian,
         Japanese,
-        Korean,
-        Latvian,
-        Lithuanian,
-        Norwegian,
-        Polish,
-        Portuguese,
-        Romanian,
-        Russian,
-        SerboCroatian,
-        Slovak,
-        Slovenian,
-        Spanish,
-        Swedish,
-        Thai,
-        Turkish,
-        Ukrainian,
-        Vietnamese,
-        ChineseSimplified,
-        ChineseTraditional,
-        Unknown
+        Spanish
     }
 }

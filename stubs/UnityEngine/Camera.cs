@@ -5,10 +5,13 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        private float m_FieldOfView = 60f;
+        // Vertical, in degrees.
+        private const float FieldOfView = 60f;
+        // Half the view height in world units.
+        private const float OrthographicSize = 5f;
+        private const float NearClipPlane = 0.3f;
+
         private bool m_Orthographic;
-        private float m_OrthographicSize = 5f;
-        private float m_NearClipPlane = 0.3f;
         private DepthTextureMode m_DepthTextureMode;
 
         // The first enabled camera in the scene tagged "MainCamera".
@@ -27,30 +30,10 @@ namespace UnityEngine
             }
         }
 
-        // Vertical, in degrees.
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
         public bool orthographic
         {
             get { return m_Orthographic; }
             set { m_Orthographic = value; }
-        }
-
-        // Half the view height in world units.
-        public float orthographicSize
-        {
-            get { return m_OrthographicSize; }
-            set { m_OrthographicSize = value; }
-        }
-
-        public float nearClipPlane
-        {
-            get { return m_NearClipPlane; }
-            set { m_NearClipPlane = value; }
         }
 
         public float aspect
@@ -67,7 +50,7 @@ namespace UnityEngine
         // From the near plane through the screen point (pixels, origin bottom left).
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector3 onNear = ViewToWorld(position, m_NearClipPlane);
+            Vector3 onNear = ViewToWorld(position, NearClipPlane);
             Vector3 direction = m_Orthographic ? transform.rotation * Vector3.forward : onNear - transform.position;
             return new Ray(onNear, direction);
         }
@@ -82,7 +65,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float halfHeight = m_Orthographic ? m_OrthographicSize : HalfHeightTan() * local.z;
+            float halfHeight = m_Orthographic ? OrthographicSize : HalfHeightTan() * local.z;
             float halfWidth = halfHeight * aspect;
             return new Vector3((local.x / halfWidth + 1f) * 0.5f * Screen.width,
                 (local.y / halfHeight + 1f) * 0.5f * Screen.height, local.z);
@@ -92,14 +75,14 @@ namespace UnityEngine
         {
             float nx = screen.x / Screen.width * 2f - 1f;
             float ny = screen.y / Screen.height * 2f - 1f;
-            float halfHeight = m_Orthographic ? m_OrthographicSize : HalfHeightTan() * depth;
+            float halfHeight = m_Orthographic ? OrthographicSize : HalfHeightTan() * depth;
             float halfWidth = halfHeight * aspect;
             return transform.position + transform.rotation * new Vector3(nx * halfWidth, ny * halfHeight, depth);
         }
 
         private float HalfHeightTan()
         {
-            return (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            return (float)Math.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad);
         }
     }
 }

@@ -1,7 +1,5 @@
-// Stand-in for UnityEngine (Unity engine): Component, Behaviour and MonoBehaviour with coroutines and Invoke.
-using System;
+// Stand-in for UnityEngine (Unity engine): Component, Behaviour and MonoBehaviour with coroutines.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -22,7 +20,6 @@ namespace UnityEngine
         public string tag
         {
             get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
         }
 
         public bool CompareTag(string tag)
@@ -35,49 +32,14 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return m_GameObject.GetComponents(type);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentInChildren<T>(includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren(type, includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(type, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_GameObject.GetComponentInParent<T>();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return m_GameObject.GetComponentInParent(type);
         }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -117,7 +79,6 @@ namespace UnityEngine
         internal bool m_Awoken;
         internal bool m_Started;
         internal bool m_EnableCalled;
-        private readonly List<KeyValuePair<string, Coroutine>> m_Invokes = new List<KeyValuePair<string, Coroutine>>();
 
         // Runs the routine up to its first yield now; null (with an error) on an inactive object, as in Unity.
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -136,92 +97,6 @@ namespace UnityEngine
             {
                 routine.Stop();
             }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Scene.Coroutines)
-            {
-                if (co.m_Owner == this && co.m_Routine == routine)
-                {
-                    co.Stop();
-                }
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Scene.Coroutines)
-            {
-                if (co.m_Owner == this)
-                {
-                    co.Stop();
-                }
-            }
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            InvokeRepeating(methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Coroutine co = StartCoroutine(InvokeRoutine(methodName, time, repeatRate));
-            if (co != null)
-            {
-                m_Invokes.Add(new KeyValuePair<string, Coroutine>(methodName, co));
-            }
-        }
-
-        private IEnumerator InvokeRoutine(string methodName, float time, float repeatRate)
-        {
-            yield return new WaitForSeconds(time);
-            while (true)
-            {
-                Scene.SendMessage(this, methodName, null, false);
-                if (repeatRate < 0f)
-                {
-                    yield break;
-                }
-                yield return new WaitForSeconds(repeatRate);
-            }
-        }
-
-        public void CancelInvoke()
-        {
-            foreach (KeyValuePair<string, Coroutine> invoke in m_Invokes)
-            {
-                invoke.Value.Stop();
-            }
-            m_Invokes.Clear();
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            foreach (KeyValuePair<string, Coroutine> invoke in m_Invokes)
-            {
-                if (invoke.Key == methodName)
-                {
-                    invoke.Value.Stop();
-                }
-            }
-            m_Invokes.RemoveAll(i => i.Key == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return m_Invokes.Exists(i => !i.Value.m_Done);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return m_Invokes.Exists(i => i.Key == methodName && !i.Value.m_Done);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 

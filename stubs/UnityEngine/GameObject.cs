@@ -81,11 +81,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -95,12 +90,9 @@ namespace UnityEngine
         {
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (GetComponent(require.m_Type) == null)
                 {
-                    if (needed != null && GetComponent(needed) == null)
-                    {
-                        AddComponent(needed);
-                    }
+                    AddComponent(require.m_Type);
                 }
             }
             if (componentType == typeof(RectTransform))
@@ -163,20 +155,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var result = new List<T>();
-            Collect(this, typeof(T), result, false, true);
-            return result.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            var result = new List<Component>();
-            Collect(this, type, result, false, true);
-            return result.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
@@ -193,13 +171,6 @@ namespace UnityEngine
         {
             var result = new List<T>();
             Collect(this, typeof(T), result, true, includeInactive);
-            return result.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var result = new List<Component>();
-            Collect(this, type, result, true, includeInactive);
             return result.ToArray();
         }
 
@@ -283,23 +254,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Scene.Objects)
-            {
-                if (!go.m_Destroyed && go.activeInHierarchy && go.tag == tag)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
         }
     }
 }

@@ -39,21 +39,6 @@ namespace UnityEngine
             }
         }
 
-        public static T FromJson<T>(string json)
-        {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            object obj = Cloner.CreateInstance(type);
-            using (JsonDocument doc = JsonDocument.Parse(json))
-            {
-                ReadObject(doc.RootElement, obj);
-            }
-            return obj;
-        }
-
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             using (JsonDocument doc = JsonDocument.Parse(json))

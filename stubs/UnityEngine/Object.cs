@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine (Unity engine): Object with Unity's "fake null", Instantiate, Destroy and the Find helpers.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -26,11 +25,6 @@ namespace UnityEngine
                     m_Name = value;
                 }
             }
-        }
-
-        public int GetInstanceID()
-        {
-            return m_InstanceId;
         }
 
         public override string ToString()
@@ -92,11 +86,6 @@ namespace UnityEngine
             return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, false, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Cloner.Clone(original, null, false, null, null);
@@ -105,16 +94,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Clone(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Clone(original, null, false, position, rotation);
         }
 
         // The object goes at the end of the frame (or after t seconds of game time).
@@ -132,10 +111,6 @@ namespace UnityEngine
             {
                 Scene.DestroyNow(obj);
             }
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         public static T FindObjectOfType<T>() where T : Object

@@ -5,7 +5,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    // Ints, floats and strings are kept apart: GetInt on a key holding a string gives the default.
+    // Ints and strings are kept apart: GetInt on a key holding a string gives the default.
     public static class PlayerPrefs
     {
         private static Dictionary<string, object> s_Values;
@@ -32,11 +32,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out object value) && value is int i ? i : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out object value) && value is float f ? f : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Values.TryGetValue(key, out object value) && value is string s ? s : defaultValue;
@@ -47,39 +42,19 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value;
-        }
-
         public static void SetString(string key, string value)
         {
             Values[key] = value;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-        }
-
-        // {"ints": {..}, "floats": {..}, "strings": {..}}
+        // {"ints": {..}, "strings": {..}}
         public static void Save()
         {
             using (FileStream stream = File.Create(FilePath))
             using (var writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = true }))
             {
                 writer.WriteStartObject();
-                foreach (string section in new[] { "ints", "floats", "strings" })
+                foreach (string section in new[] { "ints", "strings" })
                 {
                     writer.WriteStartObject(section);
                     foreach (KeyValuePair<string, object> pair in Values)
@@ -87,10 +62,6 @@ namespace UnityEngine
                         if (pair.Value is int i && section == "ints")
                         {
                             writer.WriteNumber(pair.Key, i);
-                        }
-                        else if (pair.Value is float f && section == "floats")
-                        {
-                            writer.WriteNumber(pair.Key, f);
                         }
                         else if (pair.Value is string s && section == "strings")
                         {
@@ -116,8 +87,7 @@ namespace UnityEngine
                 {
                     foreach (JsonProperty pair in section.Value.EnumerateObject())
                     {
-                        s_Values[pair.Name] = section.Name == "ints" ? pair.Value.GetInt32()
-                            : section.Name == "floats" ? pair.Value.GetSingle() : (object)pair.Value.GetString();
+                        s_Values[pair.Name] = section.Name == "ints" ? pair.Value.GetInt32() : (object)pair.Value.GetString();
                     }
                 }
             }

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine (Unity engine): renderers, materials, shaders, sprites, meshes, particle systems and gizmos (state only, nothing is drawn).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -17,7 +15,6 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-            set { SetFirst(value); }
         }
 
         public Material[] sharedMaterials
@@ -42,7 +39,6 @@ namespace UnityEngine
                 }
                 return m_Materials[0];
             }
-            set { SetFirst(value); }
         }
 
         private void SetFirst(Material value)
@@ -57,11 +53,9 @@ namespace UnityEngine
     {
     }
 
+    // Keeps no values: nothing is drawn and nobody reads them back.
     public class Material : Object
     {
-        private Shader m_Shader;
-        private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         internal Renderer m_Owner;
 
         internal Material()
@@ -70,45 +64,19 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            m_Shader = shader;
         }
 
         public Material(Material source)
         {
             name = source.name;
-            m_Shader = source.m_Shader;
-            m_Floats = new Dictionary<string, float>(source.m_Floats);
-            m_Colors = new Dictionary<string, Color>(source.m_Colors);
-        }
-
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set { m_Shader = value; }
         }
 
         public void SetFloat(string name, float value)
         {
-            m_Floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            m_Floats.TryGetValue(name, out value);
-            return value;
         }
 
         public void SetColor(string name, Color value)
         {
-            m_Colors[name] = value;
-        }
-
-        public Color GetColor(string name)
-        {
-            Color value;
-            m_Colors.TryGetValue(name, out value);
-            return value;
         }
     }
 
@@ -158,7 +126,6 @@ namespace UnityEngine
         public Mesh sharedMesh
         {
             get { return m_Mesh; }
-            set { m_Mesh = value; }
         }
 
         // On first read the filter swaps its shared mesh for its own copy (a new one when it has none).
@@ -175,30 +142,14 @@ namespace UnityEngine
                 }
                 return m_Mesh;
             }
-            set { m_Mesh = value; }
         }
     }
 
+    // Nothing plays, so there is nothing to stop.
     public class ParticleSystem : Component
     {
-        private bool m_IsPlaying = true;
-
-        public bool isPlaying
-        {
-            get { return m_IsPlaying; }
-        }
-
         public void Stop(bool withChildren = true)
         {
-            if (!withChildren)
-            {
-                m_IsPlaying = false;
-                return;
-            }
-            foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
-            {
-                system.m_IsPlaying = false;
-            }
         }
     }
 

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         internal static int s_FrameCount;
         internal static double s_Time;
-        internal static double s_UnscaledTime;
         internal static bool s_InFixedStep;
 
         public static float timeScale { get; set; } = 1f;
@@ -31,17 +30,6 @@ namespace UnityEngine
             get { return (float)s_Time; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)s_UnscaledTime; }
-        }
-
-        // Simulated: the host's clock, not the wall clock.
-        public static float realtimeSinceStartup
-        {
-            get { return (float)s_UnscaledTime; }
-        }
-
         public static int frameCount
         {
             get { return s_FrameCount; }
@@ -51,14 +39,12 @@ namespace UnityEngine
         {
             s_FrameCount++;
             s_Time += EngineHost.FrameTime * timeScale;
-            s_UnscaledTime += EngineHost.FrameTime;
         }
 
         internal static void Reset()
         {
             s_FrameCount = 0;
             s_Time = 0;
-            s_UnscaledTime = 0;
             s_InFixedStep = false;
             timeScale = 1f;
         }

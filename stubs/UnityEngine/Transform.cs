@@ -67,11 +67,6 @@ namespace UnityEngine
             get { return rotation * Vector3.right; }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -86,11 +81,6 @@ namespace UnityEngine
             }
         }
 
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
-        }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 inParent = m_LocalRotation * Mul(m_LocalScale, point) + m_LocalPosition;
@@ -101,26 +91,6 @@ namespace UnityEngine
         {
             Vector3 inParent = m_Parent == null ? point : m_Parent.InverseTransformPoint(point);
             return Div(Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition), m_LocalScale);
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position = position + TransformDirection(translation);
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
         }
 
         public Transform parent
@@ -207,11 +177,6 @@ namespace UnityEngine
             return current;
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? Scene.Roots().IndexOf(gameObject) : m_Parent.m_Children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -221,11 +186,6 @@ namespace UnityEngine
             List<Transform> siblings = m_Parent.m_Children;
             siblings.Remove(this);
             siblings.Insert(System.Math.Max(0, System.Math.Min(index, siblings.Count)), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public void SetAsLastSibling()

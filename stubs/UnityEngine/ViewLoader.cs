@@ -364,11 +364,6 @@ namespace UnityEngine
         // Fills the unset serialized GameObject/Component fields of a component (game and framework classes, not the
         // engine's own) with a descendant named like the field, made when missing; other null serialized values
         // (strings, arrays, lists, [Serializable] classes) become empty, as Unity never leaves them null.
-        internal static void AutoFill(Component component)
-        {
-            AutoFill(component, 0);
-        }
-
         private static void AutoFill(Component component, int depth)
         {
             for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)

@@ -62,6 +62,6 @@ namespace Ixberex
 
     public class I18Mgr : TSingleton<I18Mgr>
     {
-        public SystemLanguage language { get; set; } = SystemLanguage.English;
+        public SystemLanguage language { get; } = SystemLanguage.English;
     }
 }

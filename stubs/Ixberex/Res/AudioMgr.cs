@@ -1,6 +1,5 @@
-// Stand-in for the Ixberex framework (in-house): AudioMgr, which plays nothing: it logs and remembers the sounds asked for.
+// Stand-in for the Ixberex framework (in-house): AudioMgr, which plays nothing: it logs the sounds asked for.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Ixberex
@@ -9,16 +8,8 @@ namespace Ixberex
     {
         private const string MusicKey = "audio_music_enable";
         private const string SoundKey = "audio_sound_enable";
-        private const int KeptSounds = 20;
 
-        private readonly List<string> m_RecentSounds = new List<string>();
         private int m_NextId;
-
-        // The names of the last sounds played, oldest first.
-        public IReadOnlyList<string> recentSounds
-        {
-            get { return m_RecentSounds; }
-        }
 
         // Both switches are kept in PlayerPrefs, so they last across runs.
         public bool isMusicEnable
@@ -40,7 +31,7 @@ namespace Ixberex
             {
                 return -1;
             }
-            Record(name);
+            Log.i("sound " + name);
             return ++m_NextId;
         }
 
@@ -48,17 +39,7 @@ namespace Ixberex
         {
             if (isSoundEnable)
             {
-                Record(name);
-            }
-        }
-
-        private void Record(string name)
-        {
-            Log.i("sound " + name);
-            m_RecentSounds.Add(name);
-            if (m_RecentSounds.Count > KeptSounds)
-            {
-                m_RecentSounds.RemoveAt(0);
+                Log.i("sound " + name);
             }
         }
     }

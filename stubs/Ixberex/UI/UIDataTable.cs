@@ -11,7 +11,6 @@ namespace Ixberex
         public static string PREFIX_PATH = "{0}";
 
         public string path;
-        public bool isABMode;
 
         // The path for Resources.Load: the formatted path without a leading "Resources/".
         public string resourcesPath
@@ -32,23 +31,22 @@ namespace Ixberex
     public static class UIDataTable
     {
         private static readonly Dictionary<(Type, int), PanelData> s_Panels = new Dictionary<(Type, int), PanelData>();
-        private static bool s_ABMode;
 
         static UIDataTable()
         {
             EngineHost.ResetHooks += Clear;
         }
 
+        // Views are always read from Resources, so the mode changes nothing.
         public static void SetABMode(bool abMode)
         {
-            s_ABMode = abMode;
         }
 
         // The second argument is the panel's class in the framework; the game always passes null,
         // and the class is found on the view instead. The last two (cache flags) are not used.
         public static void AddPanelData<T>(T uiID, Type panelType, string path, bool singleton = true, int cacheCount = 0)
         {
-            s_Panels[Key(uiID)] = new PanelData { path = path, isABMode = s_ABMode };
+            s_Panels[Key(uiID)] = new PanelData { path = path };
         }
 
         internal static PanelData Get<T>(T uiID)
@@ -66,7 +64,6 @@ namespace Ixberex
         private static void Clear()
         {
             s_Panels.Clear();
-            s_ABMode = false;
             PanelData.PREFIX_PATH = "{0}";
             PageData.PREFIX_PATH = "{0}";
         }

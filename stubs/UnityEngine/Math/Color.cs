@@ -28,51 +28,8 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-        public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        public static Color operator +(Color x, Color y)
-        {
-            return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-        }
-
-        public static Color operator -(Color x, Color y)
-        {
-            return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-        }
-
-        public static Color operator *(Color x, Color y)
-        {
-            return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-        }
-
-        public static Color operator *(Color x, float d)
-        {
-            return new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-        }
-
-        public static Color operator *(float d, Color x)
-        {
-            return new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-        }
-
-        // Equal when closer than 1e-5, as Unity compares colours.
-        public static bool operator ==(Color x, Color y)
-        {
-            Color d = x - y;
-            return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 9.99999944E-11f;
-        }
-
-        public static bool operator !=(Color x, Color y)
-        {
-            return !(x == y);
-        }
 
         public bool Equals(Color other)
         {

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
 
         public static int Min(int a, int b)
         {
@@ -42,11 +41,6 @@ namespace UnityEngine
         public static float Clamp01(float value)
         {
             return Clamp(value, 0f, 1f);
-        }
-
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
         }
 
         public static float Abs(float value)

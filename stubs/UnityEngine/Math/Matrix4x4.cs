@@ -11,8 +11,6 @@ namespace UnityEngine
         public float m20, m21, m22, m23;
         public float m30, m31, m32, m33;
 
-        public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
         public float this[int row, int column]
         {
             get
@@ -86,69 +84,6 @@ namespace UnityEngine
             return m;
         }
 
-        // Gauss-Jordan elimination; a singular matrix gives zero.
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                double[,] a = new double[4, 8];
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        a[r, c] = this[r, c];
-                    }
-                    a[r, r + 4] = 1.0;
-                }
-                for (int col = 0; col < 4; col++)
-                {
-                    int pivot = col;
-                    for (int r = col + 1; r < 4; r++)
-                    {
-                        if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col]))
-                        {
-                            pivot = r;
-                        }
-                    }
-                    if (Math.Abs(a[pivot, col]) < 1e-12)
-                    {
-                        return zero;
-                    }
-                    for (int c = 0; c < 8; c++)
-                    {
-                        double t = a[col, c];
-                        a[col, c] = a[pivot, c];
-                        a[pivot, c] = t;
-                    }
-                    double p = a[col, col];
-                    for (int c = 0; c < 8; c++)
-                    {
-                        a[col, c] /= p;
-                    }
-                    for (int r = 0; r < 4; r++)
-                    {
-                        if (r != col)
-                        {
-                            double f = a[r, col];
-                            for (int c = 0; c < 8; c++)
-                            {
-                                a[r, c] -= f * a[col, c];
-                            }
-                        }
-                    }
-                }
-                Matrix4x4 m = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        m[r, c] = (float)a[r, c + 4];
-                    }
-                }
-                return m;
-            }
-        }
-
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
             Matrix4x4 m = new Matrix4x4();
@@ -160,30 +95,6 @@ namespace UnityEngine
                 }
             }
             return m;
-        }
-
-        // With the projective divide.
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            Vector3 v = MultiplyPoint3x4(p);
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            return v / w;
-        }
-
-        public Vector3 MultiplyPoint3x4(Vector3 p)
-        {
-            return new Vector3(
-                m00 * p.x + m01 * p.y + m02 * p.z + m03,
-                m10 * p.x + m11 * p.y + m12 * p.z + m13,
-                m20 * p.x + m21 * p.y + m22 * p.z + m23);
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(
-                m00 * v.x + m01 * v.y + m02 * v.z,
-                m10 * v.x + m11 * v.y + m12 * v.z,
-                m20 * v.x + m21 * v.y + m22 * v.z);
         }
     }
 }

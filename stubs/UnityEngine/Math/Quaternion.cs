@@ -45,10 +45,6 @@ namespace UnityEngine
                 }
                 return new Vector3(WrapDegrees(ex), WrapDegrees(ey), WrapDegrees(ez));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         public static Quaternion Euler(float x, float y, float z)
@@ -93,17 +89,6 @@ namespace UnityEngine
             Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
-        }
-
-        // Equal when they turn the same way, as Unity compares rotations.
-        public static bool operator ==(Quaternion a, Quaternion b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w > 0.999999f;
-        }
-
-        public static bool operator !=(Quaternion a, Quaternion b)
-        {
-            return !(a == b);
         }
 
         public bool Equals(Quaternion other)

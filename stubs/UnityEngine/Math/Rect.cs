@@ -18,11 +18,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Vector2 size { get { return new Vector2(width, height); } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-        public Vector2 min { get { return new Vector2(x, y); } }
-        public Vector2 max { get { return new Vector2(x + width, y + height); } }
-
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);

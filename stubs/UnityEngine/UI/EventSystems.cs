@@ -28,15 +28,9 @@ namespace UnityEngine.EventSystems
         }
     }
 
+    // Only named by the event data; the host passes none.
     public class EventSystem : UIBehaviour
     {
-        public static EventSystem current { get; set; }
-
-        // The host's taps land on the game view, never on a UI object.
-        public bool IsPointerOverGameObject()
-        {
-            return false;
-        }
     }
 
     public class BaseEventData
@@ -48,19 +42,8 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public Vector2 position { get; set; }
-        public InputButton button { get; set; }
-        public int pointerId { get; set; }
     }
 }

@@ -30,7 +30,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         // Only a button that is active, enabled and interactable reacts.
@@ -60,7 +59,6 @@ namespace UnityEngine.UI
         public ToggleGroup group
         {
             get { return m_Group; }
-            set { m_Group = value; }
         }
 
         // A new value fires onValueChanged. In an active group, turning on turns the others off,
@@ -106,7 +104,6 @@ namespace UnityEngine.UI
         public bool allowSwitchOff
         {
             get { return m_AllowSwitchOff; }
-            set { m_AllowSwitchOff = value; }
         }
 
         // The group's toggles are the active, enabled ones in the scene that name it.
