@@ -153,6 +153,30 @@ namespace UnityEngine
             {
                 return type.IsValueType ? Activator.CreateInstance(type) : null;
             }
+            object scalar = ReadScalar(v, type);
+            if (scalar != null)
+            {
+                return scalar;
+            }
+            if (type.IsArray || Cloner.IsList(type))
+            {
+                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                var items = new List<object>();
+                foreach (JsonElement item in v.EnumerateArray())
+                {
+                    items.Add(ReadValue(item, element));
+                }
+                return ViewLoader.MakeCollection(type, element, items);
+            }
+            object obj = Cloner.CreateInstance(type);
+            ReadObject(v, obj);
+            return obj;
+        }
+
+        // Strings, bools, enums and numbers, as JSON writes them (a number may also come as a string);
+        // null for any other type.
+        internal static object ReadScalar(JsonElement v, Type type)
+        {
             if (type == typeof(string))
             {
                 return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
@@ -174,27 +198,11 @@ namespace UnityEngine
             {
                 return v.TryGetInt64(out long l) ? l : (long)v.GetDouble();
             }
-            if (type == typeof(ulong))
-            {
-                return v.TryGetUInt64(out ulong u) ? u : (ulong)v.GetDouble();
-            }
             if (type.IsPrimitive)
             {
                 return System.Convert.ChangeType(v.GetDouble(), type, CultureInfo.InvariantCulture);
             }
-            if (type.IsArray || Cloner.IsList(type))
-            {
-                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var items = new List<object>();
-                foreach (JsonElement item in v.EnumerateArray())
-                {
-                    items.Add(ReadValue(item, element));
-                }
-                return ViewLoader.MakeCollection(type, element, items);
-            }
-            object obj = Cloner.CreateInstance(type);
-            ReadObject(v, obj);
-            return obj;
+            return null;
         }
     }
 }

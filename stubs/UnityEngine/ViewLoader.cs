@@ -191,25 +191,10 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (type == typeof(string))
+            object scalar = JsonUtility.ReadScalar(v, type);
+            if (scalar != null)
             {
-                return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
-            }
-            if (type == typeof(bool))
-            {
-                return v.ValueKind == JsonValueKind.Number ? v.GetDouble() != 0 : v.GetBoolean();
-            }
-            if (type.IsEnum)
-            {
-                return v.ValueKind == JsonValueKind.String ? Enum.Parse(type, v.GetString(), true) : Enum.ToObject(type, v.GetInt64());
-            }
-            if (type == typeof(long))
-            {
-                return v.GetInt64();
-            }
-            if (type.IsPrimitive)
-            {
-                return System.Convert.ChangeType(v.GetDouble(), type, CultureInfo.InvariantCulture);
+                return scalar;
             }
             if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Vector4) || type == typeof(Quaternion)
                 || type == typeof(Color) || type == typeof(Rect))
