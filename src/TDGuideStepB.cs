@@ -4,7 +4,7 @@ using Ixberex;
 namespace SydaTia.Game
 {
     /// <summary>
-    /// Only the key column of this table is known.
+    /// A row of the guide tables, of which only the key column is known.
     /// </summary>
     public class TDGuideStepB
     {
@@ -39,5 +39,12 @@ namespace SydaTia.Game
             fieldHeadIndex.Add("Id", 0);
             return fieldHeadIndex;
         }
+    }
+
+    /// <summary>
+    /// A row of the guide speed table: the same key column.
+    /// </summary>
+    public class TDGuideSpeed : TDGuideStepB
+    {
     }
 }

@@ -12,16 +12,6 @@ namespace Game.Tests
     public class CuttingTests
     {
         /// <summary>
-        /// The coins of each stroke, as the knife reports them.
-        /// </summary>
-        private static List<double> RecordCuts()
-        {
-            var cuts = new List<double>();
-            TSingleton<EventSystem>.S.Register(EventID.OnShowCoinNum, (key, args) => cuts.Add((double)args[0]));
-            return cuts;
-        }
-
-        /// <summary>
         /// Runs the game with every critic rate of the table set to the given percentage.
         /// </summary>
         private static List<double> CutsWithCriticRate(int rate)
@@ -42,7 +32,7 @@ namespace Game.Tests
             {
                 using (var game = new GameHost())
                 {
-                    var cuts = RecordCuts();
+                    var cuts = game.RecordCuts();
                     double before = game.Player.GetCoinNum();
                     game.Run("wait 10");
 
@@ -97,7 +87,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                var cuts = RecordCuts();
+                var cuts = game.RecordCuts();
                 game.Run("wait 20");
                 int alone = cuts.Count;
 

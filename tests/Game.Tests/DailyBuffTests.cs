@@ -64,16 +64,14 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                var cuts = new List<double>();
                 RestartWithBuff(game, 2, 2);
-                TSingleton<Ixberex.EventSystem>.S.Register(EventID.OnShowCoinNum, (key, args) => cuts.Add((double)args[0]));
+                var cuts = game.RecordCuts();
                 game.Run("wait 20");
                 int slow = cuts.Count;
                 Assert.Contains("m_KnifeSpeedBtn/m_ValueText: Cut time: 1.17s", game.Screen());
 
                 RestartWithBuff(game, 2, 3);
-                cuts.Clear();
-                TSingleton<Ixberex.EventSystem>.S.Register(EventID.OnShowCoinNum, (key, args) => cuts.Add((double)args[0]));
+                cuts = game.RecordCuts();
                 game.Run("wait 20");
                 Assert.True(cuts.Count > slow, cuts.Count + " cuts with the buff, " + slow + " without");
                 Assert.Contains("m_KnifeSpeedBtn/m_ValueText: Cut time: 0.78s", game.Screen());

@@ -11,19 +11,12 @@ namespace Game.Tests
     {
         private const string Box = "button FlyableBox(Clone)/m_Btn";
 
-        private static List<double> RecordCuts()
-        {
-            var cuts = new List<double>();
-            TSingleton<EventSystem>.S.Register(EventID.OnShowCoinNum, (key, args) => cuts.Add((double)args[0]));
-            return cuts;
-        }
-
         [Fact]
         public void TheBoxFliesOnItsTimerPaysWhatItsTipSaysAndComesAgainWhenGone()
         {
             using (var game = new GameHost())
             {
-                var cuts = RecordCuts();
+                var cuts = game.RecordCuts();
                 game.Run("wait 35");
                 Assert.DoesNotContain(Box, game.Screen());
                 game.Run("wait 2");
@@ -64,7 +57,7 @@ namespace Game.Tests
             using (var game = new GameHost())
             {
                 game.Player.AddFoodValueLevel(299);
-                var cuts = RecordCuts();
+                var cuts = game.RecordCuts();
                 var panel = Object.FindObjectOfType<MainGamePanel>();
                 var box = Object.Instantiate(ResLoader.Allocate("FlyableBox").LoadSync("FlyableBox"), panel.transform, false) as GameObject;
                 box.GetComponent<FlyableBox>().Fly("", FlyableBox.FlyBoxType.Coin);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Ixberex;
 using SydaTia.Game;
@@ -36,6 +37,16 @@ namespace Game.Tests
         public ShopData Shop
         {
             get { return TSingleton<GameDataMgr>.S.GetShopData(); }
+        }
+
+        /// <summary>
+        /// The coins of each stroke from now on, as the knife reports them.
+        /// </summary>
+        public List<double> RecordCuts()
+        {
+            var cuts = new List<double>();
+            TSingleton<EventSystem>.S.Register(EventID.OnShowCoinNum, (key, args) => cuts.Add((double)args[0]));
+            return cuts;
         }
 
         public string Run(string line)

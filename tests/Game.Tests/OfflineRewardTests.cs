@@ -25,8 +25,7 @@ namespace Game.Tests
         /// </summary>
         private static double Claim(GameHost game, string button)
         {
-            var cuts = new List<double>();
-            TSingleton<Ixberex.EventSystem>.S.Register(EventID.OnShowCoinNum, (key, args) => cuts.Add((double)args[0]));
+            var cuts = game.RecordCuts();
             var errors = new List<string>();
             Application.LogCallback onLog = (text, stack, type) =>
             {

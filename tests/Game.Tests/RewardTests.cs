@@ -15,13 +15,6 @@ namespace Game.Tests
         /// <summary>
         /// The coins the cuts pay from now on, so a test can tell them from a reward's.
         /// </summary>
-        private static List<double> RecordCuts()
-        {
-            var cuts = new List<double>();
-            TSingleton<EventSystem>.S.Register(EventID.OnShowCoinNum, (key, args) => cuts.Add((double)args[0]));
-            return cuts;
-        }
-
         /// <summary>
         /// The arguments of each sending of the event.
         /// </summary>
@@ -73,7 +66,7 @@ namespace Game.Tests
                 {
                     TMonoSingleton<UIMgr>.S.OpenTopPanel(panel);
                     var paid = Record(EventID.OnGetBoxMoney);
-                    var cuts = RecordCuts();
+                    var cuts = game.RecordCuts();
                     double before = game.Player.GetCoinNum();
 
                     Assert.Equal("no such button: m_NoThxBtn", game.Run("click m_NoThxBtn"));
@@ -105,7 +98,7 @@ namespace Game.Tests
                 try
                 {
                     TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoxWheelPanel);
-                    var cuts = RecordCuts();
+                    var cuts = game.RecordCuts();
                     var values = new Dictionary<string, Func<double>>
                     {
                         { "Gold", () => game.Player.GetCoinNum() - cuts.Sum() },
@@ -196,7 +189,7 @@ namespace Game.Tests
             using (var game = new GameHost())
             {
                 TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.NineBoxPanel);
-                var cuts = RecordCuts();
+                var cuts = game.RecordCuts();
                 Func<string> state = () => string.Join(" ", game.Player.GetCoinNum() - cuts.Sum(), game.Player.GetDiamondNum(),
                     game.Player.foodValuelLevel, game.Player.knifeCriticLevel, game.Shop.boughtFoodIdList.Count,
                     game.Shop.boughtKnifeIdList.Count, game.Shop.boughtBoardIdList.Count);
@@ -225,7 +218,7 @@ namespace Game.Tests
             {
                 TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BigBoxPanel);
                 var paid = Record(EventID.OnGetBigBoxMoneyAndDiamond);
-                var cuts = RecordCuts();
+                var cuts = game.RecordCuts();
                 double coins = game.Player.GetCoinNum();
 
                 Assert.StartsWith("no such button", game.Run("click m_GetBtn"));
