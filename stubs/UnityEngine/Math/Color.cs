@@ -1,10 +1,8 @@
 // Stand-in for UnityEngine (Unity engine): Color.
-using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public float r;
         public float g;
@@ -31,24 +29,5 @@ namespace UnityEngine
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 
-        public bool Equals(Color other)
-        {
-            return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Color && Equals((Color)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(r, g, b, a);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 }

@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine (Unity engine): Quaternion.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -91,25 +90,6 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(u, t);
         }
 
-        public bool Equals(Quaternion other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Quaternion && Equals((Quaternion)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(x, y, z, w);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
-        }
 
         private static float WrapDegrees(double radians)
         {
