@@ -34,7 +34,7 @@ namespace SydaTia.Game
                         TDGarageKit6ConfigTable.GetCoinValue(
                             TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit6Level + 1) - GetValue();
             if (value < 0) return "";
-            return string.Format(TDLanguageTable.Get("garagekit_next"), StringHelper.MinifyFormat(value));
+            return StringHelper.MinifyFormat(value);
         }
 
         public override double GetUpgradeCost()

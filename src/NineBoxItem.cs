@@ -98,31 +98,34 @@ namespace SydaTia.Game
 					m_CountText.color = new Color(0.95f, 0.56f, 0.03f);
                     break;
                 case "Diamond":
-                    GameDataMgr.S.GetPlayerInfoData().AddDiamondNum(rewardConfig.GetRewardValue);
+                    int diamond = rewardConfig.GetRewardValue;
+                    GameDataMgr.S.GetPlayerInfoData().AddDiamondNum(diamond);
                     m_MoneyRoot.localScale = Vector3.one;
 					m_Icon.enabled = false;
                     m_MoneyImg.sprite = SpriteLoader.S.GetSpriteByName("effect_active_diamond");
-                    m_CountText.text = StringHelper.MinifyFormat(rewardConfig.GetRewardValue);
+                    m_CountText.text = StringHelper.MinifyFormat(diamond);
 					m_CountText.color = new Color(0.88f, 0.35f, 1f);
                     break;
                 case "FoodValue":
+                    int foodLevels = rewardConfig.GetRewardValue;
                     m_MoneyRoot.localScale = Vector3.one;
 					m_Icon.enabled = false;
                     m_MoneyImg.sprite = SpriteLoader.S.GetSpriteByName("effect_active_foodvalue");
-                    m_CountText.text = string.Format(TDLanguageTable.Get("lucky_property_text"), rewardConfig.GetRewardValue);
+                    m_CountText.text = string.Format(TDLanguageTable.Get("lucky_property_text"), foodLevels);
                     m_CountText.color = new Color(0.95f, 0.56f, 0.03f);
                     m_CountText.fontSize = 20;
-                    GameDataMgr.S.GetPlayerInfoData().AddFoodValueLevel(rewardConfig.GetRewardValue);
+                    GameDataMgr.S.GetPlayerInfoData().AddFoodValueLevel(foodLevels);
                     AchievementMgr.S.OnUpgradeSkill(SkillType.FoodValue);
                     break;
                 case "CriticRate":
+                    int criticLevels = rewardConfig.GetRewardValue;
                     m_MoneyRoot.localScale = Vector3.one;
 					m_Icon.enabled = false;
                     m_MoneyImg.sprite = SpriteLoader.S.GetSpriteByName("effect_active_critic");
-                    m_CountText.text = string.Format(TDLanguageTable.Get("lucky_property_text"), rewardConfig.GetRewardValue);
+                    m_CountText.text = string.Format(TDLanguageTable.Get("lucky_property_text"), criticLevels);
 					m_CountText.color = new Color(0.95f, 0.56f, 0.03f);
                     m_CountText.fontSize = 20;
-                    GameDataMgr.S.GetPlayerInfoData().AddKnifeCriticLevel(rewardConfig.GetRewardValue);
+                    GameDataMgr.S.GetPlayerInfoData().AddKnifeCriticLevel(criticLevels);
                     AchievementMgr.S.OnUpgradeSkill(SkillType.CriticRate);
                     break;
                 case "Food":

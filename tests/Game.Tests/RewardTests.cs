@@ -13,9 +13,6 @@ namespace Game.Tests
         private static readonly string[] RewardPanels = { "[BoxRewardMoneyPanel]", "[BoxWheelPanel]", "[BoxTryNewPanel]" };
 
         /// <summary>
-        /// The coins the cuts pay from now on, so a test can tell them from a reward's.
-        /// </summary>
-        /// <summary>
         /// The arguments of each sending of the event.
         /// </summary>
         private static List<object[]> Record(EventID id)
@@ -184,7 +181,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheNineBoxOpensNineCardsWithAKeyEach()
+        public void TheNineBoxOpensNineCardsWithAKeyEachAndACardShowsWhatItPays()
         {
             using (var game = new GameHost())
             {
@@ -204,6 +201,15 @@ namespace Game.Tests
                     string before = state();
                     Assert.Equal("", game.Run("click m_Items" + i + "/m_Btn"));
                     Assert.NotEqual(before, state());
+
+                    double[] paid = state().Split(' ').Zip(before.Split(' '), (now, was) => double.Parse(now) - double.Parse(was)).ToArray();
+                    string shown = game.Screen().Split('\n').FirstOrDefault(line => line.Contains("m_Items" + i + "/") && line.Contains("m_CountText: "));
+                    string expected = paid[0] > 0 ? paid[0].MinifyFormat() : paid[1] > 0 ? paid[1].MinifyFormat()
+                        : paid[2] > 0 ? "+" + paid[2] + " levels" : paid[3] > 0 ? "+" + paid[3] + " levels" : null;
+                    if (expected != null)
+                    {
+                        Assert.EndsWith("m_CountText: " + expected, shown);
+                    }
                 }
 
                 game.Run("click m_CloseBtn");
