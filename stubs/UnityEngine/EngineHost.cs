@@ -91,46 +91,66 @@ namespace UnityEngine
             Input.PressKey(key);
         }
 
-        // Pointer down, up and click on every component of the top-most active, interactable Button or Toggle
-        // (or other click handler) with that name, or with that path below its panel (see Label).
-        public static bool Click(string name)
+        // Pointer down on every component of the top-most active, interactable Button or Toggle (or other click
+        // handler) with that name, or with that path below its panel (see Label); the given seconds of game time;
+        // then pointer up and click.
+        public static bool Hold(string name, float seconds)
         {
-            GameObject target = null;
-            foreach (GameObject go in UiFirstOrder())
-            {
-                if ((go.name == name || Label(go) == name || Label(go).EndsWith("/" + name)) && IsClickable(go))
-                {
-                    target = go;
-                    break;
-                }
-            }
+            GameObject target = Find(name, IsClickable);
             if (target == null)
             {
                 return false;
             }
             var data = new PointerEventData(null);
-            foreach (Component c in target.m_Components.ToArray())
-            {
-                if (c is IPointerDownHandler down && Receives(c))
-                {
-                    Handle(() => down.OnPointerDown(data));
-                }
-            }
-            foreach (Component c in target.m_Components.ToArray())
-            {
-                if (c is IPointerUpHandler up && Receives(c))
-                {
-                    Handle(() => up.OnPointerUp(data));
-                }
-            }
-            foreach (Component c in target.m_Components.ToArray())
-            {
-                if (c is IPointerClickHandler click && Receives(c))
-                {
-                    Handle(() => click.OnPointerClick(data));
-                }
-            }
+            Send<IPointerDownHandler>(target, down => down.OnPointerDown(data));
+            RunSeconds(seconds);
+            Send<IPointerUpHandler>(target, up => up.OnPointerUp(data));
+            Send<IPointerClickHandler>(target, click => click.OnPointerClick(data));
             return true;
+        }
+
+        // A hold of no time: pointer down, up and click.
+        public static bool Click(string name)
+        {
+            return Hold(name, 0f);
+        }
+
+        // Puts the text into the top-most active, interactable InputField with that name or path, as typing does.
+        public static bool Type(string name, string text)
+        {
+            GameObject target = Find(name, go => go.GetComponent<InputField>() is InputField field && field.isActiveAndEnabled && field.interactable);
+            if (target == null)
+            {
+                return false;
+            }
+            target.GetComponent<InputField>().text = text;
+            return true;
+        }
+
+        // The first object in UiFirstOrder with that name or path that is usable. Every behaviour made before has had
+        // its Start, as in the engine, where nothing can be touched before it has been drawn once.
+        private static GameObject Find(string name, Func<GameObject, bool> usable)
+        {
+            Scene.RunStarts();
+            foreach (GameObject go in UiFirstOrder())
+            {
+                if ((go.name == name || Label(go) == name || Label(go).EndsWith("/" + name)) && go.activeInHierarchy && usable(go))
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
+        private static void Send<T>(GameObject target, Action<T> handle)
+        {
+            foreach (Component c in target.m_Components.ToArray())
+            {
+                if (c is T handler && Receives(c))
+                {
+                    Handle(() => handle(handler));
+                }
+            }
         }
 
         // The names from below the object's panel (a child of a root canvas) down to the object, joined by '/';
@@ -169,10 +189,6 @@ namespace UnityEngine
 
         private static bool IsClickable(GameObject go)
         {
-            if (!go.activeInHierarchy)
-            {
-                return false;
-            }
             foreach (Component c in go.m_Components)
             {
                 if (c is Selectable s ? (s is Button || s is Toggle) && s.isActiveAndEnabled && s.interactable
@@ -270,11 +286,33 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy && go.GetComponent<Canvas>() == null)
                 {
-                    world.Add(go.name);
+                    var placed = new List<string>();
+                    AddInstances(go.transform, placed);
+                    world.Add(placed.Count == 0 ? go.name : go.name + " (" + string.Join(", ", placed) + ")");
                 }
             }
             sb.Append("world: ").Append(string.Join(", ", world));
             return sb.ToString();
+        }
+
+        // The active prefab instances (named "...(Clone)") placed below the object, not those inside them.
+        private static void AddInstances(Transform t, List<string> placed)
+        {
+            foreach (Transform child in t.m_Children)
+            {
+                if (!child.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                if (child.name.EndsWith("(Clone)", StringComparison.Ordinal))
+                {
+                    placed.Add(child.name);
+                }
+                else
+                {
+                    AddInstances(child, placed);
+                }
+            }
         }
 
         private static void DescribeItems(Transform t, StringBuilder sb)
@@ -297,6 +335,10 @@ namespace UnityEngine
                 else if (c is Button button)
                 {
                     sb.Append("  button ").Append(Label(go)).Append(button.interactable ? "" : " (disabled)").Append('\n');
+                }
+                else if (c is InputField input)
+                {
+                    sb.Append("  input ").Append(Label(go)).Append(": ").Append(input.text).Append('\n');
                 }
                 else if (TextOf(c) is string text && text.Length > 0)
                 {
@@ -339,7 +381,7 @@ namespace UnityEngine
             HasQuit = true;
         }
 
-        // "wait S" | "tap" | "click NAME" | "key K" | "screen" | "quit"; returns the text to print ("" for none).
+        // "wait S" | "tap" | "click NAME" | "hold NAME S" | "type NAME TEXT" | "key K" | "screen" | "quit"; returns the text to print ("" for none).
         public static string Execute(string line)
         {
             line = line.Trim();
@@ -365,6 +407,27 @@ namespace UnityEngine
                     if (!Click(argument))
                     {
                         return "no such button: " + argument;
+                    }
+                    RunFrame();
+                    return "";
+                case "hold":
+                    int last = argument.LastIndexOf(' ');
+                    if (last < 0 || !float.TryParse(argument.Substring(last + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float held))
+                    {
+                        return "bad hold: " + argument;
+                    }
+                    if (!Hold(argument.Substring(0, last).Trim(), held))
+                    {
+                        return "no such button: " + argument.Substring(0, last).Trim();
+                    }
+                    RunFrame();
+                    return "";
+                case "type":
+                    int gap = argument.IndexOf(' ');
+                    string field = gap < 0 ? argument : argument.Substring(0, gap);
+                    if (!Type(field, gap < 0 ? "" : argument.Substring(gap + 1)))
+                    {
+                        return "no such input: " + field;
                     }
                     RunFrame();
                     return "";

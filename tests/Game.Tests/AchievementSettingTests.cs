@@ -146,7 +146,7 @@ namespace Game.Tests
                 {
                     game.Run("click m_SettingBtn");
                     game.Run("click m_FeedbackBtn");
-                    GameObject.Find("m_FeedbackContent").GetComponent<Text>().text = "more knives";
+                    Assert.Equal("", game.Run("type InputField more knives"));
                     game.Run("click m_FeedbackBtn");
                     game.Run("click m_PrivacyBtn");
                 }

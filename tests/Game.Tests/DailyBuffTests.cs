@@ -68,7 +68,7 @@ namespace Game.Tests
                 var cuts = game.RecordCuts();
                 game.Run("wait 20");
                 int slow = cuts.Count;
-                Assert.Contains("m_KnifeSpeedBtn/m_ValueText: Cut time: 1.17s", game.Screen());
+                Assert.Contains("m_KnifeSpeedBtn/m_ValueText: Cut time: 1.18s", game.Screen());
 
                 RestartWithBuff(game, 2, 3);
                 cuts = game.RecordCuts();

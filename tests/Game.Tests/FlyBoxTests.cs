@@ -29,6 +29,7 @@ namespace Game.Tests
                 string tip = game.Screen();
                 Assert.Contains("[EffectActivePanel]", tip);
                 Assert.DoesNotContain(Box, tip);
+                Assert.DoesNotContain("m_ConfirmBtn", tip.Split("[EffectActivePanel]")[1].Split("\n[")[0]);
                 game.Run("click m_CloseBtn");
 
                 double gotCoins = game.Player.GetCoinNum() - cuts.Sum() - coins;
@@ -61,10 +62,9 @@ namespace Game.Tests
                 var panel = Object.FindObjectOfType<MainGamePanel>();
                 var box = Object.Instantiate(ResLoader.Allocate("FlyableBox").LoadSync("FlyableBox"), panel.transform, false) as GameObject;
                 box.GetComponent<FlyableBox>().Fly("", FlyableBox.FlyBoxType.Coin);
-                game.Run("wait 0.1");
                 double coins = game.Player.GetCoinNum() - cuts.Sum();
 
-                game.Run("click m_Btn");
+                Assert.Equal("", game.Run("click m_Btn"));
                 game.Run("wait 0.1");
                 game.Run("click m_CloseBtn");
 

@@ -145,11 +145,12 @@ namespace Game.Tests
                     string item = TDShopConfigTable.GetPrefabName(id) + "(Clone)";
                     Assert.True(trial.IsFoodOnTrial() || trial.IsKnifeOnTrial());
                     Assert.False(game.Shop.IsFoodBought(id) || game.Shop.IsKnifeBought(id));
-                    Assert.True(WaitFor(game, () => GameObject.Find(item) != null, 30));
+                    Assert.True(WaitFor(game, () => game.Screen().Contains(item), 30));
                     Assert.Contains("m_OnTrialTimeObj/Time: 00:0", game.Screen());
+                    Assert.Contains("m_OnTrialTimeObj/m_OnTrialText: " + TDLanguageTable.Get("trytime_text"), game.Screen());
 
                     Assert.True(WaitFor(game, () => game.Screen().Contains(finish), 5));
-                    Assert.DoesNotContain("m_OnTrialTimeObj", game.Screen());
+                    Assert.DoesNotContain("m_OnTrial", game.Screen());
                     string need = game.Screen().Split('\n').Single(line => line.Contains("m_AdText")).Split('/').Last();
                     for (int i = 0; i < int.Parse(need); i++)
                     {
@@ -159,7 +160,7 @@ namespace Game.Tests
                     Assert.True(game.Shop.IsFoodBoughtByOntrial(id) && game.Shop.curSelectedFoodId == id
                         || game.Shop.IsKnifeBoughtByOnTrial(id) && game.Shop.curSelectedKnifeId == id);
                     Assert.Contains("[EffectActivePanel]", game.Screen());
-                    Assert.True(WaitFor(game, () => GameObject.Find(item) != null, 30));
+                    Assert.True(WaitFor(game, () => game.Screen().Contains(item), 30));
                 }
             }
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -21,13 +22,16 @@ namespace Game.Tests
             game.Run("wait 0.5");
         }
 
-        private static string KnifeModel()
+        /// <summary>
+        /// The knife model the world line shows placed under the knife.
+        /// </summary>
+        private static string KnifeModel(GameHost game)
         {
-            return TSingleton<WorldController>.S.KnifeController.GetView().KinfeModel.name;
+            return Regex.Match(game.Screen(), @"Knife\(Clone\) \((\w+\(Clone\))\)").Groups[1].Value;
         }
 
         /// <summary>
-        /// The prefab names of the foods and knife models seen over some seconds of play.
+        /// The prefab names of the foods and knife models the world line shows over some seconds of play.
         /// </summary>
         private static HashSet<string> SeenOverPasses(GameHost game, string prefix)
         {
@@ -35,12 +39,9 @@ namespace Game.Tests
             for (int i = 0; i < 40; i++)
             {
                 game.Run("wait 1");
-                foreach (GameObject go in Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))
+                foreach (Match name in Regex.Matches(game.Screen().Split("world: ")[1], prefix + @"\w*(?=\(Clone\))"))
                 {
-                    if (go.name.StartsWith(prefix))
-                    {
-                        seen.Add(go.name.Substring(0, go.name.IndexOf('(')));
-                    }
+                    seen.Add(name.Value);
                 }
             }
             return seen;
@@ -93,7 +94,7 @@ namespace Game.Tests
                 game.Run("click m_ToggleKnife");
                 game.Run("click m_KnifeTab/m_ShopItemViewList3/m_BuyObj/m_BuyBtn");
                 Assert.Equal(2004, game.Shop.curSelectedKnifeId);
-                Assert.Equal("Knife4_Machete(Clone)", KnifeModel());
+                Assert.Equal("Knife4_Machete(Clone)", KnifeModel(game));
 
                 game.Run("click m_ToggleBoard");
                 game.Run("click m_BoardTab/m_ShopItemViewList3/m_BuyObj/m_BuyBtn");
@@ -112,14 +113,14 @@ namespace Game.Tests
                 game.Run("wait 0.1");
                 Assert.Contains("Board1_Oak(Clone)", game.Screen());
                 Assert.DoesNotContain("Board4_Birch", game.Screen());
-                Assert.Equal("Knife1_Cleaver(Clone)", KnifeModel());
+                Assert.Equal("Knife1_Cleaver(Clone)", KnifeModel(game));
                 Assert.Contains("m_KnifeTab/m_ShopItemViewList3/m_BoughtObj/m_BoughtText: Owned", game.Screen());
 
                 game.Run("click m_ToggleBoard");
                 game.Run("click m_BoardTab/m_ShopItemViewList3/m_BoughtObj/m_UseBtn");
                 game.Restart();
                 Assert.Contains("Board4_Birch(Clone)", game.Screen());
-                Assert.Equal("Knife1_Cleaver(Clone)", KnifeModel());
+                Assert.Equal("Knife1_Cleaver(Clone)", KnifeModel(game));
             }
         }
 

@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
 {
     public class SkillUpgradeTests
     {
-        private static ButtonClickStay HoldButton(string path)
-        {
-            return UnityEngine.Object.FindObjectOfType<MainGamePanel>().transform.Find(path).GetComponent<ButtonClickStay>();
-        }
-
         [Fact]
         public void EachUpgradeButtonBuysALevelForItsShownCostAndTheNextCutPaysTheNewValue()
         {
@@ -93,21 +87,15 @@ namespace Game.Tests
             using (var game = new GameHost())
             {
                 game.Run("key G");
-                var hold = HoldButton("m_ScrollView/Content/m_FoodValueBtn/m_Button");
-
                 // Buys at once, then after 0.7 s and 0.45 s more.
-                hold.OnPointerDown(new PointerEventData(null));
-                EngineHost.RunSeconds(1.25f);
-                hold.OnPointerUp(new PointerEventData(null));
+                Assert.Equal("", game.Run("hold m_FoodValueBtn/m_Button 1.25"));
                 Assert.Equal(4, game.Player.foodValuelLevel);
 
                 game.Run("wait 2");
                 Assert.Equal(4, game.Player.foodValuelLevel);
 
                 // A new hold starts slow again.
-                hold.OnPointerDown(new PointerEventData(null));
-                EngineHost.RunSeconds(0.6f);
-                hold.OnPointerUp(new PointerEventData(null));
+                game.Run("hold m_FoodValueBtn/m_Button 0.6");
                 Assert.Equal(5, game.Player.foodValuelLevel);
             }
         }

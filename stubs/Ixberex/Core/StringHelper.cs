@@ -21,6 +21,11 @@ namespace Ixberex
             {
                 return value.ToString(CultureInfo.InvariantCulture);
             }
+            if (value <= float.MaxValue)
+            {
+                // A float arrives a little off its decimal (5.1f as 5.0999999...): it is read back as that decimal.
+                value = double.Parse(((float)value).ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+            }
             int unit = 0;
             double mantissa = value;
             while (mantissa >= 1000 && unit < s_Units.Length + 26 * 26 - 1)

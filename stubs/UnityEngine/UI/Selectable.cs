@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): Selectable, Button, Toggle, ToggleGroup and ScrollRect.
+// Stand-in for UnityEngine.UI (Unity UI): Selectable, Button, Toggle, ToggleGroup, InputField and ScrollRect.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -38,6 +38,28 @@ namespace UnityEngine.UI
             if (IsActive() && interactable)
             {
                 m_OnClick.Invoke();
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        [SerializeField]
+        private Text m_TextComponent;
+        [SerializeField]
+        private string m_Text = "";
+
+        // The typed text; its text component shows it.
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                m_Text = value ?? "";
+                if (m_TextComponent != null)
+                {
+                    m_TextComponent.text = m_Text;
+                }
             }
         }
     }
