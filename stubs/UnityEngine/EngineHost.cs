@@ -265,7 +265,7 @@ namespace UnityEngine
         }
 
         // Open panels (active UI children of the root canvases, top-most first) with their active texts, buttons and
-        // toggles, then the active root objects that have no canvas.
+        // toggles and input fields, then the active root objects that have no canvas, each with its prefab instances.
         public static string DescribeScreen()
         {
             var sb = new StringBuilder();
