@@ -264,7 +264,7 @@ namespace UnityEngine
             return roots.OrderByDescending(go => go.GetComponent<Canvas>().sortingOrder).ToList();
         }
 
-        // Open panels (active UI children of the root canvases, top-most first) with their active texts, buttons and
+        // Open panels (active UI children of the root canvases, top-most first) with their active texts, buttons,
         // toggles and input fields, then the active root objects that have no canvas, each with its prefab instances.
         public static string DescribeScreen()
         {
