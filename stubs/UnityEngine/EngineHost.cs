@@ -416,9 +416,10 @@ namespace UnityEngine
                     {
                         return "bad hold: " + argument;
                     }
-                    if (!Hold(argument.Substring(0, last).Trim(), held))
+                    string button = argument.Substring(0, last).Trim();
+                    if (!Hold(button, held))
                     {
-                        return "no such button: " + argument.Substring(0, last).Trim();
+                        return "no such button: " + button;
                     }
                     RunFrame();
                     return "";
