@@ -548,10 +548,12 @@ public class MainGamePanel : AbstractPanel,IInputObserver
     {
         RefreshBoostLeftTimeText();
 
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
         {
            TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddDiamondNum(100);
         }
+#endif
 
         if (Input.GetKeyDown(KeyCode.M))
         {

@@ -108,7 +108,7 @@ namespace Game.Tests
             using (var game = new GameHost())
             {
                 game.Run("key G");
-                game.Run("key A");
+                game.Player.AddDiamondNum(100);
                 game.Player.AddFoodValueLevel(4);
                 game.Shop.OnKnifeBought(2002);
                 double coins = game.Player.GetCoinNum();

@@ -81,7 +81,7 @@ namespace Game.Tests
                 Assert.Equal(1, game.Player.totalWatchADCount);
 
                 game.Away(10 * 3600);
-                game.Run("key A");
+                game.Player.AddDiamondNum(100);
                 Assert.Equal(3 * reward, Claim(game, "m_DiamondRateBtn"), 6);
                 Assert.Equal(80, game.Player.GetDiamondNum());
             }

@@ -90,7 +90,7 @@ namespace Game.Tests
                 Assert.Contains("[ToastPanel]\n  text m_Text: Not enough coins", game.Screen());
                 Assert.False(game.Shop.IsFoodBought(1002));
 
-                game.Run("key A");
+                game.Player.AddDiamondNum(100);
                 game.Run("click m_ToggleKnife");
                 game.Run("click m_KnifeTab/m_ShopItemViewList3/m_BuyObj/m_BuyBtn");
                 Assert.Equal(2004, game.Shop.curSelectedKnifeId);
@@ -131,7 +131,7 @@ namespace Game.Tests
             {
                 OpenShop(game);
                 game.Run("key G");
-                game.Run("key A");
+                game.Player.AddDiamondNum(100);
                 game.Run("click m_FoodTab/m_ShopItemViewList1/m_BuyObj/m_BuyBtn");
                 game.Run("click m_FoodTab/Random/m_UseObj/m_useBtn");
                 game.Run("click m_ToggleKnife");

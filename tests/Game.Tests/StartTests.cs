@@ -11,6 +11,8 @@ namespace Game.Tests
             using (var game = new GameHost())
             {
                 Assert.Contains("[MainGamePanel]", game.Screen());
+                game.Run("key A");
+                Assert.Equal(0, game.Player.GetDiamondNum());
                 game.Player.AddCoinNum(1234);
                 double coins = game.Player.GetCoinNum();
 
