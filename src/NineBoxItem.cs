@@ -34,6 +34,7 @@ namespace SydaTia.Game
         public void Reset()
         {
             transform.localRotation = Quaternion.identity;
+            hasOpened = false;
             m_Btn.interactable = true;
             m_UnOpenImg.enabled = true;
             m_Icon.enabled = true;

@@ -112,6 +112,7 @@ namespace SydaTia.Game
             m_CloseBtn.transform.localScale = Vector3.zero;
             index = 1;
             count = 0;
+            noItem = false;
 
             for (int i = 0; i < 3; i++)
             {
@@ -153,7 +154,7 @@ namespace SydaTia.Game
 
             m_KeyImgs[(count-1)%3].enabled = true;
 
-            index += count / 3;
+            index = 1 + count / 3;
         }
     }
 }

@@ -187,6 +187,7 @@ namespace Game.Tests
             using (var game = new GameHost())
             {
                 TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.NineBoxPanel);
+                var panel = (NineBoxPanel)TMonoSingleton<UIMgr>.S.FindPanel(UIID.NineBoxPanel);
                 var cuts = game.RecordCuts();
                 Func<string> state = () => string.Join(" ", game.Player.GetCoinNum() - cuts.Sum(), game.Player.GetDiamondNum(),
                     game.Player.foodValuelLevel, game.Player.knifeCriticLevel, game.Shop.boughtFoodIdList.Count,
@@ -194,6 +195,7 @@ namespace Game.Tests
 
                 for (int i = 0; i < 9; i++)
                 {
+                    Assert.Equal(1 + i / 3, panel.index);
                     if (i == 3 || i == 6)
                     {
                         Assert.StartsWith("no such button", game.Run("click m_Items" + i + "/m_Btn"));
@@ -212,6 +214,16 @@ namespace Game.Tests
                         Assert.EndsWith("m_CountText: " + expected, shown);
                     }
                 }
+
+                // Opened again, it starts a new round: items may come again and the key gate holds every card.
+                Assert.True(panel.noItem);
+                TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.NineBoxPanel);
+                Assert.False(panel.noItem);
+                for (int i = 0; i < 3; i++)
+                {
+                    game.Run("click m_Items" + i + "/m_Btn");
+                }
+                Assert.StartsWith("no such button", game.Run("click m_Items3/m_Btn"));
 
                 game.Run("click m_CloseBtn");
                 Assert.DoesNotContain("[NineBoxPanel]", game.Screen());
