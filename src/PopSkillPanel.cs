@@ -197,6 +197,11 @@ namespace SydaTia.Game
 				m_ResName = "effect_active_offline";
 				m_SkillIcon.sprite = TSingleton<SpriteLoader>.S.GetSpriteByName(m_ResName);
 			}
+			else if (m_SkillType == SkillType.CutWidth)
+			{
+				m_ResName = "effect_active_cutwidth";
+				m_SkillIcon.sprite = TSingleton<SpriteLoader>.S.GetSpriteByName(m_ResName);
+			}
 			else if (m_SkillType == SkillType.GarageKit1)
 			{
 				m_ResName = "effect_active_garage_kit_1";
@@ -456,6 +461,10 @@ namespace SydaTia.Game
 			else if (m_SkillType == SkillType.OfflineTime)
 			{
 				TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddOfflineLevel(m_Count);
+			}
+			else if (m_SkillType == SkillType.CutWidth)
+			{
+				TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddCutWidthLevel(m_Count);
 			}
 			else if (m_SkillType == SkillType.GarageKit1)
 			{

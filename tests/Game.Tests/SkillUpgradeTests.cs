@@ -155,6 +155,11 @@ namespace Game.Tests
                 game.Run("click m_CloseBtn");
                 game.Run("wait 1");
                 Assert.DoesNotContain("[EffectActivePanel]", game.Screen());
+
+                TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.PopSkillPanel, args: SkillType.CutWidth);
+                game.Run("click m_AdBtn");
+                game.Run("wait 1");
+                Assert.Equal(6, game.Player.knifeCutWidthLevel);
             }
         }
 
