@@ -1306,6 +1306,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
     {
         m_CurClickCount++;
 
+        m_ClickProgressBar.fillAmount = m_CurClickCount / (float)m_MaxClickCount;
         m_ClickProgressBar2.fillAmount = m_CurClickCount / (float)m_MaxClickCount;
 
         if (m_CurClickCount == m_MaxClickCount / 3 || m_CurClickCount == m_MaxClickCount * 2 / 3)

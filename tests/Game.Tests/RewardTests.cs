@@ -40,6 +40,7 @@ namespace Game.Tests
 
                 Assert.True(WaitFor(game, () => RewardPanels.Any(game.Screen().Contains), 200));
                 Assert.Equal(40, cuts.Count);
+                Assert.Equal(40 / 120f, GameObject.Find("m_ClickProgressBar").GetComponent<UnityEngine.UI.Image>().fillAmount, 4);
 
                 for (int i = 40; i < 120; i++)
                 {
