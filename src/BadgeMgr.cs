@@ -249,6 +249,16 @@ namespace SydaTia.Game
             }
         }
 
+        private void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnGarageKitUnlock, HandleEvent);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnUpgradePrestigeLevel, HandleEvent);
+            for (int i = 0; i < m_BadgeCtls.Length; i++)
+            {
+                if (m_BadgeCtls[i] != null) m_BadgeCtls[i].Release();
+            }
+        }
+
         public void RefreshAll()
         {
             for (int i = 0; i < m_BadgeCtls.Length; i++)

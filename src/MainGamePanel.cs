@@ -189,6 +189,17 @@ public class MainGamePanel : AbstractPanel,IInputObserver
         RefreshProgressObj();
     }
 
+    private void OnDestroy()
+    {
+        UnregisterEvents();
+        TSingleton<InputMgr>.S.RemoveTouchObserver(this);
+        m_FoodValueController.Release();
+        m_KnifeSpeedController.Release();
+        m_KnifeCriticController.Release();
+        m_OfflineTimeController.Release();
+        m_KnifeCriticValueController.Release();
+    }
+
     private void RefreshProgressObj()
     {
         if (AbTestActor.IsInBoxSegmentTest())

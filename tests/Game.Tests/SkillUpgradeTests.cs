@@ -51,6 +51,13 @@ namespace Game.Tests
                 game.Run("wait 5");
                 Assert.NotEmpty(cuts);
                 Assert.All(cuts, value => Assert.Equal(TDFoodValueTable.GetCutValue(2), value));
+
+                // A closed panel's buttons no longer follow the levels.
+                var levelText = GameObject.Find("m_FoodValueBtn/m_LevelText").GetComponent<UnityEngine.UI.Text>();
+                TMonoSingleton<UIMgr>.S.ClosePanelAsUIID(UIID.MainGamePanel);
+                game.Run("wait 0.1");
+                game.Player.AddFoodValueLevel(1);
+                Assert.Equal("Level:2", levelText.text);
             }
         }
 

@@ -49,6 +49,11 @@ namespace Ixberex
             }
         }
 
+        public void RemoveTouchObserver(IInputObserver observer)
+        {
+            m_Observers.Remove(observer);
+        }
+
         private void OnTouchStart(Gesture gesture)
         {
             foreach (IInputObserver observer in m_Observers.ToArray())
