@@ -70,6 +70,11 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.Register(EventID.OnNewItemSelected, HandleEvent);
         }
 
+        void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnNewItemSelected, HandleEvent);
+        }
+
         void Refresh()
         {
             m_InUseObj.SetActive(m_index == m_currentID);

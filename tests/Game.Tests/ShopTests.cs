@@ -152,6 +152,13 @@ namespace Game.Tests
                 Assert.True(game.Shop.selectRandomFood && game.Shop.selectRandomKnife);
                 OpenShop(game);
                 Assert.Contains("m_FoodTab/Random/m_InUseObj/m_inUseText: In use", game.Screen());
+
+                // The closed shop's random item no longer follows the selection.
+                GameObject inUse = GameObject.Find("m_FoodTab/Random/m_InUseObj");
+                CloseShop(game);
+                game.Shop.OnFoodSelected(1001);
+                TSingleton<EventSystem>.S.Send(EventID.OnNewItemSelected, ShopItemType.Food);
+                Assert.True(inUse.activeSelf);
             }
         }
 
