@@ -44,6 +44,7 @@ public class AchievementItem : MonoBehaviour
         
 
         // Each item gets its own gray material, shared by the icon and the level image.
+        if (m_Mat != null) Destroy(m_Mat);
         m_Mat = new Material(Shader.Find("Custom/UIToGray"));
         m_UnlockedImg.material = m_Mat;
         m_LevelImg.material = m_Mat;
@@ -57,6 +58,11 @@ public class AchievementItem : MonoBehaviour
                 m_Panel.OnSelectedItem(m_ItemId);
             }
         });
+    }
+
+    void OnDestroy()
+    {
+        if (m_Mat != null) Destroy(m_Mat);
     }
 
     public void CheckSelected()

@@ -32,14 +32,14 @@ public class DoTweenAnimExtern
 
     /// <summary>
     /// Swings between 1+scaleFactor and 1-scaleFactor, so 0.1 gives 1.1 then 0.9, repeated for 100
-    /// cycles.
+    /// cycles when loop is set, else played once.
     /// </summary>
     public static Sequence DoScaleBreathe(Transform target,float scaleFactor, float duration,bool loop = false)
     {
         var seq = DOTween.Sequence()
                     .Append(DoScale(target, scaleFactor * Vector3.one + Vector3.one, duration))
                     .Append(DoScale(target, Vector3.one - scaleFactor * Vector3.one, duration))
-                    .SetLoops(100);
+                    .SetLoops(loop ? 100 : 1);
         return seq;
     }
 }

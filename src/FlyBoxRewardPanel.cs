@@ -82,8 +82,8 @@ namespace SydaTia.Game
                 // The lambda is the sixth constructor argument, closeCallback. Diamonds are added
                 // only when the trail effect started there finishes.
                 TMonoSingleton<UIMgr>.S.OpenTopPanel<UIID>(UIID.EffectActivePanel, null, new ConfirmPanelData("",
-                    "Asset name",
-                    TDLanguageTable.Get("Feedback_ShopPurchase_Title"), "",
+                    "effect_active_diamond",
+                    TDLanguageTable.Get("effect_active_diamond_title"), string.Format(TDLanguageTable.Get("effect_active_diamond_detail"), m_RewardDiamond),
                     TDLanguageTable.Get("description"), () =>
                     {
                         TMonoSingleton<EffectMgr>.S.ShowRewardTrailEffect("DiamondEffect", pos, TMonoSingleton<EffectMgr>.S.diamondPos, () =>

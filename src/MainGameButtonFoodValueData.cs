@@ -82,7 +82,7 @@ namespace SydaTia.Game
 
         private int GetNextUpgradeLevel()
         {
-            for (int i = m_Level; i <= 1500; i++)
+            for (int i = m_Level; i <= 2500; i++)
             {
                 var bigUpdate = TDFoodValueTable.GetData(i).bigUpdate;
                 if (AbTestActor.IsInGarageSystemTest())
