@@ -1,5 +1,6 @@
 using Ixberex;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace SydaTia.Game
@@ -25,9 +26,9 @@ namespace SydaTia.Game
 			string boostStartTimeString = PlayerPrefs.GetString(m_BoostStartTimeKey, "");
 			if (boostStartTimeString != "")
 			{
-				m_BoostStartTime = DateTime.Parse(boostStartTimeString);
+				m_BoostStartTime = DateTime.Parse(boostStartTimeString, CultureInfo.InvariantCulture);
 				int timePass = (int)(DateTime.Now - m_BoostStartTime).TotalSeconds;
-				Log.i("init left time is: " + m_LeftTime);
+				Log.i("init left time is: " + (m_BoostTime - timePass));
 
 				if (timePass > 0 && timePass < m_BoostTime)
 				{
@@ -52,7 +53,7 @@ namespace SydaTia.Game
 
 			m_CurTickCount = 0;
 			m_LeftTime = m_BoostTime;
-			PlayerPrefs.SetString(m_BoostStartTimeKey, DateTime.Now.ToString());
+			PlayerPrefs.SetString(m_BoostStartTimeKey, DateTime.Now.ToString(CultureInfo.InvariantCulture));
 			StartBoost();
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Ixberex;
 using SydaTia.Game;
@@ -79,20 +80,31 @@ namespace Game.Tests
         [Fact]
         public void ABoostRunningAtQuitResumesOnRestartUnlessItRanOutMeanwhile()
         {
+            CultureInfo culture = CultureInfo.CurrentCulture;
             using (var game = new GameHost())
             {
                 game.Run("wait 41");
-                WatchBoost(game, "Speed", "effect_active_knifespeed_detail", 120);
-                PlayerPrefs.SetString("BoostStartTimeKey", DateTime.Now.AddSeconds(-30).ToString());
-
-                game.Restart();
+                // Started under one locale, resumed under another.
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                try
+                {
+                    WatchBoost(game, "Speed", "effect_active_knifespeed_detail", 120);
+                    DateTime started = DateTime.Parse(PlayerPrefs.GetString("BoostStartTimeKey", ""), CultureInfo.InvariantCulture);
+                    PlayerPrefs.SetString("BoostStartTimeKey", started.AddSeconds(-30).ToString(CultureInfo.InvariantCulture));
+                    CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                    game.Restart();
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
                 game.Run("wait 1");
 
                 Assert.Equal(3f, TSingleton<BoostSpeedMgr>.S.speedScale);
                 Assert.InRange(TSingleton<BoostSpeedMgr>.S.GetLeftTime(), 87, 90);
                 Assert.Contains("m_BoostSpeedTimeObj/Time: 01:", game.Screen());
 
-                PlayerPrefs.SetString("BoostStartTimeKey", DateTime.Now.AddSeconds(-200).ToString());
+                PlayerPrefs.SetString("BoostStartTimeKey", DateTime.Now.AddSeconds(-200).ToString(CultureInfo.InvariantCulture));
                 game.Restart();
 
                 Assert.Equal(1f, TSingleton<BoostSpeedMgr>.S.speedScale);
