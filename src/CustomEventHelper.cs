@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Ixberex;
 
@@ -88,12 +89,12 @@ namespace SydaTia.Game
 
 			if (string.IsNullOrEmpty(installTime))
 			{
-				installTime = System.DateTime.Now.ToLongDateString();
+				installTime = System.DateTime.Now.ToString("D", CultureInfo.InvariantCulture);
 				PlayerPrefs.SetString(KEY_APP_INSTALL_TIME, installTime);
 				PlayerPrefs.Save();
 			}
 
-			System.DateTime installDate = System.DateTime.Parse(installTime);
+			System.DateTime installDate = System.DateTime.Parse(installTime, CultureInfo.InvariantCulture);
 
 			int installDays = GetPassDay(installDate);
 
@@ -113,7 +114,7 @@ namespace SydaTia.Game
 
 			if (now.Year != time.Year)
 			{
-				day += (now.Year - time.Year) * 365;
+				day += (new System.DateTime(now.Year, 1, 1) - new System.DateTime(time.Year, 1, 1)).Days;
 			}
 
 			return day;
