@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -90,7 +91,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                PlayerPrefs.SetString("key_install1027", DateTime.Now.AddDays(-3).ToLongDateString());
+                PlayerPrefs.SetString("key_install1027", DateTime.Now.AddDays(-3).ToString("D", CultureInfo.InvariantCulture));
                 PlayerPrefs.SetInt("Reward0", 19);
                 game.Run("key G");
                 game.Run("click m_UpgradePrestigeBtn");
@@ -98,9 +99,19 @@ namespace Game.Tests
 
                 var log = LogOf(() =>
                 {
-                    game.Run("click m_SuperUpgradeBtn");
-                    game.Run("wait 0.1");
-                    game.Player.AddTotalWatchADCount();
+                    // The ads are watched under another locale than the install.
+                    CultureInfo culture = CultureInfo.CurrentCulture;
+                    CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                    try
+                    {
+                        game.Run("click m_SuperUpgradeBtn");
+                        game.Run("wait 0.1");
+                        game.Player.AddTotalWatchADCount();
+                    }
+                    finally
+                    {
+                        CultureInfo.CurrentCulture = culture;
+                    }
                     game.Run("click m_ShopBtn");
                 });
 
