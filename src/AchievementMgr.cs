@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
@@ -19,7 +20,7 @@ namespace SydaTia.Game
 			{
 				get
 				{
-					double finishValueFloat = double.Parse(finishValue);
+					double finishValueFloat = double.Parse(finishValue, CultureInfo.InvariantCulture);
 					curProgressPercent = (float)(curValue/finishValueFloat);
 					curProgressPercent = Mathf.Min(curProgressPercent, 1.0f);
 					return curProgressPercent;
@@ -172,7 +173,7 @@ namespace SydaTia.Game
 				if (!data.isDone)
 				{
 					data.curValue = curValue;
-					double finishValue = double.Parse(data.finishValue);
+					double finishValue = double.Parse(data.finishValue, CultureInfo.InvariantCulture);
 					if (data.curValue >= finishValue)
 					{
 						data.CurProgressPercent = 1.0f;
@@ -228,7 +229,7 @@ namespace SydaTia.Game
 			}
 
 			m_CurCutFoodAchievementData.curValue = GetFoodCutCount(foodId);
-			float finishValue = float.Parse(m_CurCutFoodAchievementData.finishValue);
+			float finishValue = float.Parse(m_CurCutFoodAchievementData.finishValue, CultureInfo.InvariantCulture);
 			
 			if (!m_CurCutFoodAchievementData.isDone &&
 				m_CurCutFoodAchievementData.curValue >= finishValue)
@@ -447,7 +448,7 @@ namespace SydaTia.Game
 			{
 				data.curValue = m_PlayerInfoData.GetSkillLevel(skillType);
 				Log.i("Skill type is: " + skillType.ToString() + " level is: " + data.curValue);
-				double finishValue = double.Parse(data.finishValue);
+				double finishValue = double.Parse(data.finishValue, CultureInfo.InvariantCulture);
 
 				if (!data.isDone && data.curValue >= finishValue)
 				{

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -177,7 +178,7 @@ namespace SydaTia.Game
             if (m_CurrentData.type == AchievementType.GetCoin)
             {
                 // Coin targets are shown minified; finishValue must parse as a double here.
-                totalValue = StringHelper.MinifyFormat(double.Parse(m_CurrentData.finishValue));
+                totalValue = StringHelper.MinifyFormat(double.Parse(m_CurrentData.finishValue, CultureInfo.InvariantCulture));
                 curValue = StringHelper.MinifyFormat(m_CurrentData.curValue);
             }
             m_ProgressText.text = curValue + "/" + totalValue;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Ixberex;
 
@@ -121,12 +122,12 @@ namespace SydaTia.Game
 				data.targetId = m_DataList[i].achievementContent;
 				data.finishValue = m_DataList[i].achievementValue;
 
-				// CompleteRate must be "min,max", parsed with the current culture. For "12.5,30" a
+				// CompleteRate must be "min,max", parsed in the invariant culture. For "12.5,30" a
 				// float in [12.5, 30] is drawn and shown as, for example, "21.3". Fewer than two
 				// parts throws.
 				string[] completeRateStr = m_DataList[i].completeRate.Split(',');
-				float minRat = float.Parse(completeRateStr[0]);
-				float maxRate = float.Parse(completeRateStr[1]);
+				float minRat = float.Parse(completeRateStr[0], CultureInfo.InvariantCulture);
+				float maxRate = float.Parse(completeRateStr[1], CultureInfo.InvariantCulture);
 				data.globalFinish = UnityEngine.Random.Range(minRat, maxRate).ToString("F1");
 				// "-1" means no target item; any other content is parsed with int.Parse as a shop
 				// item id.
@@ -167,7 +168,7 @@ namespace SydaTia.Game
                     {
 						// Only GetCoin parses the value as a double and shortens it; other types
 						// show the raw string.
-						finishValue = StringHelper.MinifyFormat(double.Parse(data.finishValue));
+						finishValue = StringHelper.MinifyFormat(double.Parse(data.finishValue, CultureInfo.InvariantCulture));
 					}
 					data.description = string.Format(TDLanguageTable.Get(m_DataList[i].achievementType + "_Detail"), finishValue);
 				}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Ixberex;
 
@@ -99,7 +100,7 @@ namespace SydaTia.Game
 		/// </summary>
 		public static double GetUpgradeCost(int level)
         {
-			double cost = double.Parse(GetData(level).cost);
+			double cost = double.Parse(GetData(level).cost, CultureInfo.InvariantCulture);
 			if(TSingleton<DailyBuffMgr>.S.CostDiscountBuffActive())
             {
 				// For example, a cost of 1000 with a buff value of 0.2 becomes 800.
@@ -128,7 +129,7 @@ namespace SydaTia.Game
 		{
 			// The table stores a percent, so "150" becomes 1.5; with a critic buff of 0.2 it
 			// becomes 1.8.
-			float criticValue = float.Parse(GetData(level).criticValue) / 100;
+			float criticValue = float.Parse(GetData(level).criticValue, CultureInfo.InvariantCulture) / 100;
             if (TSingleton<DailyBuffMgr>.S.KnifeCriticBuffActive())
             {
 				criticValue *= 1 + TSingleton<DailyBuffMgr>.S.GetBuffValue;

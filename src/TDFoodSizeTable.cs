@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Ixberex;
 
@@ -112,7 +113,7 @@ namespace SydaTia.Game
 
 		public static double GetUpgradeCost(int level)
 		{
-			return double.Parse(GetData(level).cost);
+			return double.Parse(GetData(level).cost, CultureInfo.InvariantCulture);
 		}
 
 		public static double GetUpgradeLevelsCost(int fromLevel, int toLevel)
@@ -129,7 +130,7 @@ namespace SydaTia.Game
 
 		public static float GetCutWidth(int level)
 		{
-			return float.Parse(GetData(level).size);
+			return float.Parse(GetData(level).size, CultureInfo.InvariantCulture);
 		}
 
 		public static Ixberex.TDTableMetaData metaData

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Ixberex;
 
@@ -115,7 +116,7 @@ namespace SydaTia.Game
 			string cost = GetData(level).cost;
 			if (AbTestActor.IsInGarageSystemTest())
 				cost = TDFoodValueATable.GetData(level).cost;
-			double num = double.Parse(cost);
+			double num = double.Parse(cost, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.CostDiscountBuffActive())
 			{
 				num *= 1f - TSingleton<DailyBuffMgr>.S.GetBuffValue;
@@ -140,7 +141,7 @@ namespace SydaTia.Game
 			string value = GetData(level).value;
 			if (AbTestActor.IsInGarageSystemTest())
 				value = TDFoodValueATable.GetData(level).value;
-			double cutValue = double.Parse(value);
+			double cutValue = double.Parse(value, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.FoodValueBuffActive())
 			{
 				cutValue *= TSingleton<DailyBuffMgr>.S.GetBuffValue;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
@@ -18,7 +19,7 @@ namespace SydaTia.Game
 
 		public static double GetUpgradeCost(int level)
 		{
-			return double.Parse(GetData(level).cost);
+			return double.Parse(GetData(level).cost, CultureInfo.InvariantCulture);
 		}
 		public static double GetUpgradeLevelsCost(int fromLevel, int toLevel)
 		{
@@ -33,7 +34,7 @@ namespace SydaTia.Game
 		}
 		public static double GetCoinValue(int level)
 		{
-			return double.Parse(GetData(level).value);
+			return double.Parse(GetData(level).value, CultureInfo.InvariantCulture);
 		}
 		
 		public static int GetCDTime(int level)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
@@ -18,7 +19,7 @@ namespace SydaTia.Game
 
 		public static double GetUpgradeCost(int level)
 		{
-			double cost = double.Parse(GetData(level).cost);
+			double cost = double.Parse(GetData(level).cost, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.CostDiscountBuffActive())
 			{
 				cost *= 1 - TSingleton<DailyBuffMgr>.S.GetBuffValue;
@@ -38,7 +39,7 @@ namespace SydaTia.Game
 		}
 		public static float GetCriticRate(int level)
 		{
-			float criticRate = float.Parse(GetData(level).criticRate);
+			float criticRate = float.Parse(GetData(level).criticRate, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.KnifeCriticBuffActive())
 			{
 				criticRate += TSingleton<DailyBuffMgr>.S.GetBuffValue;

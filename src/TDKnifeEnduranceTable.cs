@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
@@ -18,11 +19,11 @@ namespace SydaTia.Game
 
 		public static double GetUpgradeCost(int level)
 		{
-			return double.Parse(GetData(level).cost);
+			return double.Parse(GetData(level).cost, CultureInfo.InvariantCulture);
 		}
 		public static float GetAutoTime(int level)
 		{
-			return float.Parse(GetData(level).autoTime);
+			return float.Parse(GetData(level).autoTime, CultureInfo.InvariantCulture);
 		}
 
 		public static TDTableMetaData metaData

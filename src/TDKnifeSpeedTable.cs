@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
@@ -13,7 +14,7 @@ namespace SydaTia.Game
 
 		public static double GetUpgradeCost(int level)
 		{
-			double num = double.Parse(GetData(level).cost);
+			double num = double.Parse(GetData(level).cost, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.CostDiscountBuffActive())
 			{
 				num *= 1f - TSingleton<DailyBuffMgr>.S.GetBuffValue;
@@ -38,7 +39,7 @@ namespace SydaTia.Game
 
 		public static float GetFallTime(int level)
 		{
-			float time = float.Parse(GetData(level).speedTime);
+			float time = float.Parse(GetData(level).speedTime, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.KnifeSpeedBuffActive())
 			{
 				time /= TSingleton<DailyBuffMgr>.S.GetBuffValue;
@@ -48,7 +49,7 @@ namespace SydaTia.Game
 
 		public static float GetDelayTime(int level)
 		{
-			float time = float.Parse(GetData(level).delayTime);
+			float time = float.Parse(GetData(level).delayTime, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.KnifeSpeedBuffActive())
 			{
 				time /= TSingleton<DailyBuffMgr>.S.GetBuffValue;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
@@ -15,7 +16,7 @@ namespace SydaTia.Game
 		{
 			string onePrice = GetData(level).cost;
 			
-			double num = double.Parse(GetData(level).cost);
+			double num = double.Parse(GetData(level).cost, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.CostDiscountBuffActive())
 			{
 				num *= 1f - TSingleton<DailyBuffMgr>.S.GetBuffValue;
@@ -40,7 +41,7 @@ namespace SydaTia.Game
 
 		public static float GetOfflineValue(int level)
 		{
-			return float.Parse(GetData(level).offlineTime);
+			return float.Parse(GetData(level).offlineTime, CultureInfo.InvariantCulture);
 		}
 
 		public static bool IsBigUpdate(int level)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 
 namespace SydaTia.Game
@@ -29,7 +30,7 @@ namespace SydaTia.Game
 				str = TDPrestigeConfigATable.GetData(level).cost;
 			}
 
-			return double.Parse(str);
+			return double.Parse(str, CultureInfo.InvariantCulture);
 		}
 
 		public static int GetFactor(int level)

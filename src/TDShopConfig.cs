@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 
 namespace SydaTia.Game
@@ -142,9 +143,8 @@ namespace SydaTia.Game
 
 		public static double GetUnlockCost(int id)
 		{
-			// costValue is text parsed with the current culture, so its decimal separator must
-			// suit the device locale.
-			return Double.Parse(GetData(id).costValue);
+			// costValue is text parsed in the invariant culture, so its decimal separator is a point.
+			return Double.Parse(GetData(id).costValue, CultureInfo.InvariantCulture);
 		}
 
 		public static string GetPrefabName(int id)

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -51,6 +54,48 @@ namespace Game.Tests
                 game.Run("wait 5");
                 Assert.NotEmpty(cuts);
                 Assert.All(cuts, value => Assert.Equal(TDFoodValueTable.GetCutValue(2), value));
+            }
+        }
+
+        /// <summary>
+        /// The table's text with each exponent-form number written with a decimal point instead.
+        /// </summary>
+        private static string WithDecimalPoints(string table)
+        {
+            return Regex.Replace(table, @"\b\d+E-\d+\b", cell => double.Parse(cell.Value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void TablesWithDecimalPointsReadTheSameUnderACommaLocale()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            string speed = Resources.Load<TextAsset>("Data/KnifeSpeed").text;
+            string critic = Resources.Load<TextAsset>("Data/KnifeCritic").text;
+            string achievements = Resources.Load<TextAsset>("Data/AchievementConfig").text;
+            using (var game = new GameHost())
+            {
+                TDKnifeSpeedTable.Parse(Encoding.UTF8.GetBytes(WithDecimalPoints(speed)));
+                TDKnifeCriticTable.Parse(Encoding.UTF8.GetBytes(WithDecimalPoints(critic)));
+                TDAchievementConfigTable.Parse(Encoding.UTF8.GetBytes(achievements.Replace("\t60,90\t", "\t60.5,90.5\t")));
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    game.Restart();
+                    var cuts = game.RecordCuts();
+                    game.Run("wait 10");
+
+                    Assert.NotEmpty(cuts);
+                    Assert.Contains("m_KnifeSpeedBtn/m_ValueText: Cut time: 1.18s", game.Screen());
+                    Assert.Contains("m_KnifeCriticBtn/m_ValueText: Critical rate:5.05%", game.Screen());
+                    Assert.InRange(float.Parse(TSingleton<AchievementMgr>.S.GetAchievementData(1).globalFinish), 60.5f, 90.5f);
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                    TDKnifeSpeedTable.Parse(Encoding.UTF8.GetBytes(speed));
+                    TDKnifeCriticTable.Parse(Encoding.UTF8.GetBytes(critic));
+                    TDAchievementConfigTable.Parse(Encoding.UTF8.GetBytes(achievements));
+                }
             }
         }
 
