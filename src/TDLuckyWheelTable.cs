@@ -54,6 +54,7 @@ namespace SydaTia.Game
 		{
 			m_DataCache.Clear();
 			m_DataList.Clear();
+			rates.Clear();
 			DataStreamReader dataR = new DataStreamReader(fileData);
 			int count = dataR.GetRowCount();
 			int[] filedIndex = dataR.GetFieldIndex(TDLuckyWheel.GetFieldHeadIndex());

@@ -211,6 +211,9 @@ namespace SydaTia.Game
 		{
 			m_DataCache.Clear();
 			m_DataList.Clear();
+			m_FirstList.Clear();
+			m_SecondList.Clear();
+			m_LastList.Clear();
 			DataStreamReader dataR = new DataStreamReader(fileData);
 			int count = dataR.GetRowCount();
 			int[] filedIndex = dataR.GetFieldIndex(TDNineBoxConfig.GetFieldHeadIndex());

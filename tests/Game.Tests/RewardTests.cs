@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -29,6 +30,28 @@ namespace Game.Tests
                 game.Run("wait 1");
             }
             return done();
+        }
+
+        /// <summary>
+        /// Parses the table a second time with all of each rate column's weight on the rows of the item.
+        /// </summary>
+        private static void ParseWithRatesOnlyOn(string item, string table, Action<byte[]> parse)
+        {
+            string[] lines = table.Split('\n');
+            string[] header = lines[0].Trim().Split('\t');
+            for (int i = 1; i < lines.Length; i++)
+            {
+                string[] cells = lines[i].Trim().Split('\t');
+                for (int c = 0; c < cells.Length; c++)
+                {
+                    if (header[c].StartsWith("Rate"))
+                    {
+                        cells[c] = cells[Array.IndexOf(header, "ItemContent")] == item ? "100" : "0";
+                    }
+                }
+                lines[i] = string.Join("\t", cells);
+            }
+            parse(Encoding.UTF8.GetBytes(string.Join("\n", lines)));
         }
 
         [Fact]
@@ -81,6 +104,7 @@ namespace Game.Tests
         [Fact]
         public void AWheelSpinPaysTheRowItStopsAt()
         {
+            string wheel = Resources.Load<TextAsset>("Data/LuckyWheel").text;
             using (var game = new GameHost())
             {
                 var drawn = new List<int>();
@@ -94,6 +118,7 @@ namespace Game.Tests
                 Application.logMessageReceived += log;
                 try
                 {
+                    ParseWithRatesOnlyOn("AutoCutSpeedLv", wheel, TDLuckyWheelTable.Reload);
                     TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoxWheelPanel);
                     var cuts = game.RecordCuts();
                     var values = new Dictionary<string, Func<double>>
@@ -112,6 +137,7 @@ namespace Game.Tests
                     game.Run("wait 4");
 
                     TDLuckyWheel row = TDLuckyWheelTable.GetData(TDLuckyWheelTable.CalcReward(drawn.Single()));
+                    Assert.Equal("AutoCutSpeedLv", row.itemContent);
                     foreach (var value in values)
                     {
                         Assert.Equal(before[value.Key] + (value.Key == row.itemContent ? row.GetRewardValue : 0), value.Value(), 6);
@@ -121,6 +147,7 @@ namespace Game.Tests
                 finally
                 {
                     Application.logMessageReceived -= log;
+                    TDLuckyWheelTable.Reload(Encoding.UTF8.GetBytes(wheel));
                 }
             }
         }
@@ -184,37 +211,47 @@ namespace Game.Tests
         [Fact]
         public void TheNineBoxOpensNineCardsWithAKeyEachAndACardShowsWhatItPays()
         {
+            string nineBox = Resources.Load<TextAsset>("Data/NineBoxConfig").text;
             using (var game = new GameHost())
             {
-                TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.NineBoxPanel);
-                var cuts = game.RecordCuts();
-                Func<string> state = () => string.Join(" ", game.Player.GetCoinNum() - cuts.Sum(), game.Player.GetDiamondNum(),
-                    game.Player.foodValuelLevel, game.Player.knifeCriticLevel, game.Shop.boughtFoodIdList.Count,
-                    game.Shop.boughtKnifeIdList.Count, game.Shop.boughtBoardIdList.Count);
-
-                for (int i = 0; i < 9; i++)
+                ParseWithRatesOnlyOn("Diamond", nineBox, TDNineBoxConfigTable.Parse);
+                try
                 {
-                    if (i == 3 || i == 6)
-                    {
-                        Assert.StartsWith("no such button", game.Run("click m_Items" + i + "/m_Btn"));
-                        game.Run("click m_AdBtn");
-                    }
-                    string before = state();
-                    Assert.Equal("", game.Run("click m_Items" + i + "/m_Btn"));
-                    Assert.NotEqual(before, state());
+                    TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.NineBoxPanel);
+                    var cuts = game.RecordCuts();
+                    Func<string> state = () => string.Join(" ", game.Player.GetCoinNum() - cuts.Sum(), game.Player.GetDiamondNum(),
+                        game.Player.foodValuelLevel, game.Player.knifeCriticLevel, game.Shop.boughtFoodIdList.Count,
+                        game.Shop.boughtKnifeIdList.Count, game.Shop.boughtBoardIdList.Count);
 
-                    double[] paid = state().Split(' ').Zip(before.Split(' '), (now, was) => double.Parse(now) - double.Parse(was)).ToArray();
-                    string shown = game.Screen().Split('\n').FirstOrDefault(line => line.Contains("m_Items" + i + "/") && line.Contains("m_CountText: "));
-                    string expected = paid[0] > 0 ? paid[0].MinifyFormat() : paid[1] > 0 ? paid[1].MinifyFormat()
-                        : paid[2] > 0 ? "+" + paid[2] + " levels" : paid[3] > 0 ? "+" + paid[3] + " levels" : null;
-                    if (expected != null)
+                    for (int i = 0; i < 9; i++)
                     {
-                        Assert.EndsWith("m_CountText: " + expected, shown);
+                        if (i == 3 || i == 6)
+                        {
+                            Assert.StartsWith("no such button", game.Run("click m_Items" + i + "/m_Btn"));
+                            game.Run("click m_AdBtn");
+                        }
+                        string before = state();
+                        Assert.Equal("", game.Run("click m_Items" + i + "/m_Btn"));
+                        Assert.NotEqual(before, state());
+
+                        double[] paid = state().Split(' ').Zip(before.Split(' '), (now, was) => double.Parse(now) - double.Parse(was)).ToArray();
+                        Assert.True(paid[1] > 0, state());
+                        string shown = game.Screen().Split('\n').FirstOrDefault(line => line.Contains("m_Items" + i + "/") && line.Contains("m_CountText: "));
+                        string expected = paid[0] > 0 ? paid[0].MinifyFormat() : paid[1] > 0 ? paid[1].MinifyFormat()
+                            : paid[2] > 0 ? "+" + paid[2] + " levels" : paid[3] > 0 ? "+" + paid[3] + " levels" : null;
+                        if (expected != null)
+                        {
+                            Assert.EndsWith("m_CountText: " + expected, shown);
+                        }
                     }
+
+                    game.Run("click m_CloseBtn");
+                    Assert.DoesNotContain("[NineBoxPanel]", game.Screen());
                 }
-
-                game.Run("click m_CloseBtn");
-                Assert.DoesNotContain("[NineBoxPanel]", game.Screen());
+                finally
+                {
+                    TDNineBoxConfigTable.Parse(Encoding.UTF8.GetBytes(nineBox));
+                }
             }
         }
 
