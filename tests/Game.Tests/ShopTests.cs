@@ -101,6 +101,7 @@ namespace Game.Tests
                 game.Run("click m_ToggleFood");
                 game.Run("click m_FoodTab/m_ShopItemViewList3/m_BuyObj/m_BuyBtn");
                 Assert.Equal(20, game.Player.GetDiamondNum());
+                Assert.Equal(100, game.Player.totalGetDiamond);
                 Assert.False(game.Shop.IsFoodBought(1004));
                 Assert.Contains("text m_Text: Not enough diamonds", game.Screen());
                 Assert.Contains("Board4_Birch(Clone)", game.Screen());
