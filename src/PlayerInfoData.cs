@@ -1,6 +1,7 @@
 using Ixberex;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace SydaTia.Game
 {
@@ -81,7 +82,7 @@ namespace SydaTia.Game
         /// </summary>
         public void Init()
         {
-            m_CoinNum = double.Parse(coinNumStrList[countryId - 1]);
+            m_CoinNum = double.Parse(coinNumStrList[countryId - 1], CultureInfo.InvariantCulture);
 
             m_TimeObserver = new PlayerInfoTimeObserver();
             TSingleton<TimeUpdateMgr>.S.AddObserver(m_TimeObserver);
@@ -109,7 +110,7 @@ namespace SydaTia.Game
             // Overwrites the balance without touching totalGetCoinNum or achievements, so a set
             // never counts as income.
             m_CoinNum = num;
-            coinNumStrList[countryId - 1] = m_CoinNum.ToString();
+            coinNumStrList[countryId - 1] = m_CoinNum.ToString(CultureInfo.InvariantCulture);
             TSingleton<EventSystem>.S.Send(EventID.OnAddCoinNum);
             SetDataDirty();
         }
@@ -151,7 +152,7 @@ namespace SydaTia.Game
             }
 
             // Keeps the saved string for the current bank in step with the working value.
-            coinNumStrList[countryId - 1] = m_CoinNum.ToString();
+            coinNumStrList[countryId - 1] = m_CoinNum.ToString(CultureInfo.InvariantCulture);
             m_LastSendEventTime = Time.time;
             TSingleton<EventSystem>.S.Send(EventID.OnAddCoinNum);
             SetDataDirty();
@@ -379,7 +380,9 @@ namespace SydaTia.Game
             // Out-of-range indices are clamped, so 0 checks kit 1 and 9 checks kit 8 instead of
             // throwing.
             index = Mathf.Clamp(index, 1, 8);
-            // A level above 0 means unlocked, since prestige resets kits to 0.
+            // A level above 0 means unlocked, since prestige resets kits to 0. The copy taken in
+            // Init is brought up to the kit's current level first.
+            garageKitLevels[index - 1] = GetSkillLevel(SkillType.GarageKit1 + index - 1);
             return garageKitLevels[index - 1] > 0;
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Ixberex;
@@ -111,6 +112,11 @@ namespace Game.Tests
                 game.Run("key A");
                 game.Player.AddFoodValueLevel(4);
                 game.Shop.OnKnifeBought(2002);
+                // Saved under a comma locale, read under another.
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                game.Player.AddCoinNum(5e99);
+                CultureInfo.CurrentCulture = culture;
                 double coins = game.Player.GetCoinNum();
 
                 game.Restart();
