@@ -66,6 +66,7 @@ namespace SydaTia.Game
         private void InitFoodCutData()
         {
             foodCutDataList.Clear();
+            m_FoodCutData = null;
             // A fixed 24 records, IDs 1001–1024.
             int count = 24;
             for (int i = 0; i < count; i++)

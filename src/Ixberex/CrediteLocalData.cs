@@ -49,6 +49,7 @@ namespace Ixberex
         public void ResetData()
         {
             InitWithEmptyData();
+            m_TokenCount = new BigInteger(strToken);
         }
         
         public void AddTokenCount(BigInteger count)
