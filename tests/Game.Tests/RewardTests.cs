@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -29,6 +30,28 @@ namespace Game.Tests
                 game.Run("wait 1");
             }
             return done();
+        }
+
+        /// <summary>
+        /// Parses the table a second time with all of each rate column's weight on the rows of the item.
+        /// </summary>
+        private static void ParseWithRatesOnlyOn(string item, string table, Action<byte[]> parse)
+        {
+            string[] lines = table.Split('\n');
+            string[] header = lines[0].Trim().Split('\t');
+            for (int i = 1; i < lines.Length; i++)
+            {
+                string[] cells = lines[i].Trim().Split('\t');
+                for (int c = 0; c < cells.Length; c++)
+                {
+                    if (header[c].StartsWith("Rate"))
+                    {
+                        cells[c] = cells[Array.IndexOf(header, "ItemContent")] == item ? "100" : "0";
+                    }
+                }
+                lines[i] = string.Join("\t", cells);
+            }
+            parse(Encoding.UTF8.GetBytes(string.Join("\n", lines)));
         }
 
         [Fact]
@@ -82,6 +105,7 @@ namespace Game.Tests
         [Fact]
         public void AWheelSpinPaysTheRowItStopsAt()
         {
+            string wheel = Resources.Load<TextAsset>("Data/LuckyWheel").text;
             using (var game = new GameHost())
             {
                 var drawn = new List<int>();
@@ -95,6 +119,7 @@ namespace Game.Tests
                 Application.logMessageReceived += log;
                 try
                 {
+                    ParseWithRatesOnlyOn("AutoCutSpeedLv", wheel, TDLuckyWheelTable.Reload);
                     TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoxWheelPanel);
                     var cuts = game.RecordCuts();
                     var values = new Dictionary<string, Func<double>>
@@ -113,6 +138,7 @@ namespace Game.Tests
                     game.Run("wait 4");
 
                     TDLuckyWheel row = TDLuckyWheelTable.GetData(TDLuckyWheelTable.CalcReward(drawn.Single()));
+                    Assert.Equal("AutoCutSpeedLv", row.itemContent);
                     foreach (var value in values)
                     {
                         Assert.Equal(before[value.Key] + (value.Key == row.itemContent ? row.GetRewardValue : 0), value.Value(), 6);
@@ -122,6 +148,7 @@ namespace Game.Tests
                 finally
                 {
                     Application.logMessageReceived -= log;
+                    TDLuckyWheelTable.Reload(Encoding.UTF8.GetBytes(wheel));
                 }
             }
         }
@@ -185,6 +212,7 @@ namespace Game.Tests
         [Fact]
         public void TheNineBoxOpensNineCardsWithAKeyEachAndACardShowsWhatItPays()
         {
+            string nineBox = Resources.Load<TextAsset>("Data/NineBoxConfig").text;
             using (var game = new GameHost())
             {
                 TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.NineBoxPanel);
@@ -228,6 +256,27 @@ namespace Game.Tests
 
                 game.Run("click m_CloseBtn");
                 Assert.DoesNotContain("[NineBoxPanel]", game.Screen());
+
+                // The table parsed again with all the weight on diamonds: every card pays diamonds.
+                ParseWithRatesOnlyOn("Diamond", nineBox, TDNineBoxConfigTable.Parse);
+                try
+                {
+                    TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.NineBoxPanel);
+                    for (int i = 0; i < 9; i++)
+                    {
+                        if (i == 3 || i == 6)
+                        {
+                            game.Run("click m_AdBtn");
+                        }
+                        double diamonds = game.Player.GetDiamondNum();
+                        game.Run("click m_Items" + i + "/m_Btn");
+                        Assert.True(game.Player.GetDiamondNum() > diamonds, "card " + i);
+                    }
+                }
+                finally
+                {
+                    TDNineBoxConfigTable.Parse(Encoding.UTF8.GetBytes(nineBox));
+                }
             }
         }
 
