@@ -253,7 +253,7 @@ namespace SydaTia.Game
             private void RefreshMaxHeightPos()
             {
                 m_KnifeModelMaxHeightPos = m_InitKnifeModelMaxHeightPos - TSingleton<GameDataMgr>.S.GetPlayerInfoData().knifeSpeedLevel * 0.0072f;
-                m_KnifeModelMaxHeightPos = Mathf.Clamp(m_KnifeModelMaxHeightPos, 1.6f, m_InitKnifeModelMaxHeightPos);
+                m_KnifeModelMaxHeightPos = Mathf.Clamp(m_KnifeModelMaxHeightPos, 0.6f, m_InitKnifeModelMaxHeightPos);
             }
             private void RefreshMoveSpeed()
             {

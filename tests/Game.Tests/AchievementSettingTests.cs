@@ -39,6 +39,8 @@ namespace Game.Tests
                 game.Run("wait 1");
                 game.Run("click m_CloseBtn");
                 game.Run("wait 1");
+                // The panel shows the totals as they stand when it opens.
+                double gold = game.Player.totalGetCoinNum;
                 game.Run("click m_SettingBtn");
                 string settings = game.Screen();
 
@@ -47,7 +49,7 @@ namespace Game.Tests
                 Assert.Equal(1, Statics.useSpeedBoostTime);
                 Assert.Contains("m_CutCountDetail: " + Statics.clickTime, settings);
                 Assert.Contains("m_CutFoodCountDetail: " + Statics.allFoodCutCount, settings);
-                Assert.Contains("m_DataGoldDetail: " + StringHelper.MinifyFormat(game.Player.totalGetCoinNum), settings);
+                Assert.Contains("m_DataGoldDetail: " + StringHelper.MinifyFormat(gold), settings);
 
                 game.Run("click m_CloseBtn");
                 game.Run("wait 1");

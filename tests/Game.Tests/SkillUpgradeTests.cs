@@ -48,9 +48,23 @@ namespace Game.Tests
                         cuts.Add((double)args[0]);
                     }
                 });
-                game.Run("wait 5");
+                // The blade stays at its top while the knife steps forward.
+                var knife = TSingleton<WorldController>.S.KnifeController.GetView();
+                var tops = new List<float>();
+                for (int i = 0; i < 250; i++)
+                {
+                    float z = knife.transform.position.z;
+                    game.Run("wait 0.02");
+                    if (knife.transform.position.z > z)
+                    {
+                        tops.Add(knife.KinfeModel.localPosition.y);
+                    }
+                }
                 Assert.NotEmpty(cuts);
                 Assert.All(cuts, value => Assert.Equal(TDFoodValueTable.GetCutValue(2), value));
+                // Each knife speed level lowers that top from 1.5 by 0.0072.
+                Assert.NotEmpty(tops);
+                Assert.All(tops, top => Assert.Equal(1.5f - 2 * 0.0072f, top, 4));
             }
         }
 
