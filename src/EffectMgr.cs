@@ -129,7 +129,7 @@ namespace SydaTia.Game
             effect.transform.position = pos;
 
             // 4. Delay recycle
-            if (TSingleton<GoldBoxMgr>.S.Enable)
+            if (TSingleton<GoldBoxMgr>.S.IsCuttingGold)
             {
                 this.CallWithDelay(delegate { Destroy(effect); }, 1);
             }

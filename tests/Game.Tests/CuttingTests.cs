@@ -99,6 +99,11 @@ namespace Game.Tests
                 }
 
                 Assert.True(cuts.Count > alone, cuts.Count + " cuts with taps, " + alone + " without");
+
+                // A quickened cut shows the food's effect, which goes back to its pool a second later.
+                game.Run("wait 1.1");
+                Transform pool = Object.FindObjectOfType<GameObjectPoolMgr>().transform;
+                Assert.Contains(Enumerable.Range(0, pool.childCount).Select(pool.GetChild), effect => effect.name.StartsWith("RabishBlock"));
             }
         }
 
