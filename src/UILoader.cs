@@ -11,6 +11,7 @@ namespace SydaTia.Game
         {
             // Must run before InitGameObjectPools, which loads the prefab through this loader.
             m_UIResLoader = ResLoader.Allocate("UIResLoader");
+            InitGameObjectPools();
         }
 
         void InitGameObjectPools()
