@@ -21,7 +21,7 @@ public class CombineMesh : MonoBehaviour
         for (int i = 0; i < mfs.Length; i++)
         {
             cis[i].mesh = mfs[i].sharedMesh;
-            cis[i].transform = mfs[i].transform.localToWorldMatrix;
+            cis[i].transform = transform.worldToLocalMatrix * mfs[i].transform.localToWorldMatrix;
             // This object's own filter is in the list too, so it is switched off here and turned
             // back on below.
             mfs[i].gameObject.SetActive(false);

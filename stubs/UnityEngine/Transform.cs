@@ -81,6 +81,18 @@ namespace UnityEngine
             }
         }
 
+        // The inverse of localToWorldMatrix.
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Div(Vector3.one, m_LocalScale))
+                    * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(m_LocalRotation), Vector3.one)
+                    * Matrix4x4.TRS(-m_LocalPosition, Quaternion.identity, Vector3.one);
+                return m_Parent == null ? local : local * m_Parent.worldToLocalMatrix;
+            }
+        }
+
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 inParent = m_LocalRotation * Mul(m_LocalScale, point) + m_LocalPosition;
