@@ -304,9 +304,9 @@ namespace SydaTia.Game
             public void Refresh()
             {
                 RefreshMoveZDelta();
+                RefreshMaxHeightPos();
                 RefreshMoveSpeed();
                 RefreshDelayTime();
-                RefreshMaxHeightPos();
             }
         }
     }
