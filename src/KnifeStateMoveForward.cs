@@ -58,7 +58,7 @@ namespace SydaTia.Game
 				m_MoveDeltaPos.z = m_MoveParam.moveForwardSpeed * Time.fixedDeltaTime;
 				m_View.transform.position += m_MoveDeltaPos;
 			}
-			else if (m_View.transform.position.z > m_MoveParam.knifeMaxForwardPos)
+			else if (m_ZPosWhenEnterState + m_MoveParam.GetMoveDeltaZ() > m_MoveParam.knifeMaxForwardPos)
 			{
 				handler.SetState(KnifeStateID.MoveOut);
 			}
