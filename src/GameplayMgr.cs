@@ -136,10 +136,12 @@ namespace SydaTia.Game
             TSingleton<WorldController>.S.Update();
             TSingleton<HandTipMgr>.S.Update();
 
+#if UNITY_EDITOR
             if (Input.GetKeyDown(KeyCode.G))
             {
                 TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddCoinNum(1e+100);
             }
+#endif
         }
 
         private void FixedUpdate()

@@ -66,7 +66,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 Assert.Contains("m_Content: " + Achievement(8).description, game.Screen());
                 game.Run("wait 1.5");
                 Assert.Contains("m_Content: " + Achievement(9).description, game.Screen());

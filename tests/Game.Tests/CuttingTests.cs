@@ -112,7 +112,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 game.Run("key A");
                 game.Player.AddFoodValueLevel(4);
                 game.Shop.OnKnifeBought(2002);

@@ -107,7 +107,7 @@ namespace Game.Tests
                     game.Run("click m_Badge1/m_Button");
                     Assert.Equal(2, game.Player.garageKit1Level);
 
-                    game.Run("key G");
+                    game.Player.AddCoinNum(1e+100);
                     for (int i = 0; i < 12; i++)
                     {
                         game.Run("click m_Badge1/m_Button");

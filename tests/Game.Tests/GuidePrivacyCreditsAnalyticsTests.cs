@@ -92,7 +92,7 @@ namespace Game.Tests
             {
                 PlayerPrefs.SetString("key_install1027", DateTime.Now.AddDays(-3).ToLongDateString());
                 PlayerPrefs.SetInt("Reward0", 19);
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 game.Run("click m_UpgradePrestigeBtn");
                 game.Run("wait 0.5");
 

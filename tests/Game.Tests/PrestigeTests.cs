@@ -25,7 +25,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 game.Run("wait 11");
                 Assert.True(PrestigeHandShows());
 
@@ -61,7 +61,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 game.Run("click m_UpgradePrestigeBtn");
                 game.Run("wait 0.5");
                 game.Run("click m_UpgradeBtn");
@@ -79,7 +79,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 double coins = game.Player.GetCoinNum();
                 game.Run("click m_UpgradePrestigeBtn");
                 game.Run("wait 0.5");
@@ -107,7 +107,7 @@ namespace Game.Tests
                 game.Run("wait 2");
 
                 game.Player.prestigeLevel = 13;
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 double coins = game.Player.GetCoinNum();
                 game.Run("click m_UpgradePrestigeBtn");
                 game.Run("wait 0.5");

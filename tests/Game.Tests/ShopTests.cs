@@ -130,7 +130,7 @@ namespace Game.Tests
             using (var game = new GameHost())
             {
                 OpenShop(game);
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 game.Run("key A");
                 game.Run("click m_FoodTab/m_ShopItemViewList1/m_BuyObj/m_BuyBtn");
                 game.Run("click m_FoodTab/Random/m_UseObj/m_useBtn");

@@ -100,7 +100,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 // Buys at once, then after 0.7 s and 0.45 s more.
                 Assert.Equal("", game.Run("hold m_FoodValueBtn/m_Button 1.25"));
                 Assert.Equal(4, game.Player.foodValuelLevel);
@@ -189,7 +189,7 @@ namespace Game.Tests
             {
                 using (var game = new GameHost())
                 {
-                    game.Run("key G");
+                    game.Player.AddCoinNum(1e+100);
                     game.Player.AddKnifeCriticLevel(77);
                     game.Run("click m_KnifeCriticBtn/m_Button");
                     Assert.Equal(0, reviews);
@@ -197,7 +197,7 @@ namespace Game.Tests
                     game.Run("click m_KnifeCriticBtn/m_Button");
                     game.Run("click m_KnifeCriticBtn/m_Button");
                     game.Restart();
-                    game.Run("key G");
+                    game.Player.AddCoinNum(1e+100);
                     game.Run("click m_KnifeCriticBtn/m_Button");
                     Assert.Equal(82, game.Player.knifeCriticLevel);
                     return reviews;
