@@ -120,7 +120,7 @@ namespace SydaTia.Game
 				m_AutoCutTime -= Time.deltaTime;
 			}
 
-			if (Input.GetKeyDown(KeyCode.S))
+			if (AbTestActor.IsInGarageSystemTest() && Input.GetKeyDown(KeyCode.S))
 			{
 				// GarageSpawnMgr is only loaded in the garage test.
 				TMonoSingleton<GarageSpawnMgr>.S.SpawnGarageKit(TMonoSingleton<GarageSpawnMgr>.S.Index + 1);
