@@ -100,6 +100,11 @@ namespace Game.Tests
                 }
 
                 Assert.True(cuts.Count > alone, cuts.Count + " cuts with taps, " + alone + " without");
+
+                // A quickened cut shows the food's effect, which goes back to its pool a second later.
+                game.Run("wait 1.1");
+                Transform pool = Object.FindObjectOfType<GameObjectPoolMgr>().transform;
+                Assert.Contains(Enumerable.Range(0, pool.childCount).Select(pool.GetChild), effect => effect.name.StartsWith("RabishBlock"));
             }
         }
 
@@ -108,7 +113,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 game.Player.AddDiamondNum(100);
                 game.Player.AddFoodValueLevel(4);
                 game.Shop.OnKnifeBought(2002);

@@ -93,7 +93,7 @@ namespace Game.Tests
             {
                 PlayerPrefs.SetString("key_install1027", DateTime.Now.AddDays(-3).ToString("D", CultureInfo.InvariantCulture));
                 PlayerPrefs.SetInt("Reward0", 19);
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 game.Run("click m_UpgradePrestigeBtn");
                 game.Run("wait 0.5");
 

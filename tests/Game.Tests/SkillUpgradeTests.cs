@@ -51,9 +51,23 @@ namespace Game.Tests
                         cuts.Add((double)args[0]);
                     }
                 });
-                game.Run("wait 5");
+                // The blade stays at its top while the knife steps forward.
+                var knife = TSingleton<WorldController>.S.KnifeController.GetView();
+                var tops = new List<float>();
+                for (int i = 0; i < 250; i++)
+                {
+                    float z = knife.transform.position.z;
+                    game.Run("wait 0.02");
+                    if (knife.transform.position.z > z)
+                    {
+                        tops.Add(knife.KinfeModel.localPosition.y);
+                    }
+                }
                 Assert.NotEmpty(cuts);
                 Assert.All(cuts, value => Assert.Equal(TDFoodValueTable.GetCutValue(2), value));
+                // Each knife speed level lowers that top from 1.5 by 0.0072.
+                Assert.NotEmpty(tops);
+                Assert.All(tops, top => Assert.Equal(1.5f - 2 * 0.0072f, top, 4));
 
                 // A closed panel's buttons no longer follow the levels.
                 var levelText = GameObject.Find("m_FoodValueBtn/m_LevelText").GetComponent<UnityEngine.UI.Text>();
@@ -138,7 +152,7 @@ namespace Game.Tests
         {
             using (var game = new GameHost())
             {
-                game.Run("key G");
+                game.Player.AddCoinNum(1e+100);
                 // Buys at once, then after 0.7 s and 0.45 s more.
                 Assert.Equal("", game.Run("hold m_FoodValueBtn/m_Button 1.25"));
                 Assert.Equal(4, game.Player.foodValuelLevel);
@@ -232,7 +246,7 @@ namespace Game.Tests
             {
                 using (var game = new GameHost())
                 {
-                    game.Run("key G");
+                    game.Player.AddCoinNum(1e+100);
                     game.Player.AddKnifeCriticLevel(77);
                     game.Run("click m_KnifeCriticBtn/m_Button");
                     Assert.Equal(0, reviews);
@@ -240,7 +254,7 @@ namespace Game.Tests
                     game.Run("click m_KnifeCriticBtn/m_Button");
                     game.Run("click m_KnifeCriticBtn/m_Button");
                     game.Restart();
-                    game.Run("key G");
+                    game.Player.AddCoinNum(1e+100);
                     game.Run("click m_KnifeCriticBtn/m_Button");
                     Assert.Equal(82, game.Player.knifeCriticLevel);
                     return reviews;
