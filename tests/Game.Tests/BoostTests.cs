@@ -80,24 +80,14 @@ namespace Game.Tests
         [Fact]
         public void ABoostRunningAtQuitResumesOnRestartUnlessItRanOutMeanwhile()
         {
-            CultureInfo culture = CultureInfo.CurrentCulture;
             using (var game = new GameHost())
             {
                 game.Run("wait 41");
                 // Started under one locale, resumed under another.
-                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
-                try
-                {
-                    WatchBoost(game, "Speed", "effect_active_knifespeed_detail", 120);
-                    DateTime started = DateTime.Parse(PlayerPrefs.GetString("BoostStartTimeKey", ""), CultureInfo.InvariantCulture);
-                    PlayerPrefs.SetString("BoostStartTimeKey", started.AddSeconds(-30).ToString(CultureInfo.InvariantCulture));
-                    CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                    game.Restart();
-                }
-                finally
-                {
-                    CultureInfo.CurrentCulture = culture;
-                }
+                GameHost.InCulture("th-TH", () => WatchBoost(game, "Speed", "effect_active_knifespeed_detail", 120));
+                DateTime started = DateTime.Parse(PlayerPrefs.GetString("BoostStartTimeKey", ""), CultureInfo.InvariantCulture);
+                PlayerPrefs.SetString("BoostStartTimeKey", started.AddSeconds(-30).ToString(CultureInfo.InvariantCulture));
+                GameHost.InCulture("de-DE", game.Restart);
                 game.Run("wait 1");
 
                 Assert.Equal(3f, TSingleton<BoostSpeedMgr>.S.speedScale);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text;
 using Ixberex;
@@ -118,10 +117,7 @@ namespace Game.Tests
                 game.Player.AddFoodValueLevel(4);
                 game.Shop.OnKnifeBought(2002);
                 // Saved under a comma locale, read under another.
-                CultureInfo culture = CultureInfo.CurrentCulture;
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                game.Player.AddCoinNum(5e99);
-                CultureInfo.CurrentCulture = culture;
+                GameHost.InCulture("de-DE", () => game.Player.AddCoinNum(5e99));
                 double coins = game.Player.GetCoinNum();
 
                 game.Restart();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Ixberex;
 using SydaTia.Game;
@@ -47,6 +48,23 @@ namespace Game.Tests
             var cuts = new List<double>();
             TSingleton<EventSystem>.S.Register(EventID.OnShowCoinNum, (key, args) => cuts.Add((double)args[0]));
             return cuts;
+        }
+
+        /// <summary>
+        /// Runs the action under the named culture, then puts the current one back.
+        /// </summary>
+        public static void InCulture(string name, Action action)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         public string Run(string line)

@@ -100,18 +100,12 @@ namespace Game.Tests
                 var log = LogOf(() =>
                 {
                     // The ads are watched under another locale than the install.
-                    CultureInfo culture = CultureInfo.CurrentCulture;
-                    CultureInfo.CurrentCulture = new CultureInfo("th-TH");
-                    try
+                    GameHost.InCulture("th-TH", () =>
                     {
                         game.Run("click m_SuperUpgradeBtn");
                         game.Run("wait 0.1");
                         game.Player.AddTotalWatchADCount();
-                    }
-                    finally
-                    {
-                        CultureInfo.CurrentCulture = culture;
-                    }
+                    });
                     game.Run("click m_ShopBtn");
                 });
 

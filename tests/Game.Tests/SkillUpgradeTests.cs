@@ -89,7 +89,6 @@ namespace Game.Tests
         [Fact]
         public void TablesWithDecimalPointsReadTheSameUnderACommaLocale()
         {
-            CultureInfo culture = CultureInfo.CurrentCulture;
             string speed = Resources.Load<TextAsset>("Data/KnifeSpeed").text;
             string critic = Resources.Load<TextAsset>("Data/KnifeCritic").text;
             string achievements = Resources.Load<TextAsset>("Data/AchievementConfig").text;
@@ -98,21 +97,22 @@ namespace Game.Tests
                 TDKnifeSpeedTable.Parse(Encoding.UTF8.GetBytes(WithDecimalPoints(speed)));
                 TDKnifeCriticTable.Parse(Encoding.UTF8.GetBytes(WithDecimalPoints(critic)));
                 TDAchievementConfigTable.Parse(Encoding.UTF8.GetBytes(achievements.Replace("\t60,90\t", "\t60.5,90.5\t")));
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
                 try
                 {
-                    game.Restart();
-                    var cuts = game.RecordCuts();
-                    game.Run("wait 10");
+                    GameHost.InCulture("de-DE", () =>
+                    {
+                        game.Restart();
+                        var cuts = game.RecordCuts();
+                        game.Run("wait 10");
 
-                    Assert.NotEmpty(cuts);
-                    Assert.Contains("m_KnifeSpeedBtn/m_ValueText: Cut time: 1.18s", game.Screen());
-                    Assert.Contains("m_KnifeCriticBtn/m_ValueText: Critical rate:5.05%", game.Screen());
-                    Assert.InRange(float.Parse(TSingleton<AchievementMgr>.S.GetAchievementData(1).globalFinish), 60.5f, 90.5f);
+                        Assert.NotEmpty(cuts);
+                        Assert.Contains("m_KnifeSpeedBtn/m_ValueText: Cut time: 1.18s", game.Screen());
+                        Assert.Contains("m_KnifeCriticBtn/m_ValueText: Critical rate:5.05%", game.Screen());
+                        Assert.InRange(float.Parse(TSingleton<AchievementMgr>.S.GetAchievementData(1).globalFinish), 60.5f, 90.5f);
+                    });
                 }
                 finally
                 {
-                    CultureInfo.CurrentCulture = culture;
                     TDKnifeSpeedTable.Parse(Encoding.UTF8.GetBytes(speed));
                     TDKnifeCriticTable.Parse(Encoding.UTF8.GetBytes(critic));
                     TDAchievementConfigTable.Parse(Encoding.UTF8.GetBytes(achievements));
