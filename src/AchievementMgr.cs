@@ -313,10 +313,10 @@ namespace SydaTia.Game
 			return null;
 		}
 
-		public void OnKnifeUnlocked(int unlockedFoodId)
+		public void OnKnifeUnlocked(int unlockedKnifeId)
 		{
 			CheckUnlockAllKnifeAchievement();
-			CheckUnlockKnifeAchievement(unlockedFoodId);
+			CheckUnlockKnifeAchievement(unlockedKnifeId);
 		}
 
 		private void CheckUnlockAllKnifeAchievement()
@@ -325,9 +325,9 @@ namespace SydaTia.Game
 		}
 
 
-		private void CheckUnlockKnifeAchievement(int foodId)
+		private void CheckUnlockKnifeAchievement(int knifeId)
 		{
-			AchievementData data = GetUnlockKnifeAchievementData(foodId);
+			AchievementData data = GetUnlockKnifeAchievementData(knifeId);
 
 			if (data != null)
 			{

@@ -31,7 +31,7 @@ public class AchievementToastPanel : AbstractAnimPanel
     protected override void OnPanelOpen(params object[] args)
     {
         base.OnPanelOpen(args);
-        // args[0] must be an AchievementManager.AchievementData.
+        // args[0] must be an AchievementMgr.AchievementData.
         AchievementMgr.AchievementData data = (AchievementMgr.AchievementData)args[0];
         m_Content.text = data.description;
         m_GlobalText.text = string.Format(TDLanguageTable.Get("achievement_finishdata"), data.globalFinish);

@@ -132,7 +132,7 @@ namespace SydaTia.Game
             double baseCutValue = TDFoodValueTable.GetCutValue(TSingleton<GameDataMgr>.S.GetPlayerInfoData().foodValuelLevel);
             int preistgeFactor = TDPrestigeConfigTable.GetFactor(TSingleton<GameDataMgr>.S.GetPlayerInfoData().prestigeLevel);
 
-            m_CoinReward = (double)(baseCutValue / 1.5 * (double)preistgeFactor * (double)rateNum);
+            m_CoinReward = baseCutValue / 1.5 * preistgeFactor * rateNum;
 
             m_DiamondReward = UnityEngine.Random.Range(10, 15);
         }

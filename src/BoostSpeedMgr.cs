@@ -18,8 +18,7 @@ namespace SydaTia.Game
         private bool m_IsBoosting;
         public void Init()
 		{
-            int maxTime = AbTestActor.GeBoostSpeedTestValue();
-            m_BoostInitMaxTime = maxTime;
+            m_BoostInitMaxTime = AbTestActor.GeBoostSpeedTestValue();
 
 			m_BoostTime = m_BoostInitMaxTime;
 

@@ -75,7 +75,7 @@ namespace SydaTia.Game
             double baseCutValue = TDFoodValueTable.GetCutValue(TSingleton<GameDataMgr>.S.GetPlayerInfoData().foodValuelLevel);
             int preistgeFactor = TDPrestigeConfigTable.GetFactor(TSingleton<GameDataMgr>.S.GetPlayerInfoData().prestigeLevel);
 
-            m_Reward = (double)(baseCutValue / 1.5 * (double)preistgeFactor * (double)rateNum);
+            m_Reward = baseCutValue / 1.5 * preistgeFactor * rateNum;
             m_Rate = 1;
 
             m_MoneyText.text = StringHelper.MinifyFormat(m_Reward);

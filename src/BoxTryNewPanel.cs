@@ -31,8 +31,8 @@ namespace SydaTia.Game
         {
             base.OnUIInit();
 
-            int millisecond = AbTestActor.GeTrialTestValue();
-            m_AdText.text = string.Format(TDLanguageTable.Get("try_btn"), millisecond);
+            int trialSeconds = AbTestActor.GeTrialTestValue();
+            m_AdText.text = string.Format(TDLanguageTable.Get("try_btn"), trialSeconds);
             m_NoThxText.text = TDLanguageTable.Get("common_noad");
 
             m_AdBtn.onClick.AddListener(() =>

@@ -34,8 +34,8 @@ namespace SydaTia.Game
         {
             base.OnUIInit();
 
-            int millisecond = AbTestActor.GeTrialTestValue();
-            m_AdText.text = string.Format(TDLanguageTable.Get("try_btn"), millisecond);
+            int trialSeconds = AbTestActor.GeTrialTestValue();
+            m_AdText.text = string.Format(TDLanguageTable.Get("try_btn"), trialSeconds);
             if(TSingleton<I18Mgr>.S.language == SystemLanguage.German)
             {
                 m_AdText.fontSize = 23;

@@ -27,9 +27,6 @@ namespace SydaTia.Game
         bool m_BuffActive = false;
         TDDailyBuffConfig m_Config;
         int m_BuffId = -1;
-        /// <summary>
-        /// AddAdCount writes this key as a literal, so the two must stay equal.
-        /// </summary>
         string m_AdCountKey = "adcount";
         string m_BuffIdKey = "buffid";
 
@@ -49,7 +46,7 @@ namespace SydaTia.Game
 
                 // For example, 2 of 5 ads gives 0.4. The count is not capped, so this can go above
                 // 1.
-                return (float)m_AdCount / (float)(m_Config.aDUnlockCount);
+                return (float)m_AdCount / m_Config.aDUnlockCount;
             }
         }
         public float GetBuffValue
@@ -159,17 +156,17 @@ namespace SydaTia.Game
             return m_IsInited;
         }
 
-        public void AddAdCount(int i = 1)
+        public void AddAdCount(int count = 1)
         {
             if (!m_IsInited)
                 return;
 
-            m_AdCount += i;
+            m_AdCount += count;
 
             // A negative argument can lower the count, but never below zero.
             m_AdCount = Mathf.Max(0, m_AdCount);
 
-            PlayerPrefs.SetInt("adcount", m_AdCount);
+            PlayerPrefs.SetInt(m_AdCountKey, m_AdCount);
 
             TSingleton<EventSystem>.S.Send(EventID.OnWatchedAd);
 

@@ -123,12 +123,12 @@ namespace SydaTia.Game
                 }
             }
             
-            // 3. Set to parent
+            // Set to parent
             effect.transform.parent = parent;
             // Parent first, then position, so pos stays a world position under the new parent.
             effect.transform.position = pos;
 
-            // 4. Delay recycle
+            // Delay recycle
             if (TSingleton<GoldBoxMgr>.S.IsCuttingGold)
             {
                 this.CallWithDelay(delegate { Destroy(effect); }, 1);
@@ -183,7 +183,7 @@ namespace SydaTia.Game
 
         /// <summary>
         /// Looping animations are never recycled or called back here, so the caller owns them.
-        /// One-shot animations run callback first, then recycle after track.animationEnd seconds.
+        /// One-shot animations run callback first, then recycle after track.AnimationEnd seconds.
         /// </summary>
         public void ShowSpineEffect(string spineObjName, string animName, Vector3 targetPos, Transform root, System.Action callback, bool loop=false)
         {
@@ -207,7 +207,7 @@ namespace SydaTia.Game
                         callback();
                     }
                     TMonoSingleton<GameObjectPoolMgr>.S.Recycle(sg.gameObject);
-                }, track.animationEnd);
+                }, track.AnimationEnd);
             }
         }
         #endregion

@@ -31,8 +31,8 @@ namespace Spine
                 }
                 float before = entry.trackTime;
                 entry.trackTime += delta;
-                int endsBefore = Ends(before, entry.animationEnd);
-                int endsAfter = Ends(entry.trackTime, entry.animationEnd);
+                int endsBefore = Ends(before, entry.AnimationEnd);
+                int endsAfter = Ends(entry.trackTime, entry.AnimationEnd);
                 if (!entry.loop && endsAfter > 0)
                 {
                     entry.done = true;
@@ -55,7 +55,7 @@ namespace Spine
 
     public class TrackEntry
     {
-        public float animationEnd = AnimationState.AnimationLength;
+        public float AnimationEnd = AnimationState.AnimationLength;
 
         internal readonly bool loop;
         internal float trackTime;
