@@ -100,16 +100,16 @@ namespace SydaTia.Game
 
         private void InstantiateCoinSpawnMgr()
         {
-            var obj = ResLoader.Allocate("CoinSpawnMgr").LoadSync("CoinSpawnerMgr");
-            var go = Instantiate(obj, m_EntityRoot) as GameObject;
+            var prefab = ResLoader.Allocate("CoinSpawnMgr").LoadSync("CoinSpawnerMgr");
+            var go = Instantiate(prefab, m_EntityRoot) as GameObject;
             var coinSpawnMgr = go.GetComponent<CoinSpawnMgr>();
             coinSpawnMgr.Init();
         }
 
         private void OnGamePauseChange(int key, params object[] args)
         {
-            var arg = (bool)args[0];
-            if (!arg)
+            var isPaused = (bool)args[0];
+            if (!isPaused)
             {
                 TSingleton<TimeUpdateMgr>.S.Resume();
                 return;

@@ -23,19 +23,19 @@ namespace  SydaTia.Game
         /// </summary>
         private void InitStateCreator()
         {
-            RegisterPlayerState(KnifeStateID.MoveDown, new KnifeStateMoveDown(KnifeStateID.MoveDown));
-            RegisterPlayerState(KnifeStateID.MoveUp, new KnifeStateMoveUp(KnifeStateID.MoveUp));
-            RegisterPlayerState(KnifeStateID.MoveForward, new KnifeStateMoveForward(KnifeStateID.MoveForward));
-            RegisterPlayerState(KnifeStateID.MoveBack, new KnifeStateMoveBack(KnifeStateID.MoveBack));
-            RegisterPlayerState(KnifeStateID.Delay, new KnifeStateDelay(KnifeStateID.Delay));
-            RegisterPlayerState(KnifeStateID.MoveOut, new KnifeStateMoveOut(KnifeStateID.MoveOut));
-            RegisterPlayerState(KnifeStateID.MoveIn, new KnifeStateMoveIn(KnifeStateID.MoveIn));
+            RegisterKnifeState(KnifeStateID.MoveDown, new KnifeStateMoveDown(KnifeStateID.MoveDown));
+            RegisterKnifeState(KnifeStateID.MoveUp, new KnifeStateMoveUp(KnifeStateID.MoveUp));
+            RegisterKnifeState(KnifeStateID.MoveForward, new KnifeStateMoveForward(KnifeStateID.MoveForward));
+            RegisterKnifeState(KnifeStateID.MoveBack, new KnifeStateMoveBack(KnifeStateID.MoveBack));
+            RegisterKnifeState(KnifeStateID.Delay, new KnifeStateDelay(KnifeStateID.Delay));
+            RegisterKnifeState(KnifeStateID.MoveOut, new KnifeStateMoveOut(KnifeStateID.MoveOut));
+            RegisterKnifeState(KnifeStateID.MoveIn, new KnifeStateMoveIn(KnifeStateID.MoveIn));
         }
 
         /// <summary>
         /// 创建游戏玩法状态
         /// </summary>
-        private void RegisterPlayerState(KnifeStateID id, KnifeState state)
+        private void RegisterKnifeState(KnifeStateID id, KnifeState state)
         {
             state.stateID = id;
             RegisterState(id, state);
@@ -55,7 +55,7 @@ namespace  SydaTia.Game
         /// <summary>
         /// 当前的状态
         /// </summary>
-        public KnifeState currentGameplayState
+        public KnifeState currentKnifeState
         {
             get { return currentState as KnifeState; }
         }
@@ -67,7 +67,7 @@ namespace  SydaTia.Game
         {
             get
             {
-                KnifeState state = this.currentGameplayState;
+                KnifeState state = this.currentKnifeState;
                 return state == null ? KnifeStateID.None : state.stateID;
             }
         }

@@ -74,13 +74,13 @@ namespace SydaTia.Game
 
         private int GetNextUpgradeLevel()
         {
-            var maxLevel = TDGarageKit4ConfigTable.count;
-            for (int i = m_Level; i < maxLevel; i++)
+            var count = TDGarageKit4ConfigTable.count;
+            for (int i = m_Level; i < count; i++)
             {
                 if (TDGarageKit4ConfigTable.GetData(i).bigUpdate) return i;
             }
 
-            return maxLevel - 1;
+            return count - 1;
         }
     }
 }

@@ -78,13 +78,13 @@ namespace SydaTia.Game
 
         private int GetNextUpgradeLevel()
         {
-            var maxLevel = TDGarageKit5ConfigTable.count;
-            for (int i = m_Level; i < maxLevel; i++)
+            var count = TDGarageKit5ConfigTable.count;
+            for (int i = m_Level; i < count; i++)
             {
                 if (TDGarageKit5ConfigTable.GetData(i).bigUpdate) return i;
             }
 
-            return maxLevel - 1;
+            return count - 1;
         }
     }
 }

@@ -76,13 +76,13 @@ namespace SydaTia.Game
 
         private int GetNextUpgradeLevel()
         {
-            var maxLevel = TDGarageKit6ConfigTable.count;
-            for (int i = m_Level; i < maxLevel; i++)
+            var count = TDGarageKit6ConfigTable.count;
+            for (int i = m_Level; i < count; i++)
             {
                 if (TDGarageKit6ConfigTable.GetData(i).bigUpdate) return i;
             }
 
-            return maxLevel - 1;
+            return count - 1;
         }
     }
 }

@@ -77,11 +77,11 @@ namespace SydaTia.Game
         
         public void RefreshBtnBg(bool ignoreCheck = false)
         {
-            var canUpdate = TSingleton<GameDataMgr>.S.GetPlayerInfoData().GetCoinNum() >= m_Data.GetUpgradeCost();
+            var canUpgrade = TSingleton<GameDataMgr>.S.GetPlayerInfoData().GetCoinNum() >= m_Data.GetUpgradeCost();
 
-            if (ignoreCheck || canUpdate != m_CanUpgrade)
+            if (ignoreCheck || canUpgrade != m_CanUpgrade)
             {
-                m_CanUpgrade = canUpdate;
+                m_CanUpgrade = canUpgrade;
                 var spriteName = m_CanUpgrade ? "main_btn" : "main_unable_button";
                 m_View.BtnImage.sprite = TSingleton<SpriteLoader>.S.GetSpriteByName(spriteName);
 
@@ -91,7 +91,7 @@ namespace SydaTia.Game
                 }
             }
 
-            if (canUpdate)
+            if (canUpgrade)
             {
                 TSingleton<HandTipMgr>.S.WaitToStartMainBtnTip(this, m_View.GetComponent<RectTransform>());
             }
@@ -106,7 +106,7 @@ namespace SydaTia.Game
             seq.SetLoops(3);
         }
         
-        public void Refresh(bool IsUpdate = false)
+        public void Refresh(bool isUpgrade = false)
         {
             m_Data.SetLevel();
             if (AbTestActor.IsInGarageSystemTest())
@@ -137,7 +137,7 @@ namespace SydaTia.Game
             var progress = m_Data.GetBigUpgradeProgress();
             
             m_View.ProgressBar.fillAmount = progress;
-            if (IsUpdate && progress >= 1f)
+            if (isUpgrade && progress >= 1f)
             {
                 m_View.BigUpdateEffect.gameObject.SetActive(true);
                 m_View.BigUpdateEffect.AnimationState.SetAnimation(0, "animation", false);

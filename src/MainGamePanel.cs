@@ -444,21 +444,21 @@ public class MainGamePanel : AbstractPanel,IInputObserver
             case (int)EventID.OnShowCoinNum:
                 
                 double rewardCoinNum = (double)args[0];
-                bool moreCoin = (bool)args[1];
+                bool isCritic = (bool)args[1];
 
                 float scale = 1.0f;
-                if (moreCoin)
+                if (isCritic)
                 {
                     scale = 1.5f;
                 }
 
                 float deltaPosZ = TSingleton<WorldController>.S.GetKnifeDeltaPosZ();
-                PlayCoinRewardEffect(rewardCoinNum, GetComponent<RectTransform>().anchoredPosition3D + new Vector3(0, -100 + deltaPosZ * 100, 0), scale, moreCoin);
+                PlayCoinRewardEffect(rewardCoinNum, GetComponent<RectTransform>().anchoredPosition3D + new Vector3(0, -100 + deltaPosZ * 100, 0), scale, isCritic);
                 break;
             case (int)EventID.OnShowGarageKitCoinNum:
-                double nextrewardCoinNum=(double)args[0];
+                double garageKitCoinNum=(double)args[0];
                 var pos=(Vector3)args[1]-new Vector3(20,-50,0);
-                PlayCoinRewardEffect(nextrewardCoinNum, pos, 0.7f, false,1f);
+                PlayCoinRewardEffect(garageKitCoinNum, pos, 0.7f, false,1f);
                 break;
             case (int)EventID.OnBoostSpeedStart:
                 m_BoostSpeedTimeObj.SetActive(true);
@@ -530,7 +530,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
                 RefrshBuffUI();
                 break;
             case (int)EventID.OnNoThxBtnClicked:
-                OnOnThxBtnClicked();
+                OnNoThxBtnClicked();
                 break;
             case (int)EventID.OnGetBigBoxMoneyAndDiamond:
                 double rewardMoney = (double)args[0];
@@ -544,7 +544,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
         }
     }
 
-    void OnOnThxBtnClicked()
+    void OnNoThxBtnClicked()
     {
     }
 
@@ -1143,7 +1143,7 @@ public class MainGamePanel : AbstractPanel,IInputObserver
 
     bool IsUpgradeLevelsMoneyEnough(SkillType skill)
     {
-        double needMoney = (double)0;
+        double needMoney = 0;
         int needLevelCount = GetSkillUpgradeCount(skill);
 
         if (skill == SkillType.CriticRate)
@@ -1173,43 +1173,43 @@ public class MainGamePanel : AbstractPanel,IInputObserver
         }
         else if (skill == SkillType.GarageKit1)
         {
-            int currtramcarLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit1Level;
-            needMoney = TDGarageKit1ConfigTable.GetUpgradeLevelsCost(currtramcarLevel, currtramcarLevel + needLevelCount);
+            int curKitLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit1Level;
+            needMoney = TDGarageKit1ConfigTable.GetUpgradeLevelsCost(curKitLevel, curKitLevel + needLevelCount);
         }
         else if (skill == SkillType.GarageKit2)
         {
-            int currtramcarLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit2Level;
-            needMoney = TDGarageKit2ConfigTable.GetUpgradeLevelsCost(currtramcarLevel, currtramcarLevel + needLevelCount);
+            int curKitLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit2Level;
+            needMoney = TDGarageKit2ConfigTable.GetUpgradeLevelsCost(curKitLevel, curKitLevel + needLevelCount);
         }
         else if (skill == SkillType.GarageKit3)
         {
-            int currtramcarLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit3Level;
-            needMoney = TDGarageKit3ConfigTable.GetUpgradeLevelsCost(currtramcarLevel, currtramcarLevel + needLevelCount);
+            int curKitLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit3Level;
+            needMoney = TDGarageKit3ConfigTable.GetUpgradeLevelsCost(curKitLevel, curKitLevel + needLevelCount);
         }
         else if (skill == SkillType.GarageKit4)
         {
-            int currtramcarLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit4Level;
-            needMoney = TDGarageKit4ConfigTable.GetUpgradeLevelsCost(currtramcarLevel, currtramcarLevel + needLevelCount);
+            int curKitLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit4Level;
+            needMoney = TDGarageKit4ConfigTable.GetUpgradeLevelsCost(curKitLevel, curKitLevel + needLevelCount);
         }
         else if (skill == SkillType.GarageKit5)
         {
-            int currtramcarLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit5Level;
-            needMoney = TDGarageKit5ConfigTable.GetUpgradeLevelsCost(currtramcarLevel, currtramcarLevel + needLevelCount);
+            int curKitLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit5Level;
+            needMoney = TDGarageKit5ConfigTable.GetUpgradeLevelsCost(curKitLevel, curKitLevel + needLevelCount);
         }
         else if (skill == SkillType.GarageKit6)
         {
-            int currtramcarLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit6Level;
-            needMoney = TDGarageKit6ConfigTable.GetUpgradeLevelsCost(currtramcarLevel, currtramcarLevel + needLevelCount);
+            int curKitLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit6Level;
+            needMoney = TDGarageKit6ConfigTable.GetUpgradeLevelsCost(curKitLevel, curKitLevel + needLevelCount);
         }
         else if (skill == SkillType.GarageKit7)
         {
-            int currtramcarLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit7Level;
-            needMoney = TDGarageKit7ConfigTable.GetUpgradeLevelsCost(currtramcarLevel, currtramcarLevel + needLevelCount);
+            int curKitLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit7Level;
+            needMoney = TDGarageKit7ConfigTable.GetUpgradeLevelsCost(curKitLevel, curKitLevel + needLevelCount);
         }
         else if (skill == SkillType.GarageKit8)
         {
-            int currtramcarLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit8Level;
-            needMoney = TDGarageKit8ConfigTable.GetUpgradeLevelsCost(currtramcarLevel, currtramcarLevel + needLevelCount);
+            int curKitLevel = TSingleton<GameDataMgr>.S.GetPlayerInfoData().garageKit8Level;
+            needMoney = TDGarageKit8ConfigTable.GetUpgradeLevelsCost(curKitLevel, curKitLevel + needLevelCount);
         }
 
         return TSingleton<GameDataMgr>.S.GetPlayerInfoData().GetCoinNum() >= needMoney;
@@ -1305,11 +1305,11 @@ public class MainGamePanel : AbstractPanel,IInputObserver
 
         m_MaxClickCount = Mathf.Min(valueFromX, valueFromP);
         float deriveValue = 0.8f;
-        m_MaxClickCount = (int)((float)m_MaxClickCount * deriveValue);
+        m_MaxClickCount = (int)(m_MaxClickCount * deriveValue);
 
         if (AbTestActor.IsInBoxSegmentTest())
         {
-            m_MaxClickCount = (int)(3*m_MaxClickCount);
+            m_MaxClickCount = 3*m_MaxClickCount;
         }
     }
 
