@@ -219,10 +219,10 @@ namespace SydaTia.Game
             AchievementMgr.S.OnUpgradePrestige();
 
             //获得钻石
-            Vector3 targetPos = transform.position;
+            Vector3 startPos = transform.position;
             // Diamonds are credited only when the trail effect calls back. Its start point is
             // taken before the panel hides.
-            EffectMgr.S.ShowRewardTrailEffect("DiamondEffect", targetPos, EffectMgr.S.diamondPos, () =>
+            EffectMgr.S.ShowRewardTrailEffect("DiamondEffect", startPos, EffectMgr.S.diamondPos, () =>
             {
                 GameDataMgr.S.GetPlayerInfoData().AddDiamondNum(m_RewardDiamondCount); 
             });

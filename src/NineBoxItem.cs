@@ -47,14 +47,14 @@ namespace SydaTia.Game
         IEnumerator RotateCard()
         {
             float t = 0;
-            float con = 0;
+            float angle = 0;
 
             while (t < timer)
             {
                 t += Time.deltaTime;
 
-                con = Mathf.Lerp(con, 720, 0.1f);
-                this.transform.localRotation = Quaternion.AngleAxis(con, Vector3.up);
+                angle = Mathf.Lerp(angle, 720, 0.1f);
+                this.transform.localRotation = Quaternion.AngleAxis(angle, Vector3.up);
                 yield return null;
 
             }
@@ -134,8 +134,8 @@ namespace SydaTia.Game
                     m_BlinkImg.enabled = true;
 
                     int foodId = GameDataMgr.S.GetShopData().GetRandomLockedFoodId();
-                    TDShopConfig fooConfig = TDShopConfigTable.GetData(foodId);
-                    m_Icon.sprite = SpriteLoader.S.GetSpriteByName(fooConfig.iconName);
+                    TDShopConfig foodConfig = TDShopConfigTable.GetData(foodId);
+                    m_Icon.sprite = SpriteLoader.S.GetSpriteByName(foodConfig.iconName);
 
                     GameDataMgr.S.GetShopData().OnFoodBought(foodId);
                     GameDataMgr.S.GetShopData().OnFoodSelected(foodId);

@@ -94,8 +94,7 @@ namespace SydaTia.Game
 			OpenDependPanel<EngineUI>(EngineUI.MaskPanel);
 
 			// args[0] must be a boxed double; a boxed int or float throws on this cast.
-			double offlineReward = (double)args[0];
-			m_OffLineReward = offlineReward;
+			m_OffLineReward = (double)args[0];
 
 			// With args[1] null, m_OfflineSecs keeps its previous value, which is 0 on a fresh
 			// panel.

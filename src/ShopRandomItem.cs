@@ -29,7 +29,7 @@ namespace SydaTia.Game
         private GameObject m_UseObj;
 
         private int m_currentID;
-        private int m_index;
+        private int m_RandomItemId;
 
         private ShopData m_shopData;
 
@@ -49,11 +49,11 @@ namespace SydaTia.Game
             switch (m_randomType)
             {
                 case RandomType.FoodRandom:
-                    m_index = 1000;
+                    m_RandomItemId = 1000;
                     m_currentID = m_shopData.curSelectedFoodId;
                     break;
                 case RandomType.KnifeRandom:
-                    m_index = 2000;
+                    m_RandomItemId = 2000;
                     m_currentID = m_shopData.curSelectedKnifeId;
                     break;
             }
@@ -77,8 +77,8 @@ namespace SydaTia.Game
 
         void Refresh()
         {
-            m_InUseObj.SetActive(m_index == m_currentID);
-            m_UseObj.SetActive(!(m_index == m_currentID));
+            m_InUseObj.SetActive(m_RandomItemId == m_currentID);
+            m_UseObj.SetActive(!(m_RandomItemId == m_currentID));
         }
         private void HandleEvent(int key, params object[] param)
         {
@@ -101,12 +101,12 @@ namespace SydaTia.Game
         {
             if (m_randomType == RandomType.FoodRandom)
             {
-                m_shopData.OnFoodSelected(m_index);
+                m_shopData.OnFoodSelected(m_RandomItemId);
                 m_shopData.selectRandomFood = true;
             }
             else if (m_randomType == RandomType.KnifeRandom)
             {
-                m_shopData.OnKnifeSelected(m_index);
+                m_shopData.OnKnifeSelected(m_RandomItemId);
                 m_shopData.selectRandomKnife = true;
             }
             TSingleton<EventSystem>.S.Send(EventID.OnNewItemSelected, ShopItemType.Food);

@@ -57,11 +57,11 @@ namespace SydaTia.Game
 			int[] filedIndex = dataR.GetFieldIndex(TDGarageKit5Config.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; i++)
 			{
-				TDGarageKit5Config keyT = new TDGarageKit5Config();
-				keyT.ReadRow(dataR, filedIndex);
-				OnAddRow(keyT);
-				keyT.Reset();
-				CompleteRowAdd(keyT);
+				TDGarageKit5Config memberInstance = new TDGarageKit5Config();
+				memberInstance.ReadRow(dataR, filedIndex);
+				OnAddRow(memberInstance);
+				memberInstance.Reset();
+				CompleteRowAdd(memberInstance);
 			}
 			Log.i(string.Format("Parse Success TDGarageKit5Config"));
 		}

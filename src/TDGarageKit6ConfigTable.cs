@@ -57,11 +57,11 @@ namespace SydaTia.Game
 			int[] filedIndex = dataR.GetFieldIndex(TDGarageKit6Config.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; i++)
 			{
-				TDGarageKit6Config keyT = new TDGarageKit6Config();
-				keyT.ReadRow(dataR, filedIndex);
-				OnAddRow(keyT);
-				keyT.Reset();
-				CompleteRowAdd(keyT);
+				TDGarageKit6Config memberInstance = new TDGarageKit6Config();
+				memberInstance.ReadRow(dataR, filedIndex);
+				OnAddRow(memberInstance);
+				memberInstance.Reset();
+				CompleteRowAdd(memberInstance);
 			}
 			Log.i(string.Format("Parse Success TDGarageKit6Config"));
 		}

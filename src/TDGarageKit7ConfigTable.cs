@@ -57,11 +57,11 @@ namespace SydaTia.Game
 			int[] filedIndex = dataR.GetFieldIndex(TDGarageKit7Config.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; i++)
 			{
-				TDGarageKit7Config keyT = new TDGarageKit7Config();
-				keyT.ReadRow(dataR, filedIndex);
-				OnAddRow(keyT);
-				keyT.Reset();
-				CompleteRowAdd(keyT);
+				TDGarageKit7Config memberInstance = new TDGarageKit7Config();
+				memberInstance.ReadRow(dataR, filedIndex);
+				OnAddRow(memberInstance);
+				memberInstance.Reset();
+				CompleteRowAdd(memberInstance);
 			}
 			Log.i(string.Format("Parse Success TDGarageKit7Config"));
 		}

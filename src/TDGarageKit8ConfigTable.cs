@@ -57,11 +57,11 @@ namespace SydaTia.Game
 			int[] filedIndex = dataR.GetFieldIndex(TDGarageKit8Config.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; i++)
 			{
-				TDGarageKit8Config keyT = new TDGarageKit8Config();
-				keyT.ReadRow(dataR, filedIndex);
-				OnAddRow(keyT);
-				keyT.Reset();
-				CompleteRowAdd(keyT);
+				TDGarageKit8Config memberInstance = new TDGarageKit8Config();
+				memberInstance.ReadRow(dataR, filedIndex);
+				OnAddRow(memberInstance);
+				memberInstance.Reset();
+				CompleteRowAdd(memberInstance);
 			}
 			Log.i(string.Format("Parse Success TDGarageKit8Config"));
 		}

@@ -62,11 +62,11 @@ namespace SydaTia.Game
 			int[] filedIndex = dataR.GetFieldIndex(TDKnifeCritic.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; i++)
 			{
-				TDKnifeCritic keyT = new TDKnifeCritic();
-				keyT.ReadRow(dataR, filedIndex);
-				OnAddRow(keyT);
-				keyT.Reset();
-				CompleteRowAdd(keyT);
+				TDKnifeCritic memberInstance = new TDKnifeCritic();
+				memberInstance.ReadRow(dataR, filedIndex);
+				OnAddRow(memberInstance);
+				memberInstance.Reset();
+				CompleteRowAdd(memberInstance);
 			}
 			Log.i(string.Format("Parse Success TDKnifeCritic"));
 		}

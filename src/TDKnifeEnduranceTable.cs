@@ -41,11 +41,11 @@ namespace SydaTia.Game
 			int[] filedIndex = dataR.GetFieldIndex(TDKnifeEndurance.GetFieldHeadIndex());
 			for (int i = 0; i < rowCount; i++)
 			{
-				TDKnifeEndurance keyT = new TDKnifeEndurance();
-				keyT.ReadRow(dataR, filedIndex);
-				OnAddRow(keyT);
-				keyT.Reset();
-				CompleteRowAdd(keyT);
+				TDKnifeEndurance memberInstance = new TDKnifeEndurance();
+				memberInstance.ReadRow(dataR, filedIndex);
+				OnAddRow(memberInstance);
+				memberInstance.Reset();
+				CompleteRowAdd(memberInstance);
 			}
 			Log.i(string.Format("Parse Success TDKnifeEndurance"));
 		}

@@ -14,13 +14,13 @@ namespace SydaTia.Game
 
 		public static double GetUpgradeCost(int level)
 		{
-			double num = double.Parse(GetData(level).cost, CultureInfo.InvariantCulture);
+			double cost = double.Parse(GetData(level).cost, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.CostDiscountBuffActive())
 			{
-				num *= 1f - TSingleton<DailyBuffMgr>.S.GetBuffValue;
+				cost *= 1f - TSingleton<DailyBuffMgr>.S.GetBuffValue;
 			}
 
-			return num;
+			return cost;
 		}
 
 		public static double GetUpgradeLevelsCost(int fromLevel, int toLevel)

@@ -23,14 +23,14 @@ namespace SydaTia.Game
 		/// </summary>
 		public static double GetUpgradeCost(int level)
 		{
-			var str = GetData(level).cost;
+			var cost = GetData(level).cost;
 			
 			if (AbTestActor.IsInGarageSystemTest())
 			{
-				str = TDPrestigeConfigATable.GetData(level).cost;
+				cost = TDPrestigeConfigATable.GetData(level).cost;
 			}
 
-			return double.Parse(str, CultureInfo.InvariantCulture);
+			return double.Parse(cost, CultureInfo.InvariantCulture);
 		}
 
 		public static int GetFactor(int level)
