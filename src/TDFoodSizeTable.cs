@@ -7,7 +7,7 @@ namespace SydaTia.Game
 {
 	public class TDFoodSize 
 	{
-		private EInt m_Level = (EInt)0;
+		private EInt m_Level = 0;
 		private string m_Cost;
 		private string m_Size;
 		private bool m_BigUpdate;
@@ -21,7 +21,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Level;
+				return m_Level;
 			}
 		}
 
@@ -64,7 +64,7 @@ namespace SydaTia.Game
 				{
 					case 0:
 						{
-							m_Level = (EInt)dataR.ReadInt();
+							m_Level = dataR.ReadInt();
 							break;
 						}
 					case 1:

@@ -6,7 +6,7 @@ namespace SydaTia.Game
 {
 	public class TDFoodValueA 
 	{
-		private EInt m_Level = (EInt)0;
+		private EInt m_Level = 0;
 		private string m_Cost;
 		private string m_Value;
 		private bool m_BigUpdate;
@@ -20,7 +20,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Level;
+				return m_Level;
 			}
 		}
 
@@ -63,7 +63,7 @@ namespace SydaTia.Game
 				{
 					case 0:
 						{
-							m_Level = (EInt)dataR.ReadInt();
+							m_Level = dataR.ReadInt();
 							break;
 						}
 					case 1:

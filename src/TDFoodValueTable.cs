@@ -7,7 +7,7 @@ namespace SydaTia.Game
 {
 	public class TDFoodValue 
 	{
-		private EInt m_Level = (EInt)0;
+		private EInt m_Level = 0;
 		private string m_Cost;
 		private string m_Value;
 		private bool m_BigUpdate;
@@ -21,7 +21,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Level;
+				return m_Level;
 			}
 		}
 
@@ -64,7 +64,7 @@ namespace SydaTia.Game
 				{
 					case 0:
 						{
-							m_Level = (EInt)dataR.ReadInt();
+							m_Level = dataR.ReadInt();
 							break;
 						}
 					case 1:
@@ -116,12 +116,12 @@ namespace SydaTia.Game
 			string cost = GetData(level).cost;
 			if (AbTestActor.IsInGarageSystemTest())
 				cost = TDFoodValueATable.GetData(level).cost;
-			double num = double.Parse(cost, CultureInfo.InvariantCulture);
+			double upgradeCost = double.Parse(cost, CultureInfo.InvariantCulture);
 			if (TSingleton<DailyBuffMgr>.S.CostDiscountBuffActive())
 			{
-				num *= 1f - TSingleton<DailyBuffMgr>.S.GetBuffValue;
+				upgradeCost *= 1f - TSingleton<DailyBuffMgr>.S.GetBuffValue;
 			}
-			return num;
+			return upgradeCost;
 		}
 
 		public static double GetUpgradeLevelsCost(int fromLevel, int toLevel)

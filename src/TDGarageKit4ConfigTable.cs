@@ -7,11 +7,11 @@ namespace SydaTia.Game
 {
 	public class TDGarageKit4Config 
 	{
-		private EInt m_Level = (EInt)0;
+		private EInt m_Level = 0;
 		private string m_Cost;
 		private string m_Value;
 		private bool m_BigUpdate;
-		private EInt m_CDTime = (EInt)0;
+		private EInt m_CDTime = 0;
 
 		public void Reset ()
 		{
@@ -22,7 +22,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Level;
+				return m_Level;
 			}
 		}
 
@@ -54,7 +54,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_CDTime;
+				return m_CDTime;
 			}
 		}
 
@@ -73,7 +73,7 @@ namespace SydaTia.Game
 				{
 					case 0:
 						{
-							m_Level = (EInt)dataR.ReadInt();
+							m_Level = dataR.ReadInt();
 							break;
 						}
 					case 1:
@@ -93,7 +93,7 @@ namespace SydaTia.Game
 						}
 					case 4:
 						{
-							m_CDTime = (EInt)dataR.ReadInt();
+							m_CDTime = dataR.ReadInt();
 							break;
 						}
 					default:

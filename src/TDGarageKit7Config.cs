@@ -15,7 +15,7 @@ namespace SydaTia.Game
 
 		public int level
 		{
-			get { return (int)m_Level; }
+			get { return m_Level; }
 		}
 
 		public string cost
@@ -35,7 +35,7 @@ namespace SydaTia.Game
 
 		public int cDTime
 		{
-			get { return (int)m_CDTime; }
+			get { return m_CDTime; }
 		}
 
 		public void ReadRow(DataStreamReader dataR, int[] filedIndex)
@@ -46,7 +46,7 @@ namespace SydaTia.Game
 				switch (filedIndex[i])
 				{
 					case 0:
-						m_Level = (EInt)dataR.ReadInt();
+						m_Level = dataR.ReadInt();
 						break;
 					case 1:
 						m_Cost = dataR.ReadString();
@@ -58,7 +58,7 @@ namespace SydaTia.Game
 						m_BigUpdate = dataR.ReadBool();
 						break;
 					case 4:
-						m_CDTime = (EInt)dataR.ReadInt();
+						m_CDTime = dataR.ReadInt();
 						break;
 				}
 			}

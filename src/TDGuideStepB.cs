@@ -12,7 +12,7 @@ namespace SydaTia.Game
 
         public int id
         {
-            get { return (int)m_Id; }
+            get { return m_Id; }
         }
 
         public void Reset()
@@ -27,7 +27,7 @@ namespace SydaTia.Game
                 switch (filedIndex[i])
                 {
                     case 0:
-                        m_Id = (EInt)dataR.ReadInt();
+                        m_Id = dataR.ReadInt();
                         break;
                 }
             }

@@ -16,7 +16,7 @@ namespace SydaTia.Game
 
 		public int level
 		{
-			get { return (int)m_Level; }
+			get { return m_Level; }
 		}
 
 		public string cost
@@ -47,7 +47,7 @@ namespace SydaTia.Game
 				switch (filedIndex[i])
 				{
 					case 0:
-						m_Level = (EInt)dataR.ReadInt();
+						m_Level = dataR.ReadInt();
 						break;
 					case 1:
 						m_Cost = dataR.ReadString();

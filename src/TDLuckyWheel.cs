@@ -6,11 +6,11 @@ namespace SydaTia.Game
 {
 	public class TDLuckyWheel
 	{
-		private EInt m_Id = (EInt)0;
+		private EInt m_Id = 0;
 		private string m_TierLevel;
 		private string m_ItemContent;
-		private EInt m_ItemValue = (EInt)0;
-		private EInt m_Rate = (EInt)0;
+		private EInt m_ItemValue = 0;
+		private EInt m_Rate = 0;
 		private string m_ResName;
 		private string m_EffectResName;
 		public void Reset()
@@ -68,7 +68,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_ItemValue;
+				return m_ItemValue;
 			}
 		}
 
@@ -100,7 +100,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Rate;
+				return m_Rate;
 			}
 		}
 
@@ -134,7 +134,7 @@ namespace SydaTia.Game
 				switch (filedIndex[filedCount])
 				{
 					case 0:
-						m_Id = (EInt)dataR.ReadInt();
+						m_Id = dataR.ReadInt();
 						break;
 					case 1:
 						m_TierLevel = dataR.ReadString();
@@ -143,10 +143,10 @@ namespace SydaTia.Game
 						m_ItemContent = dataR.ReadString();
 						break;
 					case 3:
-						m_ItemValue = (EInt)dataR.ReadInt();
+						m_ItemValue = dataR.ReadInt();
 						break;
 					case 4:
-						m_Rate = (EInt)dataR.ReadInt();
+						m_Rate = dataR.ReadInt();
 						break;
 					case 5:
 						m_ResName = dataR.ReadString();

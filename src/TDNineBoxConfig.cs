@@ -7,13 +7,13 @@ namespace SydaTia.Game
 {
 	public class TDNineBoxConfig
 	{
-		private EInt m_Id = (EInt)0;
+		private EInt m_Id = 0;
 		private string m_ItemContent;
 		private string m_ItemValue;
 		private int[] rewardValue;
-		private EInt m_Rate1 = (EInt)0;
-		private EInt m_Rate2 = (EInt)0;
-		private EInt m_Rate3 = (EInt)0;
+		private EInt m_Rate1 = 0;
+		private EInt m_Rate2 = 0;
+		private EInt m_Rate3 = 0;
 		public void Reset()
 		{
 			string[] _arr = itemValue.Split('|');
@@ -37,7 +37,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Rate1;
+				return m_Rate1;
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Rate2;
+				return m_Rate2;
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Rate3;
+				return m_Rate3;
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace SydaTia.Game
 				switch (filedIndex[filedCount])
 				{
 					case 0:
-						m_Id = (EInt)dataR.ReadInt();
+						m_Id = dataR.ReadInt();
 						break;
 					case 1:
 						m_ItemContent = dataR.ReadString();
@@ -104,13 +104,13 @@ namespace SydaTia.Game
 						m_ItemValue = dataR.ReadString();
 						break;
 					case 3:
-						m_Rate1 = (EInt)dataR.ReadInt();
+						m_Rate1 = dataR.ReadInt();
 						break;
 					case 4:
-						m_Rate2 = (EInt)dataR.ReadInt();
+						m_Rate2 = dataR.ReadInt();
 						break;
 					case 5:
-						m_Rate3 = (EInt)dataR.ReadInt();
+						m_Rate3 = dataR.ReadInt();
 						break;
 				}
 			}

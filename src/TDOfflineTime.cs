@@ -6,7 +6,7 @@ namespace SydaTia.Game
 {
 	public class TDOfflineTime
 	{
-		private EInt m_Level = (EInt)0;
+		private EInt m_Level = 0;
 		private string m_Cost;
 		private string m_OfflineTime;
 		private bool m_BigUpdate;
@@ -19,7 +19,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Level;
+				return m_Level;
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace SydaTia.Game
 				switch (filedIndex[filedCount])
 				{
 					case 0:
-						m_Level = (EInt)dataR.ReadInt();
+						m_Level = dataR.ReadInt();
 						break;
 					case 1:
 						m_Cost = dataR.ReadString();

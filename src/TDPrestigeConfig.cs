@@ -6,9 +6,9 @@ namespace SydaTia.Game
 {
 	public class TDPrestigeConfig
 	{
-		private EInt m_PrestigeLevel = (EInt)0;
+		private EInt m_PrestigeLevel = 0;
 		private string m_Cost;
-		private EInt m_Factor = (EInt)0;
+		private EInt m_Factor = 0;
 		public void Reset()
 		{
 
@@ -18,7 +18,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_PrestigeLevel;
+				return m_PrestigeLevel;
 			}
 		}
 
@@ -34,7 +34,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Factor;
+				return m_Factor;
 			}
 		}
 
@@ -52,13 +52,13 @@ namespace SydaTia.Game
 				switch (filedIndex[filedCount])
 				{
 					case 0:
-						m_PrestigeLevel = (EInt)dataR.ReadInt();
+						m_PrestigeLevel = dataR.ReadInt();
 						break;
 					case 1:
 						m_Cost = dataR.ReadString();
 						break;
 					case 2:
-						m_Factor = (EInt)dataR.ReadInt();
+						m_Factor = dataR.ReadInt();
 						break;
 				}
 			}

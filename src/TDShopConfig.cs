@@ -10,10 +10,10 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDShopConfig
 	{
-		private EInt m_Id = (EInt) 0;
+		private EInt m_Id = 0;
 		private string m_ItemName;
 		private string m_ItemType;
-		private EInt m_UnlockPrestigeLevel = (EInt) 0;
+		private EInt m_UnlockPrestigeLevel = 0;
 		private string m_CostType;
 		private string m_CostValue;
 		private string m_PrefabName;
@@ -25,7 +25,7 @@ namespace SydaTia.Game
 
 		public int id
 		{
-			get { return (int)m_Id; }
+			get { return m_Id; }
 		}
 
 		public string itemName
@@ -40,7 +40,7 @@ namespace SydaTia.Game
 
 		public int unlockPrestigeLevel
 		{
-			get { return (int)m_UnlockPrestigeLevel; }
+			get { return m_UnlockPrestigeLevel; }
 		}
 
 		public string costType
@@ -75,10 +75,10 @@ namespace SydaTia.Game
 				// GetFieldHeadIndex hit default and set no field.
 				switch (filedIndex[line])
 				{
-					case 0: m_Id = (EInt)dataR.ReadInt(); break;
+					case 0: m_Id = dataR.ReadInt(); break;
 					case 1: m_ItemName = dataR.ReadString(); break;
 					case 2: m_ItemType = dataR.ReadString(); break;
-					case 3: m_UnlockPrestigeLevel = (EInt)dataR.ReadInt(); break;
+					case 3: m_UnlockPrestigeLevel = dataR.ReadInt(); break;
 					case 4: m_CostType = dataR.ReadString(); break;
 					case 5: m_CostValue = dataR.ReadString(); break;
 					case 6: m_PrefabName = dataR.ReadString(); break;
