@@ -13,14 +13,14 @@ namespace SydaTia.Game
         {
             float textWidth = text.preferredWidth;
             float imgWidth = img.preferredWidth;
-            // E.g. text 100, image 40, offset 10: sw -75, image centre -55, text x -25 at its left
+            // E.g. text 100, image 40, offset 10: startX -75, image centre -55, text x -25 at its left
             // edge, so the text needs pivot x 0.
-            float sw = -(textWidth + imgWidth + offset) * 0.5f;
+            float startX = -(textWidth + imgWidth + offset) * 0.5f;
             Vector3 imgPos = img.transform.localPosition;
-            imgPos.x = sw + imgWidth * 0.5f;
+            imgPos.x = startX + imgWidth * 0.5f;
             img.transform.localPosition = imgPos;
             Vector3 textPos = text.transform.localPosition;
-            textPos.x = sw + imgWidth + offset;
+            textPos.x = startX + imgWidth + offset;
             text.transform.localPosition = textPos;
         }
 
@@ -31,12 +31,12 @@ namespace SydaTia.Game
         {
             float textOneWidth = textOne.preferredWidth;
             float textTwoWidth = textTwo.preferredWidth;
-            float sw = -(textOneWidth + textTwoWidth + offset) * 0.5f;
+            float startX = -(textOneWidth + textTwoWidth + offset) * 0.5f;
             Vector3 textOnePos = textOne.transform.localPosition;
-            textOnePos.x = sw + textOneWidth * 0.5f;
+            textOnePos.x = startX + textOneWidth * 0.5f;
             textOne.transform.localPosition = textOnePos;
             Vector3 textTwoPos = textTwo.transform.localPosition;
-            textTwoPos.x = sw + textOneWidth + offset;
+            textTwoPos.x = startX + textOneWidth + offset;
             textTwo.transform.localPosition = textTwoPos;
         }
     }

@@ -432,15 +432,12 @@ namespace SydaTia.Game
 
 		private string GetBoardName()
 		{
-			string boardName = TDShopConfigTable.GetPrefabName(TSingleton<GameDataMgr>.S.GetShopData().curSelectedBoardId);
-			return boardName;
+			return TDShopConfigTable.GetPrefabName(TSingleton<GameDataMgr>.S.GetShopData().curSelectedBoardId);
 		}
 
 		private string GetKnifeModelName(int id)
 		{
-
-			string knifeModelName = TDShopConfigTable.GetPrefabName(id);
-			return knifeModelName;
+			return TDShopConfigTable.GetPrefabName(id);
 		}
 
 		public float GetKnifePosZ()
@@ -458,12 +455,12 @@ namespace SydaTia.Game
 			try
 			{
 				m_IsClearingCutObj = true;
-				// With the default positions moveX is 6; in the garage test it is -9 along z. The
+				// With the default positions moveDistance is 6; in the garage test it is -9 along z. The
 				// waiting food and the old pieces slide by this amount.
-				float moveX = -m_NextCutObjPos.x;
+				float moveDistance = -m_NextCutObjPos.x;
 				if (AbTestActor.IsInGarageSystemTest())
 				{
-					moveX = -m_NextCutObjPos.z;
+					moveDistance = -m_NextCutObjPos.z;
 				}
 
 				float moveTime = m_CutObjMoveTime;
@@ -490,11 +487,11 @@ namespace SydaTia.Game
 
 				if (AbTestActor.IsInGarageSystemTest())
 				{
-					m_CurCutObj.transform.DOMoveZ(moveX, moveTime).SetRelative();
+					m_CurCutObj.transform.DOMoveZ(moveDistance, moveTime).SetRelative();
 				}
 				else
 				{
-					m_CurCutObj.transform.DOMoveX(moveX, moveTime).SetRelative();
+					m_CurCutObj.transform.DOMoveX(moveDistance, moveTime).SetRelative();
 				}
 
 				// Pieces cut after this go under a fresh root, so only the old batch is destroyed.
@@ -506,14 +503,14 @@ namespace SydaTia.Game
 				{
 					if (AbTestActor.IsInGarageSystemTest())
 					{
-						m_LastCutSpawnedObjRoot.DOMoveZ(moveX, moveTime).SetRelative().OnComplete(()=>
+						m_LastCutSpawnedObjRoot.DOMoveZ(moveDistance, moveTime).SetRelative().OnComplete(()=>
 						{
 							OnMoveEnd();
 						});
 					}
 					else
 					{
-						m_LastCutSpawnedObjRoot.DOMoveX(moveX, moveTime).SetRelative().OnComplete(()=>
+						m_LastCutSpawnedObjRoot.DOMoveX(moveDistance, moveTime).SetRelative().OnComplete(()=>
 						{
 							OnMoveEnd();
 						});
